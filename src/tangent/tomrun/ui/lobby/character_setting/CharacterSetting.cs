@@ -1,0 +1,15 @@
+using UnityEngine;
+
+namespace tangent.tomrun.ui.lobby.character_setting
+{
+    /// <summary>
+    /// TabManager with an empty Awake.
+    /// </summary>
+    public class CharacterSetting : TabManager
+    {
+        void Awake()
+        {
+            
+        }
+    }
+}

@@ -1,0 +1,62 @@
+using UnityEngine;
+using System.Collections.Generic;
+using tangent.tomrun.data;
+
+namespace tangent.tomrun.ui.lobby.character_setting
+{
+    /// <summary>
+    /// Rebuilds the portrait toggles from CharacterDataArray, one per entry.
+    /// </summary>
+    public class MainCharacterList : MonoBehaviour
+    {
+        // 캐릭터 아이템 프리팹
+        public GameObject i_objMainCharacterItem;
+
+        private int m_nSelectedCharacterID;
+        private MainCharacterItem m_currentCharacterItem;
+        private List<MainCharacterItem> m_listItem = new List<MainCharacterItem>();
+
+        /// <summary>
+        /// The children are destroyed but m_listItem is not cleared. Calling Init again adds to the
+        /// list the items from the earlier call as well.
+        /// </summary>
+        public void Init()
+        {
+            Transform tfmRoot = this.transform;
+
+            // 이전에 만들어져있는 리스트를 제거한다.
+            gamelib.GameObjectTool.RemoveAllChild(tfmRoot);
+
+            // 캐릭터 목록 보이기
+            CharacterData[] objCharacterDataArray = CharacterDataManager.Instance.CharacterDataArray;
+            foreach (var char_data in objCharacterDataArray)
+            {
+                GameObject i_objTemp = GameObject.Instantiate(this.i_objMainCharacterItem);
+                MainCharacterItem itemCharacter = i_objTemp.GetComponent<MainCharacterItem>();
+                itemCharacter.SetData(char_data);
+
+                // 속성값 초기화
+                i_objTemp.SetActive(true);
+                // The item is parented after Instantiate, so scale and position are reset to keep
+                // it from inheriting world-space values.
+                i_objTemp.transform.SetParent(tfmRoot);
+                i_objTemp.transform.localScale = Vector3.one;
+                i_objTemp.transform.localPosition = Vector3.zero;
+
+                this.m_listItem.Add(itemCharacter);
+            }
+        }
+
+        public void SelectCharacterForce(int nCharacterID)
+        {
+            MainCharacterItem item = this.m_listItem.Find(characterItem => characterItem.Data.CharacterID == nCharacterID);
+            if (item == null)
+            {
+                TLog.LogWarning("SelectCharacterForce failed");
+                return;
+            }
+
+            item.Select(true);
+        }
+    }
+}
