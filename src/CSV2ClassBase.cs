@@ -17,9 +17,9 @@ public class CSV2ClassBase
     }
 
     /// <summary>
-    /// Column names are matched to public property names, including ones with private setters.
-    /// Unknown columns and unlisted types are ignored, and an empty cell gives 0 or an empty
-    /// string.
+    /// Column names are matched to public property names, including ones with private setters,
+    /// else to public field names. Unknown columns and unlisted types are ignored, and an empty
+    /// cell gives 0 or an empty string.
     /// </summary>
     private void SetField(string key, string value)
     {
@@ -28,6 +28,13 @@ public class CSV2ClassBase
 
         if (pi == null)
         {
+            // Row classes with public fields instead of properties (MysteryBoxItemData) are
+            // filled through the field; an empty cell leaves its default.
+            FieldInfo fi = GetType().GetField(key, BindingFlags.Instance | BindingFlags.Public);
+            if (fi != null && !bNull)
+            {
+                fi.SetValue(this, System.Convert.ChangeType(value, fi.FieldType));
+            }
             return;
         }
         

@@ -21,9 +21,9 @@ public class LocalizeInitializer : MonoBehaviour
     {
         yield return null;
 
-        if (tangent.tomrun.data.PlayerPrefsManager.Instance.HasKey(PlayerPrefsDataGID.PlayerDataGID.SelectLanguage.ToString()))
+        if (tangent.tomrun.data.PlayerPrefsManager.Instance.HasKey(tangent.tomrun.constant.PlayerPrefsKey.SELECT_LANGUAGE))
         {
-            language = tangent.tomrun.data.PlayerPrefsManager.Instance.GetString(PlayerPrefsDataGID.PlayerDataGID.SelectLanguage.ToString());
+            language = tangent.tomrun.data.PlayerPrefsManager.Instance.GetString(tangent.tomrun.constant.PlayerPrefsKey.SELECT_LANGUAGE);
         }
         else
         {

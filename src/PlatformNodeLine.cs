@@ -12,9 +12,6 @@ public class PlatformNodeLine : PlatformNode
 			transform.InverseTransformVector(worldForward.normalized * length);
 
 		normals[0] = transform.InverseTransformVector(worldUp);
-
-		// Setup runs here so the bones follow the changed control point at once.
-		Setup();
 	}
 		
 	protected override Vector3 CalculatePosition(float t)

@@ -80,7 +80,7 @@ public class TomInGameCamera : MonoBehaviour
 				// the camera at head height while the body rises.
 				goalY = targetY - TomRunnerController.sphereRadius;
 			}
-			else if (m_target.m_movingType == TomRunnerController.MOVINGTYPE.DASH)
+			else if (m_target.m_movingType == TomRunnerController.MOVING_TYPE.JETPACK)
 			{
 				increaseSpeed = 100;
 				goalY = targetY - TomRunnerController.sphereRadius;
@@ -136,7 +136,7 @@ public class TomInGameCamera : MonoBehaviour
 		if (pn != null)
 		{
 			bool tinLeg = pn.name == "tunnel_mini";
-			bool normalDash = m_target.m_movingType == TomRunnerController.MOVINGTYPE.DASH || j == TomRunnerController.JUMPTYPE.POGO;
+			bool normalDash = m_target.m_movingType == TomRunnerController.MOVING_TYPE.JETPACK || j == TomRunnerController.JUMPTYPE.POGO;
             // Looks 10 units ahead for any object named with "Bridge" to switch to a tunnel view
             // before reaching it.
             bool bridgeExist = platformObject != null && platformObject.m_objectsName != null && System.Array.Find<string>(platformObject.m_objectsName, (string objectName) => 

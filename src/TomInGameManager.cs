@@ -325,7 +325,7 @@ public class TomInGameManager : InGameManager
         GameObject model = ResourceManager.Instance.AcquireGameCharacterModel(this, MyInfo.Instance.CurrentCharacterID, MyInfo.Instance.CurrentCostumeID);
         m_runner.InitModel(model, MyInfo.Instance.CurrentCharacterID, MyInfo.Instance.CurrentCostumeID, null);
 
-        GameObject boardModel = ResourceManager.Instance.AcquireGameVehicleModel(this, MyInfo.Instance.CurrentVehicleID);
+        GameObject boardModel = ResourceManager.Instance.AcquireGameVehicleModel(this, MyInfo.Instance.CurrentVehicleID, 0);
 
         // The vehicle ability flags are reset here to false and 0 every time.
         m_vehicleCanSuperJump = false;

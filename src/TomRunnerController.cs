@@ -1751,14 +1751,14 @@ public class TomRunnerController : TomInGameObject
 
                     case TomInGameObject.TYPE.GoldPocket:
                         SetMovingType(MOVING_TYPE.GOLDPOCKET, true);
-                        ingameManager.OnStartPocket();
+                        gameManager.OnStartPocket();
                         StartCoroutine(GoldPocketMode());
                         break;
 
                     case TomInGameObject.TYPE.Spring:
                         {
                             SetJump(JUMPTYPE.POGO);
-                            DynamicPlatform.Instance.m_builder.AddSpecialCoinPattern(platformPos, item.m_type);
+                            DynamicPlatform.Instance.m_builder.AddSpecialCoinPattern(platformPos, item.m_type, 0f, null);
                         }
                         break;
 

@@ -195,7 +195,6 @@ namespace tangent.tomrun.billing
 
 			if (e.purchasedProduct.receipt != null)
 			{
-				SharedData.Instance.inAppPurchaseState = string.Format("{0};{1}", e.purchasedProduct.definition.id, 0);
 
     			IAPReceipt iapReceipt = JsonUtility.FromJson<IAPReceipt>(e.purchasedProduct.receipt);
 				IAPReceiptJsonData orderData = new IAPReceiptJsonData();
@@ -250,6 +249,7 @@ namespace tangent.tomrun.billing
 						}
 					}
 
+					SharedData.Instance.inAppPurchaseState = string.Format("{0};{1}", e.purchasedProduct.definition.id, 0);
 					TLog.LogError("m_fnOnResultBuy : " + (m_fnOnResultBuy == null));
 					if(m_fnOnResultBuy != null)
 					{
@@ -290,6 +290,7 @@ namespace tangent.tomrun.billing
 		{
 			m_fnOnResultBuy = null;
 			m_fnOnResultBuy = resultBuyCallBack;
+			m_buyProduct = ProductDataManager.Instance.GetById(Id);
 
 			if (!IsInitialized())
 			{
@@ -307,7 +308,10 @@ namespace tangent.tomrun.billing
 
 					PopupManager.Instance.i_objLoadingIndicator.Close();
 
-					m_controller.InitiatePurchase(Id.ToString(), SharedData.Instance.payLoad);
+					if (isSuccess)
+						m_controller.InitiatePurchase(Id.ToString(), SharedData.Instance.payLoad);
+					else
+						m_fnOnResultBuy(m_buyProduct, BILLING_RESULT.Fail);
 				});
 				
 			}

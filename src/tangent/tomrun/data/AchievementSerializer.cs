@@ -18,7 +18,7 @@ namespace tangent.tomrun.data
         /// All progress is stored as one string: the version, then one
         /// ";index,rewardCount,p0,p1,..." record per achievement. Example: "1;0,2,-1,-1,5".
         /// </summary>
-        private PlayerPrefsString m_ppsSaveData = PlayerPrefsString.Create("AchievementProgress");
+        private PlayerPrefsString m_ppsSaveData = PlayerPrefsString.Create("AchievementProgress", string.Empty);
 
         public AchievementSerializer()
         {
@@ -93,7 +93,7 @@ namespace tangent.tomrun.data
                     {
                         achievement.SubAchievementList[i].UpdateState(0, UserTask.STATE_TYPE.INCOMPLETE);
                     }
-                    achievement.ApplySavedData(0);
+                    achievement.ApplySavedData(0, null);
                 }
             }
         }
@@ -116,7 +116,7 @@ namespace tangent.tomrun.data
                     if (nSavedProgressCount == PROGRESS_COUNT_VALUE_FOR_COMPLETE)
                     {
                         nSavedProgressCount = achievement.SubAchievementList[subIdx].CompleteCount;
-                        eState = UserTask.STATE_TYPE.COMPLETE1;
+                        eState = UserTask.STATE_TYPE.COMPLETE;
                     }
 
                     achievement.SubAchievementList[subIdx].UpdateState(nSavedProgressCount, eState);

@@ -71,7 +71,7 @@ namespace tangent.tomrun.data
 
 			foreach (var itemDataCSV in objCSVLoader.All)
 			{
-				ItemData itemData = new ItemData(itemDataCSV);
+				ItemData itemData = new Item(itemDataCSV);
 
 				// A duplicate ID makes Dictionary.Add throw, stopping the rest of the load.
 				m_itemListById.Add(itemData.ID, itemData);

@@ -364,8 +364,8 @@ namespace tangent.tomrun.data
 		//==============================================================
 		private void OnProgressEvent(USERTASK_EVENT_TYPE _eventType, int _itemID, long _count, int _resetEventType=(int)USERTASK_RESET_EVENT_TYPE.INVALID)
 		{
-			MissionManager.Instance.OnProgressEvent(((int)_eventType), _itemID, _count, (int)USERTASK_RESET_EVENT_TYPE.INVALID);
-			AchievementManager.Instance.OnProgressEvent(((int)_eventType), _itemID, _count, (int)USERTASK_RESET_EVENT_TYPE.INVALID);
+			MissionManager.Instance.OnProgressEvent(((int)_eventType), _itemID, _count, _resetEventType);
+			AchievementManager.Instance.OnProgressEvent(((int)_eventType), _itemID, _count, _resetEventType);
 		}
 
 		//==============================================================

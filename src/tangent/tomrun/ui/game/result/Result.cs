@@ -138,7 +138,7 @@ namespace tangent.tomrun.ui.game.result
         public void OnClick_Play()
         {
             Close();
-            UIManager.Instance.StartGame();
+            UIManager.Instance.StartGame(true);
         }
 
         string[] configValues;

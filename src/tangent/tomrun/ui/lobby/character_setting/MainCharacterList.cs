@@ -28,7 +28,7 @@ namespace tangent.tomrun.ui.lobby.character_setting
             gamelib.GameObjectTool.RemoveAllChild(tfmRoot);
 
             // 캐릭터 목록 보이기
-            CharacterData[] objCharacterDataArray = CharacterDataManager.Instance.CharacterDataArray;
+            List<CharacterData> objCharacterDataArray = CharacterDataManager.Instance.CharacterDataArray;
             foreach (var char_data in objCharacterDataArray)
             {
                 GameObject i_objTemp = GameObject.Instantiate(this.i_objMainCharacterItem);

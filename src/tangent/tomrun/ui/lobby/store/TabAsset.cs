@@ -50,14 +50,14 @@ namespace tangent.tomrun.ui.lobby.store
 		{
 			// Delivers a purchase that was recorded as requested but not yet credited, then marks
 			// it done so it is not granted twice.
-			if (SharedData.Instance.GetInAppPurchaseState() == EInAppPurchaseState.Requested )
+			if (SharedData.Instance.GetInAppPurchaseState() == SharedData.InAppPurchaseState.PurchaseSuccess )
 			{
 				// 인앱 결제 요청이 된 상품으로 인벤토리에 추가.
 				ProductDataManager.Instance.AddProductToInventory(ProductDataManager.Instance.GetById(SharedData.Instance.GetInAppPurchaseId()));
 
 				// Stored as "id;state". The id -1 clears the pending product together with the
 				// Success state.
-				SharedData.Instance.inAppPurchaseState = string.Format("{0};{1}", -1, (int)EInAppPurchaseState.Success);
+				SharedData.Instance.inAppPurchaseState = string.Format("{0};{1}", -1, (int)SharedData.InAppPurchaseState.SaveSuccess);
 
 				ConfirmPopup.Instance.Open(string.Empty, LocalizationManager.Instance.GetPhrase("UI",  "NOTIGY_INAPP_PURCHASE_SUCCESS").Text, null, ConfirmPopup.BUTTON_TYPE.OK, false, false);
 			}

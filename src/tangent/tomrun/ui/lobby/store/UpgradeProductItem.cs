@@ -88,7 +88,7 @@ namespace tangent.tomrun.ui.lobby.store
 
 		public void OnPurchaseResult(BUY_RESULT_TYPE eResultType)
 		{
-			PopupManager.Instance.i_objConnectBilling.Close();
+			popup.PopupManager.Instance.i_objConnectBilling.Close();
 
 			if ( eResultType == BUY_RESULT_TYPE.SUCCESS )
 			{

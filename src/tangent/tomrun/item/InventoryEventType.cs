@@ -1,0 +1,8 @@
+namespace tangent.tomrun.item
+{
+	public enum InventoryEventType
+	{
+		ADD,
+		CONSUME,
+	}
+}

@@ -1,0 +1,18 @@
+// Stand-in plumbing: the plug-in stand-ins' static state, dropped when the host or a test resets the engine (Engine.Reset).
+namespace StandIn
+{
+	internal static class PluginState
+	{
+		internal static void Reset()
+		{
+			PathologicalGames.PoolManager.Pools.Clear();
+			UnityEngine.Purchasing.StandInStore.s_PaidAnswers = 0;
+			GoogleMobileAds.Api.RewardBasedVideoAd.s_Instance = new GoogleMobileAds.Api.RewardBasedVideoAd();
+			GooglePlayGames.PlayGamesPlatform.sInstance = null;
+			if (UnityEngine.Social.Active is GooglePlayGames.PlayGamesPlatform) UnityEngine.Social.Active = new UnityEngine.SocialPlatforms.Local();
+			Firebase.Analytics.FirebaseAnalytics.LoggedEvents.Clear();
+			KeyChainBinding.s_Uuid = KeyChainBinding.s_Value = null;
+			UnityEngine.EventSystems.EventSystem.current = null;
+		}
+	}
+}

@@ -1,0 +1,88 @@
+// Stand-in for UnityEngine's Input, KeyCode and Touch (engine not available here): fed by the host through StandIn.Engine.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public static class Input
+	{
+		static readonly HashSet<KeyCode> s_Queued = new HashSet<KeyCode>(), s_Down = new HashSet<KeyCode>(),
+			s_Held = new HashSet<KeyCode>(), s_Up = new HashSet<KeyCode>();
+		internal static Touch[] s_QueuedTouches, s_Touches = new Touch[0];
+
+		public static Vector3 mousePosition { get; internal set; }
+
+		internal static void Reset()
+		{
+			s_Queued.Clear(); s_Down.Clear(); s_Held.Clear(); s_Up.Clear();
+			s_QueuedTouches = null;
+			s_Touches = new Touch[0];
+			mousePosition = Vector3.zero;
+		}
+
+		internal static void Queue(KeyCode key) => s_Queued.Add(key);
+
+		// Start of a frame: queued keys are down and held for this frame; last frame's held keys come up.
+		internal static void Advance()
+		{
+			s_Up.Clear();
+			s_Up.UnionWith(s_Held);
+			s_Up.ExceptWith(s_Queued);
+			s_Down.Clear();
+			s_Down.UnionWith(s_Queued);
+			s_Down.ExceptWith(s_Held);
+			s_Held.Clear();
+			s_Held.UnionWith(s_Queued);
+			s_Queued.Clear();
+			s_Touches = s_QueuedTouches ?? new Touch[0];
+			s_QueuedTouches = null;
+		}
+
+		public static bool GetKeyDown(KeyCode key) => s_Down.Contains(key);
+		public static bool GetKey(KeyCode key) => s_Held.Contains(key);
+		public static bool GetKeyUp(KeyCode key) => s_Up.Contains(key);
+		public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
+		public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
+		public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
+
+		public static Touch[] touches => (Touch[])s_Touches.Clone();
+		public static int touchCount => s_Touches.Length;
+		public static Touch GetTouch(int index) => s_Touches[index];
+	}
+
+	public struct Touch
+	{
+		public int fingerId { get; set; }
+		public Vector2 position { get; set; }
+		public Vector2 deltaPosition { get; set; }
+		public TouchPhase phase { get; set; }
+	}
+
+	public enum TouchPhase
+	{
+		Began = 0,
+		Moved = 1,
+		Stationary = 2,
+		Ended = 3,
+		Canceled = 4
+	}
+
+	public enum KeyCode
+	{
+		None = 0,
+		Backspace = 8,
+		Tab = 9,
+		Return = 13,
+		Escape = 27,
+		Space = 32,
+		Alpha0 = 48, Alpha1 = 49, Alpha2 = 50, Alpha3 = 51, Alpha4 = 52, Alpha5 = 53, Alpha6 = 54, Alpha7 = 55, Alpha8 = 56, Alpha9 = 57,
+		A = 97, B = 98, C = 99, D = 100, E = 101, F = 102, G = 103, H = 104, I = 105, J = 106, K = 107, L = 108, M = 109,
+		N = 110, O = 111, P = 112, Q = 113, R = 114, S = 115, T = 116, U = 117, V = 118, W = 119, X = 120, Y = 121, Z = 122,
+		UpArrow = 273,
+		DownArrow = 274,
+		RightArrow = 275,
+		LeftArrow = 276,
+		Mouse0 = 323,
+		Mouse1 = 324,
+		Mouse2 = 325
+	}
+}
