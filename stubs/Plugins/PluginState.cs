@@ -7,6 +7,7 @@ namespace StandIn
 		{
 			PathologicalGames.PoolManager.Pools.Clear();
 			UnityEngine.Purchasing.StandInStore.s_PaidAnswers = 0;
+			UnityEngine.Purchasing.StandInStore.s_PaidReceipts.Clear();
 			GoogleMobileAds.Api.RewardBasedVideoAd.s_Instance = new GoogleMobileAds.Api.RewardBasedVideoAd();
 			GooglePlayGames.PlayGamesPlatform.sInstance = null;
 			if (UnityEngine.Social.Active is GooglePlayGames.PlayGamesPlatform) UnityEngine.Social.Active = new UnityEngine.SocialPlatforms.Local();

@@ -1,4 +1,4 @@
-// Stand-in for Unity IAP (UnityEngine.Purchasing): a local store that lists products and answers every purchase unpaid unless a test calls StandInStore.AnswerPaidOnce().
+// Stand-in for Unity IAP (UnityEngine.Purchasing): a local store that lists products and answers every purchase unpaid unless a test calls StandInStore.AnswerPaidOnce(); only those receipts validate.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -172,6 +172,7 @@ namespace UnityEngine.Purchasing
 
 		internal static int s_PaidAnswers;
 		private static int s_Transactions;
+		internal static readonly Dictionary<string, string> s_PaidReceipts = new Dictionary<string, string>();	// token -> product id
 
 		// Test hook: the next purchase is answered paid (a Google Play receipt, then ProcessPurchase).
 		public static void AnswerPaidOnce() { s_PaidAnswers++; }
@@ -222,6 +223,7 @@ namespace UnityEngine.Purchasing
 			});
 			string storePayload = JsonConvert.SerializeObject(new Dictionary<string, string> { { "json", json }, { "signature", string.Empty } });
 			product.transactionID = token;
+			s_PaidReceipts[token] = product.definition.storeSpecificId;
 			product.receipt = JsonConvert.SerializeObject(new Dictionary<string, string>
 			{
 				{ "Store", StoreName }, { "TransactionID", token }, { "Payload", storePayload },
@@ -259,6 +261,11 @@ namespace UnityEngine.Purchasing.Security
 
 	public class GooglePlayReceipt : IPurchaseReceipt
 	{
+		internal GooglePlayReceipt(string productId, string token)
+		{
+			productID = productId; transactionID = token; purchaseToken = token; purchaseState = GooglePurchaseState.Purchased;
+		}
+
 		public string transactionID { get; private set; }
 		public string productID { get; private set; }
 		public DateTime purchaseDate { get; private set; }
@@ -276,14 +283,20 @@ namespace UnityEngine.Purchasing.Security
 		public int quantity { get; private set; }
 	}
 
-	// No store key is present (the Tangle classes hold none), so no receipt validates.
+	// No store key is present (the Tangle classes hold none): only the receipts the stand-in store
+	// itself issued for a test's paid answer pass; every other receipt is refused.
 	public class CrossPlatformValidator
 	{
 		public CrossPlatformValidator(byte[] googlePublicKey, byte[] appleRootCert, string appBundleId) { }
 
 		public IPurchaseReceipt[] Validate(string unityIAPReceipt)
 		{
-			throw new IAPSecurityException("No store key to check the receipt against");
+			string token = null;
+			try { token = (string)Newtonsoft.Json.Linq.JObject.Parse(unityIAPReceipt)["TransactionID"]; } catch (Exception) { }
+			string productId;
+			if (token == null || !StandInStore.s_PaidReceipts.TryGetValue(token, out productId))
+				throw new IAPSecurityException("No store key to check the receipt against");
+			return new IPurchaseReceipt[] { new GooglePlayReceipt(productId, token) };
 		}
 	}
 

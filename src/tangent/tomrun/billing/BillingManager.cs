@@ -195,7 +195,6 @@ namespace tangent.tomrun.billing
 
 			if (e.purchasedProduct.receipt != null)
 			{
-
     			IAPReceipt iapReceipt = JsonUtility.FromJson<IAPReceipt>(e.purchasedProduct.receipt);
 				IAPReceiptJsonData orderData = new IAPReceiptJsonData();
 				IAPPayLoad jsonData = new IAPPayLoad();
