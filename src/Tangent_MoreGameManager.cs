@@ -272,6 +272,7 @@ public class Tangent_MoreGameManager : UIMoreGameIcon_UGUI, tangent.tomrun.ui.Ba
         if (!string.IsNullOrEmpty(www.error))
         {
             FailProcess();
+            yield break;
         }
 
         if (www.text[0] == '{')

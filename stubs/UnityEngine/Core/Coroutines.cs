@@ -88,7 +88,6 @@ namespace UnityEngine
 						co.m_Wait = op;
 						return;
 					case CustomYieldInstruction custom:
-						if (!custom.keepWaiting) continue;
 						co.m_Wait = custom;
 						return;
 					case IEnumerator nested:

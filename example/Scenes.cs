@@ -1,0 +1,262 @@
+// The scenes the game loads, laid out as the engine's scene files would: root objects with the game's components and
+// the references the scene fill can't guess (named objects, pool prefabs, lists, inactive objects). Art is blank.
+using System;
+using System.Linq;
+using System.Reflection;
+using PathologicalGames;
+using StandIn;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using tangent.tomrun.loading;
+using tangent.tomrun.resource;
+using tangent.tomrun.sound;
+using tangent.tomrun.ui;
+using tangent.tomrun.ui.common;
+using tangent.tomrun.ui.game;
+using tangent.tomrun.ui.game.running;
+using tangent.tomrun.ui.lobby;
+using tangent.tomrun.ui.lobby.character_setting;
+using tangent.tomrun.ui.lobby.main;
+using tangent.tomrun.ui.lobby.ranking;
+using tangent.tomrun.ui.lobby.store;
+using tangent.tomrun.ui.popup;
+using tangent.tomrun.ui.sprite;
+using tangent.tomrun.www;
+
+namespace Example
+{
+	public static class Scenes
+	{
+		public const string First = "Permission";
+
+		const string Items = "Coin BigCoin Magnet Shoes DoubleScore Jetpack GoldPocket Spring RandomBox DailyItem WeeklyItem CashItem LeftBridge RightBridge MiniBridge";
+		const string Obstacles = "JumpObstacle SlideObstacle SlideObstacle2 Fence3 LongBench LongBenchJumpCoin Slope";
+		const string Platforms = "start|forest_ground 1|forest_ground 2|forest_ground 3|cave|ground_curved|ground_main_bisket 1|ground_main_bisket 2|ground_main_bisket 3|"
+			+ "ground_main_Cheese 1|ground_main_Cheese 2|ground_main_Cheese 3|ground_main_pinkcake 1|ground_main_pinkcake 2|ground_main_pinkcake 3|"
+			+ "ground_main_RollCake 1|ground_main_RollCake 2|ground_main_RollCake 3|pudding_ground 1|pudding_ground 2|pudding_ground 3|"
+			+ "ground_main_type_B|ground_main_type_B2|ground_main_type_C|ground_main_type_C2|tunnel_mini 1|tunnel_mini";
+		const string Effects = "angelwing SplashEffect FX_Magnet FX_StarTrail FX_coin_gain FX_Item_Gain FX_Smoke_explosion FX_Smoke_smash FX_Bike_Sliding FX_GoldPocket_Coin_Explosion";
+		const string Bones = "Bip001|Bip001 Spine1|Bip001 Head|Bip001 HeadNub|Bip001 L Foot|Bip001 R Foot|Dummy001|Point_Jetpack|Bone_Gold|Dummy_trophy";
+
+		public static void Register()
+		{
+			Engine.RegisterScene(First, Permission);
+			Engine.RegisterScene("Loading", Loading);
+			Engine.RegisterScene("Main", MainScene);
+			Engine.RegisterScene("Restart", () => Ui<Restart>("Restart"));
+			for (int c = 0; c < 4; c++)
+				for (int k = 0; k < 5; k++) Model("Character/ch" + c + "_" + k, Bones.Split('|'));
+			for (int v = 0; v < 4; v++) { Model("Wing/wing" + v); Model("Wing/wing" + v + "_ui"); }
+			Model("Toy/T_DOGTOY_BONE", Bones.Split('|'));
+		}
+
+		// A UI object (RectTransform), optionally holding a component.
+		public static GameObject Ui(string name, Transform parent = null, bool active = true)
+		{
+			var go = new GameObject(name, typeof(RectTransform));
+			if (parent != null) go.transform.SetParent(parent, false);
+			go.SetActive(active);
+			return go;
+		}
+
+		public static T Ui<T>(string name, Transform parent = null, bool active = true) where T : Component => Ui(name, parent, active).AddComponent<T>();
+
+		// A 3D object holding the given components.
+		static GameObject Node(string name, Transform parent, params Type[] components)
+		{
+			var go = new GameObject(name, components);
+			if (parent != null) go.transform.SetParent(parent, false);
+			return go;
+		}
+
+		static void Model(string path, params string[] children)
+		{
+			var go = Node(path.Substring(path.IndexOf('/') + 1), null, typeof(Animator));
+			foreach (var child in children) Node(child, go.transform);
+			Engine.RegisterPrefab("ArtResources/Prefabs/" + path, go);
+		}
+
+		// An object the scene refers to as a prefab asset (a template for copies).
+		static GameObject Prefab(GameObject go)
+		{
+			Engine.RegisterPrefab("Prefabs/" + go.name, go);
+			return go;
+		}
+
+		// A pool prefab: the component of the track type, with a box collider on itself or on a child.
+		static T Solid<T>(string name, Transform pool, Vector3 size, bool colliderChild = false) where T : TomInGameObject
+		{
+			var go = Node(name, pool, typeof(T));
+			var box = (colliderChild ? Node("Body", go.transform) : go).AddComponent<BoxCollider>();
+			box.size = size;
+			box.center = Vector3.up * size.y / 2;
+			return go.GetComponent<T>();
+		}
+
+		// A tab manager with its tab windows, each with its tab button.
+		static T Manager<T>(string name, Transform parent, bool active, params Type[] tabs) where T : TabManager
+		{
+			var manager = Ui<T>(name, parent, active);
+			manager.i_listTabWindow = tabs.Select(type =>
+			{
+				var tab = (TabWindow)Ui(type.Name, manager.transform).AddComponent(type);
+				tab.i_objTabButton = Ui<Button>(type.Name + "Button", manager.transform).gameObject.AddComponent<TabButton>();
+				return tab;
+			}).ToList();
+			return manager;
+		}
+
+		// A component whose widgets sit in its panel object, hidden at start: what the scene fill would make, made in the panel.
+		static void Panel(Component c, string panelField)
+		{
+			var panel = Ui(panelField, c.transform, false);
+			foreach (var f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+				if (f.GetValue(c) == null && (f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType)) && !f.FieldType.IsAbstract)
+				{
+					var go = f.Name == panelField ? panel : Ui(f.Name, panel.transform);
+					f.SetValue(c, f.FieldType == typeof(GameObject) ? go : typeof(Transform).IsAssignableFrom(f.FieldType) ? go.transform : go.AddComponent(f.FieldType));
+				}
+		}
+
+		// The mission list: its children are the mission rows only.
+		static void Missions(Transform parent)
+		{
+			var missions = Ui("Missions", parent).transform;
+			var list = Ui<SubMissionList>("List", missions);
+			list.i_txtMission = Ui<Text>("Title", missions);
+			list.i_txtScoreMultiplier = Ui<Text>("Multiplier", missions);
+			for (int i = 0; i < 3; i++) Ui<SubMissionItem>("Mission" + i, list.transform).m_SubMissionList = list;
+		}
+
+		static void Permission()
+		{
+			Ui<CheckPermission>("CheckPermission");
+			Ui<PermissionPopup>("PermissionPopup", null, false);
+		}
+
+		static void Loading()
+		{
+			var global = Ui("Global");
+			foreach (var type in new[] { typeof(ResourcePreLoader), typeof(BackButtonHandler), typeof(PlayerPrefsSaveManager), typeof(WWWManager), typeof(NetworkTimeManager) })
+				global.AddComponent(type);
+			Ui<SharedData>("SharedData");
+			Ui<GameCenterManager>("GameCenterManager");
+			Ui<LocalizeInitializer>("LocalizeInitializer");
+			Ui<LoadData>("LoadData");
+			var canvas = Ui("Canvas").transform;
+			Ui<Logo>("Logo", canvas);
+			var loading = Ui<Loading>("Loading", canvas);
+			loading.i_objGlobal = global;
+			loading.i_objHiddenObjectContainer = Node("HiddenObjectContainer", global.transform);
+			loading.i_objLoadingUI = Ui("LoadingUI", canvas);
+			loading.i_objLoadingText = Ui<Text>("Tip", loading.i_objLoadingUI.transform).gameObject;
+			loading.sliderLoading = Ui<Slider>("Slider", loading.i_objLoadingUI.transform);
+			loading.i_txtVersion = Ui<Text>("Version", loading.i_objLoadingUI.transform);
+			loading.i_objTermsOfUser = Ui("TermsOfUse", canvas, false);
+			Ui<Text>("Title", loading.i_objTermsOfUser.transform).text = "Terms of use";
+			Ui<GDPR>("GDPR", canvas, false);
+			MoreGames(canvas);
+		}
+
+		static Tangent_MoreGameManager MoreGames(Transform parent)
+		{
+			var moreGame = Ui<Tangent_MoreGameManager>("MoreGame", parent, false);
+			for (int i = 0; i < 3; i++) moreGame.gameIconInfos.Add(Ui<Tangent_MoreGameIcon>("Icon" + i, moreGame.transform));
+			return moreGame;
+		}
+
+		static void MainScene()
+		{
+			// In-game world: the pools wake before the register that fills "Default".
+			Node("DefaultPool", null, typeof(SpawnPool));
+			var fx = Node("EffectPool", null, typeof(SpawnPool)).GetComponent<SpawnPool>();
+			foreach (var name in Effects.Split(' ')) Node(name, fx.transform, typeof(TomInGameEffect));
+			Ui<EffectManager>("EffectManager").effectPool = fx;
+			var pool = Node("PlatformPoolRegister", null, typeof(PlatformPoolRegister)).transform;
+			foreach (var name in Platforms.Split('|'))
+			{
+				var node = Node(name, pool, typeof(PlatformNodeLine)).GetComponent<PlatformNodeLine>();
+				node.gameObject.layer = LayerMask.NameToLayer("Ground");
+				node.controls = new[] { Vector3.zero, Vector3.forward * (name == "cave" ? 200 : 40) };
+				node.normals = new[] { Vector3.up, Vector3.up };
+				if (!name.StartsWith("tunnel")) continue;
+				var gates = node.gameObject.AddComponent<TunnelGatesControler>();
+				gates.i_objClosedGates = Enumerable.Range(0, 3).Select(i => Solid<TomInGameObject>("Gate" + i, node.transform, new Vector3(3, 5, 1)).gameObject).ToArray();
+				for (int i = 0; i < 3; i++) gates.i_objClosedGates[i].transform.localPosition = Vector3.right * (i - 1) * DynamicPlatform.letralLineWidth;
+			}
+			foreach (var name in Items.Split(' '))
+				Node(name, pool, name == "DailyItem" ? typeof(TomInGameItemAlphabet) : typeof(TomInGameItem)).GetComponent<TomInGameObject>().m_type = Enum.Parse<TomInGameObject.TYPE>(name);
+			for (char c = 'A'; c <= 'Z'; c++) Node("Alphabet_" + c, pool.Find("DailyItem"));
+			foreach (var name in Obstacles.Split(' '))
+				Solid<TomInGameObject>(name, pool, new Vector3(3, name.StartsWith("Slide") ? 4 : 1.5f, 1)).m_type = Enum.Parse<TomInGameObject.TYPE>(name);
+			foreach (var name in "Bus BusHead BusStatic BusStatic2 Bus.Old Raft".Split(' '))
+			{
+				var bus = Solid<Bus>(name, pool, new Vector3(3, Bus.carHeight, Bus.carLength), true);
+				bus.m_type = TomInGameObject.TYPE.Bus;
+				bus.m_headAnimator = bus.gameObject.AddComponent<Animator>();
+			}
+			Node("Balloon", pool, typeof(TomInGameObject));
+			var goldCoin = Node("GoldPocket_Coin", pool, typeof(GoldPocketCoin)).GetComponent<GoldPocketCoin>();
+			goldCoin.m_tran = goldCoin.transform;
+			Node("JetpackForAttachment", pool);
+			Node("GoldForAttachment", pool);
+
+			// The manager wakes first, then the camera, then the runner and its friend.
+			var game = Node("InGame", null, typeof(TomInGameManager), typeof(Animator)).GetComponent<TomInGameManager>();
+			game.m_mainCamera = Node("MainCamera", game.transform, typeof(Camera), typeof(TomInGameCamera)).GetComponent<Camera>();
+			game.m_runner = Node("Runner", game.transform, typeof(TomRunnerController), typeof(TomInGameInputManager), typeof(EventTrigger)).GetComponent<TomRunnerController>();
+			game.m_friend = Node("Friend", game.transform, typeof(TomFriendController)).GetComponent<TomFriendController>();
+			game.i_objToyHolder = Node("ToyHolder", game.m_friend.transform);
+			game.m_mainCamera.GetComponent<TomInGameCamera>().m_target = game.m_runner;
+			var gold = Node("GoldPocketController", null, typeof(GoldPocketController)).GetComponent<GoldPocketController>();
+			gold.controlPoints = new System.Collections.Generic.List<GoldPocketController.Bezier> { new GoldPocketController.Bezier { points = Enumerable.Range(0, 4).Select(i => Node("Point" + i, gold.transform).transform).ToArray() } };
+			Node("DynamicPlatform", null, typeof(DynamicPlatform), typeof(PlatformBuilder));
+			var sound = Ui<SoundManager>("SoundManager");
+			sound.characters = Enumerable.Range(0, 4).Select(i => Ui<TomCharacterSound>("Character" + i, sound.transform)).ToArray();
+			Ui<FlagSprite>("FlagSprite").i_asprFlag = tangent.tomrun.data.CountryDataManager.Instance.CountryDataArray?.Select(c => Resources.Load<Sprite>("Sprite/Flag/" + c.Code)).ToArray();
+			Ui<UISprite>("UISprite").i_asprSubAchievement = Enumerable.Range(0, 3).Select(i => Resources.Load<Sprite>("Sprite/SubAchievement/" + i)).ToArray();
+			Ui<AdInterstitial>("AdInterstitial");
+			Ui<AdRewardVideo>("AdRewardVideo");
+
+			// Lobby, game and popup canvases.
+			var ui = Ui<UIManager>("UIManager");
+			var lobby = Ui<LobbyUIManager>("LobbyUIManager");
+			lobby.i_cvsLobby = Ui("LobbyCanvas");
+			var lobbyCanvas = lobby.i_cvsLobby.transform;
+			lobby.i_objMain = Ui("Main", lobbyCanvas);
+			foreach (var type in new[] { typeof(LobbyMain), typeof(UITopInfo), typeof(Level), typeof(QuestGauge), typeof(tangent.tomrun.ui.lobby.main.Vehicle), typeof(WeeklyHunt), typeof(Menu), typeof(CurrentDailyMissionInfo) })
+				Ui(type.Name, lobby.i_objMain.transform).AddComponent(type);
+			Missions(lobby.i_objMain.transform);
+			lobby.i_objSetting = Ui<Setting>("Setting", lobbyCanvas);
+			var language = Ui<SelectLanguagePopup>("SelectLanguage", lobby.i_objSetting.transform);
+			language.i_objLanguageItem = Prefab(Ui<LanguageItem>("LanguageItem").gameObject);
+			lobby.i_objSetting.m_GDPR = Ui<GDPR>("GDPR", lobbyCanvas, false);
+			lobby.i_objRanking = Manager<tangent.tomrun.ui.lobby.ranking.Ranking>("Ranking", lobbyCanvas, false, typeof(TabWorldRanking), typeof(TabFriendRanking), typeof(TabCollect));
+			lobby.i_objCharacterSetting = Manager<CharacterSetting>("CharacterSetting", lobbyCanvas, true, typeof(TabSelectCharacter), typeof(TabSelectWing), typeof(tangent.tomrun.ui.lobby.character_setting.TabAchievement));
+			lobby.i_objStore = Manager<Store>("Store", lobbyCanvas, true, typeof(TabBooster), typeof(TabAsset), typeof(TabFreeCoin), typeof(TabUpgrade));
+			Manager<tangent.tomrun.ui.lobby.reward.Reward>("Reward", lobbyCanvas, false, typeof(tangent.tomrun.ui.lobby.reward.TabQuest), typeof(tangent.tomrun.ui.lobby.reward.TabAchievement));
+			lobby.m_moreGame = MoreGames(lobbyCanvas);
+
+			var gameUi = Ui<GameUIManager>("GameUIManager");
+			gameUi.i_cvsGame = Ui("GameCanvas");
+			var gameCanvas = gameUi.i_cvsGame.transform;
+			Panel(Ui<Running>("Running", gameCanvas), "i_objRunningUI");
+			Ui<Continue>("Continue", gameCanvas);
+			Panel(Ui<tangent.tomrun.ui.game.pause.Pause>("Pause", gameCanvas), "i_objPauseUI");
+			Ui<tangent.tomrun.ui.game.countdown.Countdown>("Countdown", gameCanvas);
+			Panel(Ui<tangent.tomrun.ui.game.result.Result>("Result", gameCanvas), "i_objResultUI");
+
+			ui.i_cvsPopup = Ui("PopupCanvas", null, false);
+			var popups = ui.i_cvsPopup.transform;
+			Ui<PopupManager>("PopupManager", popups);
+			foreach (var type in new[] { typeof(OpenMysteryBox), typeof(AwardReward), typeof(WeeklyEventReward), typeof(Highscore), typeof(NotEnoughAsset), typeof(ConnectBilling), typeof(CurtainCall),
+				typeof(RankingRewardAni), typeof(LoadingIndicator), typeof(StorePopup), typeof(ADRewardPopup), typeof(VehiclePopup), typeof(DoubleCoinPopup), typeof(MissionPopup), typeof(Country), typeof(RunningStore) })
+				Ui(type.Name, popups, false).AddComponent(type);
+			Panel(Ui<ConfirmPopup>("ConfirmPopup", popups), "i_objConfirmPopup");
+			var notices = Ui<TopNotificationManager>("TopNotificationManager", popups).transform;
+			foreach (var type in new[] { typeof(MessageBox), typeof(DailyMissionWord), typeof(CompleteDailyMission), typeof(CompleteSubMission), typeof(CompleteMissionSet), typeof(CompleteSubAchievement), typeof(CompleteWeeklyEvent), typeof(ReceiveReward), typeof(WeeklyRankingReward) })
+				Ui(type.Name, notices, false).AddComponent(type);
+		}
+	}
+}
