@@ -41,6 +41,7 @@ namespace Example
 
 		public static void Register()
 		{
+			Physics.queriesHitTriggers = false;  // the project's physics setting: the runner's rays pass through pickups
 			Engine.RegisterScene(First, Permission);
 			Engine.RegisterScene("Loading", Loading);
 			Engine.RegisterScene("Main", MainScene);
@@ -186,13 +187,21 @@ namespace Example
 				for (int i = 0; i < 3; i++) gates.i_objClosedGates[i].transform.localPosition = Vector3.right * (i - 1) * DynamicPlatform.letralLineWidth;
 			}
 			foreach (var name in Items.Split(' '))
-				Node(name, pool, name == "DailyItem" ? typeof(TomInGameItemAlphabet) : typeof(TomInGameItem)).GetComponent<TomInGameObject>().m_type = Enum.Parse<TomInGameObject.TYPE>(name);
+			{
+				var item = Node(name, pool, name == "DailyItem" ? typeof(TomInGameItemAlphabet) : typeof(TomInGameItem), typeof(SphereCollider));
+				item.GetComponent<TomInGameObject>().m_type = Enum.Parse<TomInGameObject.TYPE>(name);
+				item.GetComponent<SphereCollider>().isTrigger = true;
+			}
 			for (char c = 'A'; c <= 'Z'; c++) Node("Alphabet_" + c, pool.Find("DailyItem"));
+			// Jump over a hurdle, roll under a slide bar or fence (its collider reaches the ground and above the runner's
+			// ground ray), jump onto a bench, run up a slope onto the buses' roofs.
 			foreach (var name in Obstacles.Split(' '))
-				Solid<TomInGameObject>(name, pool, new Vector3(3, name.StartsWith("Slide") ? 4 : 1.5f, 1)).m_type = Enum.Parse<TomInGameObject.TYPE>(name);
+				Solid<TomInGameObject>(name, pool, name.StartsWith("Jump") ? new Vector3(3, 1.5f, 1) : name.StartsWith("Long") ? new Vector3(3, 2, 8) : name == "Slope" ? new Vector3(3, 0.2f, 11.2f) : new Vector3(3, 6, 1), name == "Slope").m_type = Enum.Parse<TomInGameObject.TYPE>(name);
+			pool.Find("Slope/Body").localRotation = Quaternion.Euler(-26.6f, 0, 0);
+			pool.Find("Slope/Body").localPosition = new Vector3(0, 2.4f, 0);
 			foreach (var name in "Bus BusHead BusStatic BusStatic2 Bus.Old Raft".Split(' '))
 			{
-				var bus = Solid<Bus>(name, pool, new Vector3(3, Bus.carHeight, Bus.carLength), true);
+				var bus = Solid<Bus>(name, pool, new Vector3(3, name == "Raft" ? 1 : Bus.carHeight, Bus.carLength), true);
 				bus.m_type = TomInGameObject.TYPE.Bus;
 				bus.m_headAnimator = bus.gameObject.AddComponent<Animator>();
 			}
@@ -203,14 +212,29 @@ namespace Example
 			Node("GoldForAttachment", pool);
 
 			// The manager wakes first, then the camera, then the runner and its friend.
+			// Camera rig: the base follows the runner, the shaker shakes, the camera looks from behind and above; the bump
+			// position (where a runner hit by a moving bus sticks) and the gold pocket's coin spray sit in front of it.
 			var game = Node("InGame", null, typeof(TomInGameManager), typeof(Animator)).GetComponent<TomInGameManager>();
-			game.m_mainCamera = Node("MainCamera", game.transform, typeof(Camera), typeof(TomInGameCamera)).GetComponent<Camera>();
+			var camera = Node("CameraBase", game.transform, typeof(TomInGameCamera)).GetComponent<TomInGameCamera>();
+			camera.m_cameraBase = camera.transform;
+			game.m_cameraShaker = Node("CameraShaker", camera.transform).transform;
+			game.m_mainCamera = Node("MainCamera", game.m_cameraShaker, typeof(Camera)).GetComponent<Camera>();
+			game.m_mainCamera.transform.localPosition = new Vector3(0, 4, -7);
+			game.m_bumpPosition = Node("BumpPosition", game.m_mainCamera.transform).transform;
+			game.m_bumpPosition.localPosition = Vector3.forward * 1.5f;
+			game.m_busShiftingCurve = new AnimationCurve(new Keyframe(0, 0), new Keyframe(0.6f, 1.1f), new Keyframe(1, 1));
 			game.m_runner = Node("Runner", game.transform, typeof(TomRunnerController), typeof(TomInGameInputManager), typeof(EventTrigger)).GetComponent<TomRunnerController>();
+			game.m_runner.m_pogoJumpCurve = new AnimationCurve(new Keyframe(0, 0, 4, 4), new Keyframe(0.5f, 1), new Keyframe(1, 0, -4, -4));
+			game.m_runner.m_shoesJumpCurve = game.m_runner.m_pogoJumpCurve;
 			game.m_friend = Node("Friend", game.transform, typeof(TomFriendController)).GetComponent<TomFriendController>();
 			game.i_objToyHolder = Node("ToyHolder", game.m_friend.transform);
-			game.m_mainCamera.GetComponent<TomInGameCamera>().m_target = game.m_runner;
-			var gold = Node("GoldPocketController", null, typeof(GoldPocketController)).GetComponent<GoldPocketController>();
+			camera.m_target = game.m_runner;
+			var gold = Node("GoldPocketController", game.m_mainCamera.transform, typeof(GoldPocketController)).GetComponent<GoldPocketController>();
+			gold.transform.localPosition = new Vector3(0, -1, 4);
 			gold.controlPoints = new System.Collections.Generic.List<GoldPocketController.Bezier> { new GoldPocketController.Bezier { points = Enumerable.Range(0, 4).Select(i => Node("Point" + i, gold.transform).transform).ToArray() } };
+			for (int i = 0; i < 4; i++) gold.controlPoints[0].points[i].localPosition = new Vector3(i % 2 * 2 - 1, i * 1.5f, 0);
+			gold.m_effectParent = Node("CoinCounter", gold.transform).transform;
+			gold.m_effectParent.localPosition = new Vector3(2, 5, 0);
 			Node("DynamicPlatform", null, typeof(DynamicPlatform), typeof(PlatformBuilder));
 			var sound = Ui<SoundManager>("SoundManager");
 			sound.characters = Enumerable.Range(0, 4).Select(i => Ui<TomCharacterSound>("Character" + i, sound.transform)).ToArray();
@@ -241,7 +265,16 @@ namespace Example
 			var gameUi = Ui<GameUIManager>("GameUIManager");
 			gameUi.i_cvsGame = Ui("GameCanvas");
 			var gameCanvas = gameUi.i_cvsGame.transform;
-			Panel(Ui<Running>("Running", gameCanvas), "i_objRunningUI");
+			var running = Ui<Running>("Running", gameCanvas);
+			Panel(running, "i_objRunningUI");
+			// Running-item gauges: slots with an icon, a gauge in its frame, the disabled mark and the count.
+			var gauges = running.i_objInGameItemList.i_tfmGrid = Ui("Grid", running.i_objInGameItemList.transform).transform;
+			for (int i = 0; i < 5; i++) Ui<InGameItem>("Item" + i, gauges, false).i_imgGauge = Ui<Image>("Gauge", Ui("Frame", gauges.GetChild(i)).transform);
+			// Starting boosters: one button each, made from the prefab into a grid; they slide in from the left edge.
+			var boosters = running.i_objStartingPointItemList;
+			boosters.i_tfmGrid = Ui<GridLayoutGroup>("Grid", boosters.transform).transform;
+			boosters.i_objItem = Prefab(Ui<StartingPointItem>("StartingPointItem").gameObject);
+			(boosters.i_fLeft_X, boosters.i_fRight_X) = (-100, 60);
 			Ui<Continue>("Continue", gameCanvas);
 			Panel(Ui<tangent.tomrun.ui.game.pause.Pause>("Pause", gameCanvas), "i_objPauseUI");
 			Ui<tangent.tomrun.ui.game.countdown.Countdown>("Countdown", gameCanvas);

@@ -8,6 +8,9 @@ namespace UnityEngine
 		const int DefaultRaycastLayers = ~(1 << 2);  // every layer but "Ignore Raycast"
 		const int AllLayers = ~0;
 
+		// The project's physics setting "Queries Hit Triggers": off, queries pass through trigger colliders.
+		public static bool queriesHitTriggers = true;
+
 		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask = DefaultRaycastLayers)
 		{
 			Vector3 dir = end - start;
@@ -43,7 +46,7 @@ namespace UnityEngine
 		{
 			foreach (Collider c in Object.FindObjectsOfType<Collider>())
 			{
-				if (c.enabled && c.gameObject.activeInHierarchy && (layerMask & (1 << c.gameObject.layer)) != 0) yield return c;
+				if (c.enabled && (queriesHitTriggers || !c.isTrigger) && c.gameObject.activeInHierarchy && (layerMask & (1 << c.gameObject.layer)) != 0) yield return c;
 			}
 		}
 
