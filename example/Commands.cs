@@ -115,6 +115,8 @@ namespace Example
 			output.Write("scene " + SceneManager.GetActiveScene().name);
 			if (InGameManager.Instance)
 				output.Write($", state {InGameManager.Instance.GetState()}, coins {Inventory.Instance.GetItemCount(ITEM_PREDEFINED_ID.COIN)}, peanuts {Inventory.Instance.GetItemCount(ITEM_PREDEFINED_ID.PEANUT)}");
+			if (InGameManager.Instance && InGameManager.Instance.GetState() == InGameManager.STATE.PLAYING && Find(nameof(TomRunnerController)) is TomRunnerController runner)
+				output.Write($", runner at {runner.GetPlatformPos()} (lane, height, distance) {(runner.isDead ? "dead" : runner.running ? "running" : "waiting")} {runner.m_movingType} {runner.GetJumpType()}");
 			output.WriteLine();
 			foreach (var url in Engine.OpenedUrls) output.WriteLine("opened " + url);
 			foreach (var text in Engine.RootObjects().SelectMany(root => root.GetComponentsInChildren<Text>()).Where(t => t.text != ""))

@@ -177,9 +177,10 @@ namespace Example
 			var pool = Node("PlatformPoolRegister", null, typeof(PlatformPoolRegister)).transform;
 			foreach (var name in Platforms.Split('|'))
 			{
-				var node = Node(name, pool, typeof(PlatformNodeLine)).GetComponent<PlatformNodeLine>();
+				// The curved piece is a 40-unit arc around its default cone, the others straight.
+				var node = Node(name, pool, name == "ground_curved" ? typeof(PlatformNodeArc) : typeof(PlatformNodeLine)).GetComponent<PlatformNode>();
 				node.gameObject.layer = LayerMask.NameToLayer("Ground");
-				node.controls = new[] { Vector3.zero, Vector3.forward * (name == "cave" ? 200 : 40) };
+				node.controls = new[] { Vector3.zero, Vector3.forward * (name == "cave" ? 200 : name == "ground_curved" ? 40.12f : 40) };
 				node.normals = new[] { Vector3.up, Vector3.up };
 				if (!name.StartsWith("tunnel")) continue;
 				var gates = node.gameObject.AddComponent<TunnelGatesControler>();
@@ -275,6 +276,7 @@ namespace Example
 			boosters.i_tfmGrid = Ui<GridLayoutGroup>("Grid", boosters.transform).transform;
 			boosters.i_objItem = Prefab(Ui<StartingPointItem>("StartingPointItem").gameObject);
 			(boosters.i_fLeft_X, boosters.i_fRight_X) = (-100, 60);
+			Ui<TestPlay>("TestPlay", gameCanvas, false);  // the hidden debug buttons (ride, item, coin, letter, weekly item)
 			Ui<Continue>("Continue", gameCanvas);
 			Panel(Ui<tangent.tomrun.ui.game.pause.Pause>("Pause", gameCanvas), "i_objPauseUI");
 			Ui<tangent.tomrun.ui.game.countdown.Countdown>("Countdown", gameCanvas);
