@@ -88,7 +88,11 @@ namespace Example
 
 		static object Parse(string text, Type type)
 		{
-			if (typeof(Component).IsAssignableFrom(type)) return Find(text) ?? throw new ArgumentException("no live " + text);
+			if (typeof(Component).IsAssignableFrom(type))
+			{
+				var component = Find(text) ?? throw new ArgumentException("no live " + text);
+				return type == typeof(Transform) ? component.transform : component;
+			}
 			if (type.IsEnum) return Enum.Parse(type, text, true);
 			return Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
 		}
