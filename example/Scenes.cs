@@ -265,6 +265,7 @@ namespace Example
 			Node("DynamicPlatform", null, typeof(DynamicPlatform), typeof(PlatformBuilder));
 			var sound = Ui<SoundManager>("SoundManager");
 			sound.characters = Enumerable.Range(0, 4).Select(i => Ui<TomCharacterSound>("Character" + i, sound.transform)).ToArray();
+			sound.i_aclipEffect = Enum.GetNames(typeof(SoundManager.EFFECT)).Select(name => Resources.Load<AudioClip>("Sound/" + name)).ToArray();
 			Ui<FlagSprite>("FlagSprite").i_asprFlag = tangent.tomrun.data.CountryDataManager.Instance.CountryDataArray?.Select(c => Resources.Load<Sprite>("Sprite/Flag/" + c.Code)).ToArray();
 			Ui<UISprite>("UISprite").i_asprSubAchievement = Enumerable.Range(0, 3).Select(i => Resources.Load<Sprite>("Sprite/SubAchievement/" + i)).ToArray();
 			Ui<AdInterstitial>("AdInterstitial");
