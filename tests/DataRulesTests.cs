@@ -1,0 +1,81 @@
+// The rules everything rests on: CSV rows into a loader's data, the PlayerPrefs containers, inventory add/consume with
+// its events, and a user task's progress.
+using System.Collections.Generic;
+using tangent.gamelib.usertask;
+using tangent.tomrun.data;
+using tangent.tomrun.item;
+using UnityEngine;
+using Xunit;
+
+namespace TomRun.Tests
+{
+	public class DataRulesTests : GameTest
+	{
+		[Fact]
+		public void CsvRowsReachTheLoadersData()
+		{
+			new EtcConfigDataLoader().SetData("Key,Value,,end\nA,\"1,5\",x,z\nB,7,,\nno comma line\n");
+			Assert.Equal("\"1,5\"", EtcConfigManager.Instance.GetString("A"));  // a quoted comma does not split; quotes stay
+			Assert.Equal(7, EtcConfigManager.Instance.GetInteger("B"));          // trailing blank and "end" columns are dropped
+
+			var rows = new CSV2Class<MysteryBoxItemData>();
+			rows.Load("ItemID,CountMin,CountMax,Weight_COMMON,Weight_AD\nCOIN,10,20,3,\n");
+			Assert.Equal("COIN", rows.All[0].ItemID);                             // row classes with fields are filled too
+			Assert.Equal(3, rows.All[0].Weight_COMMON);
+			Assert.Equal(0, rows.All[0].Weight_AD);                               // an empty cell gives 0
+			Assert.ThrowsAny<System.Exception>(() => rows.Load("ItemID,CountMin,CountMax\nCOIN,1\n"));
+		}
+
+		[Fact]
+		public void ContainersWriteThroughUnlessInhibitedAndPreferCloudData()
+		{
+			BootToLobby();
+			var value = PlayerPrefsInteger.Create("TestValue", 5);
+			Assert.Equal("5", PlayerPrefs.GetString("TestValue"));
+			PlayerPrefsManager.Instance.Inhibit_UpdatePlayerPrefs();
+			value.SetValue(7);
+			Assert.Equal("5", PlayerPrefs.GetString("TestValue"));
+			PlayerPrefsManager.Instance.Allow_UpdatePlayerPrefs(true);
+			Assert.Equal("7", PlayerPrefs.GetString("TestValue"));
+			Assert.Equal(7, SharedData.Instance.localDatas["TestValue"]);        // mirrored for the cloud save
+
+			SharedData.Instance.isCloudLoad = true;
+			SharedData.Instance.localDatas["TestValue"] = 9;
+			Assert.Equal(9, PlayerPrefsInteger.Create("TestValue", 5).Value);
+		}
+
+		[Fact]
+		public void InventoryRaisesEventsAndKeepsCountsAcrossLaunches()
+		{
+			BootToLobby();
+			var events = new List<string>();
+			Inventory.Instance.EventManager.AddListener(InventoryEventType.ADD, ITEM_PREDEFINED_ID.PEANUT, (item, n) => events.Add("add " + n));
+			Inventory.Instance.EventManager.AddListener(InventoryEventType.CONSUME, ITEM_PREDEFINED_ID.PEANUT, (item, n) => events.Add("use " + n));
+
+			Inventory.Instance.AddItem(ITEM_PREDEFINED_ID.PEANUT, 5);
+			Assert.False(Inventory.Instance.ConsumeItem(ITEM_PREDEFINED_ID.PEANUT, 6));
+			Assert.True(Inventory.Instance.ConsumeItem(ITEM_PREDEFINED_ID.PEANUT, 2));
+			Assert.Equal(new[] { "add 5", "use 2" }, events);
+			Assert.Equal(3, Inventory.Instance.GetItemCount(ITEM_PREDEFINED_ID.PEANUT));
+
+			Relaunch();
+			BootToLobby();
+			Assert.Equal(3, Inventory.Instance.GetItemCount(ITEM_PREDEFINED_ID.PEANUT));
+		}
+
+		[Fact]
+		public void UserTaskCountsOnlyItsEventAndTargetsUntilComplete()
+		{
+			var task = new UserTask(0, 10, (int)USERTASK_EVENT_TYPE.OBTAIN, new HashSet<int> { (int)ITEM_PREDEFINED_ID.COIN },
+				UserTask.PROGRESS_TYPE.INCREMENTAL, (int)USERTASK_RESET_EVENT_TYPE.ON_OBTAIN_ITEM);
+			Assert.Equal(0, task.OnProgressEvent((int)USERTASK_EVENT_TYPE.OBTAIN, (int)ITEM_PREDEFINED_ID.PEANUT, 4, 0));
+			Assert.Equal(0, task.OnProgressEvent((int)USERTASK_EVENT_TYPE.JUMP, (int)ITEM_PREDEFINED_ID.COIN, 4, 0));
+			Assert.Equal(4, task.OnProgressEvent((int)USERTASK_EVENT_TYPE.OBTAIN, (int)ITEM_PREDEFINED_ID.Coin, 4, 0));
+			Assert.Equal(4, task.OnResetEvent((int)USERTASK_RESET_EVENT_TYPE.ON_OBTAIN_ITEM));
+			task.OnProgressEvent((int)USERTASK_EVENT_TYPE.OBTAIN, (int)ITEM_PREDEFINED_ID.COIN, 12, 0);
+			Assert.True(task.IsComplete);
+			Assert.Equal(10, task.ProgressCount);
+			Assert.Equal(0, task.OnResetEvent((int)USERTASK_RESET_EVENT_TYPE.ON_OBTAIN_ITEM));  // a complete task keeps it
+		}
+	}
+}
