@@ -129,57 +129,6 @@ namespace Example
 			for (int i = 0; i < 3; i++) Ui<SubMissionItem>("Mission" + i, list.transform).m_SubMissionList = list;
 		}
 
-		// A bundle row: its item slots sit in its package object.
-		static EventProductItem EventRow(Transform parent)
-		{
-			var row = Ui<EventProductItem>("EventProductItem", parent);
-			row.i_objPackage = Ui("Package", row.transform);
-			row.i_listPackageItem = Enumerable.Range(0, 3).Select(i => Ui<EventProductPackageItem>("Item" + i, row.i_objPackage.transform)).ToList();
-			return row;
-		}
-
-		// The store screens' lists and the row templates they copy (prefab assets); an upgrade row's gauge is its segments.
-		static void StoreLists(Transform store, Transform popups)
-		{
-			T In<T>(Transform parent) where T : Component => parent.GetComponentInChildren<T>(true);
-			T List<T>(Component screen) where T : Component => Ui<T>(typeof(T).Name, screen.transform);
-			var cash = Prefab(Ui<StoreProductItem>("StoreProductItem").gameObject);
-			var single = Prefab(Ui<SingleUseProductItem>("SingleUseProductItem").gameObject);
-			var bundle = Prefab(EventRow(null).gameObject);
-			var upgrade = Ui<UpgradeProductItem>("UpgradeProductItem");
-			upgrade.i_tfmGageHolder = Ui("Gage", upgrade.transform).transform;
-			for (int i = 0; i < 6; i++) Ui("Gage" + i, upgrade.i_tfmGageHolder, false);
-			Prefab(upgrade.gameObject);
-
-			var asset = In<TabAsset>(store);
-			(asset.i_objEventProductList = List<EventProductList>(asset)).i_objSource_EventProductItem = bundle;
-			(asset.i_objRegularProductList = List<RegularProductList>(asset)).i_objSource_ProductItem = cash;
-			var booster = In<TabBooster>(store);
-			(booster.i_objUseItemProductList = Ui<RegularProductList>("UseItemList", booster.transform)).i_objSource_ProductItem = single;
-			(booster.i_objDogtoyProductList = Ui<RegularProductList>("DogtoyList", booster.transform)).i_objSource_ProductItem = single;
-			(booster.i_objUpgradeProductList = Ui<RegularProductList>("UpgradeList", booster.transform)).i_objSource_ProductItem = upgrade.gameObject;
-			List<SkipSubMissionProductList>(booster).i_objSource_ProductItem = Prefab(Ui<SkipSubMissionProductItem>("SkipSubMissionProductItem").gameObject);
-			var upgrades = In<TabUpgrade>(store);
-			(upgrades.i_objEventProductList = List<EventProductList>(upgrades)).i_objSource_EventProductItem = bundle;
-			(upgrades.i_objRegularProductList = List<RegularProductList>(upgrades)).i_objSource_ProductItem = upgrade.gameObject;
-			var freeCoin = In<TabFreeCoin>(store);
-			(freeCoin.i_objEarnCoinList = List<EarnCoinList>(freeCoin)).i_objItemSource = Prefab(Ui<EarnCoinItem>("EarnCoinItem").gameObject);
-
-			var storePopup = In<StorePopup>(popups);
-			(storePopup.i_objEventProductList = List<EventProductList>(storePopup)).i_objSource_EventProductItem = bundle;
-			(storePopup.i_objRegularProductList = List<RegularProductList>(storePopup)).i_objSource_ProductItem = cash;
-			var assetStore = In<AssetStore>(popups);
-			(assetStore.i_objRegularProductList = List<RegularProductList>(assetStore)).i_objSource_ProductItem = cash;
-			var runningStore = In<RunningStore>(popups);
-			(runningStore.i_objRunningProductList = List<RunningProductList>(runningStore)).i_objSource_ProductItem = single;
-			var doubleCoin = In<DoubleCoinPopup>(popups);
-			doubleCoin.i_objEventProductItem = EventRow(doubleCoin.transform);
-			var country = In<Country>(popups);
-			var countries = country.i_objCountryList = List<CountryList>(country);
-			countries.i_objCountryItem = Prefab(Ui<CountryItem>("CountryItem").gameObject);
-			countries.i_objCountryListPanel = List<VScrollPanelManager>(countries);
-		}
-
 		static void Permission()
 		{
 			Ui<CheckPermission>("CheckPermission");
@@ -311,6 +260,57 @@ namespace Example
 			var notices = Ui<TopNotificationManager>("TopNotificationManager", popups).transform;
 			foreach (var type in new[] { typeof(MessageBox), typeof(DailyMissionWord), typeof(CompleteDailyMission), typeof(CompleteSubMission), typeof(CompleteMissionSet), typeof(CompleteSubAchievement), typeof(CompleteWeeklyEvent), typeof(ReceiveReward), typeof(WeeklyRankingReward) })
 				Ui(type.Name, notices, false).AddComponent(type);
+		}
+
+		// A bundle row: its item slots sit in its package object.
+		static EventProductItem EventRow(Transform parent)
+		{
+			var row = Ui<EventProductItem>("EventProductItem", parent);
+			row.i_objPackage = Ui("Package", row.transform);
+			row.i_listPackageItem = Enumerable.Range(0, 3).Select(i => Ui<EventProductPackageItem>("Item" + i, row.i_objPackage.transform)).ToList();
+			return row;
+		}
+
+		// The store screens' lists and the row templates they copy (prefab assets); an upgrade row's gauge is its segments.
+		static void StoreLists(Transform store, Transform popups)
+		{
+			T In<T>(Transform parent) where T : Component => parent.GetComponentInChildren<T>(true);
+			T List<T>(Component screen) where T : Component => Ui<T>(typeof(T).Name, screen.transform);
+			var cash = Prefab(Ui<StoreProductItem>("StoreProductItem").gameObject);
+			var single = Prefab(Ui<SingleUseProductItem>("SingleUseProductItem").gameObject);
+			var bundle = Prefab(EventRow(null).gameObject);
+			var upgrade = Ui<UpgradeProductItem>("UpgradeProductItem");
+			upgrade.i_tfmGageHolder = Ui("Gage", upgrade.transform).transform;
+			for (int i = 0; i < 6; i++) Ui("Gage" + i, upgrade.i_tfmGageHolder, false);
+			Prefab(upgrade.gameObject);
+
+			var asset = In<TabAsset>(store);
+			(asset.i_objEventProductList = List<EventProductList>(asset)).i_objSource_EventProductItem = bundle;
+			(asset.i_objRegularProductList = List<RegularProductList>(asset)).i_objSource_ProductItem = cash;
+			var booster = In<TabBooster>(store);
+			(booster.i_objUseItemProductList = Ui<RegularProductList>("UseItemList", booster.transform)).i_objSource_ProductItem = single;
+			(booster.i_objDogtoyProductList = Ui<RegularProductList>("DogtoyList", booster.transform)).i_objSource_ProductItem = single;
+			(booster.i_objUpgradeProductList = Ui<RegularProductList>("UpgradeList", booster.transform)).i_objSource_ProductItem = upgrade.gameObject;
+			List<SkipSubMissionProductList>(booster).i_objSource_ProductItem = Prefab(Ui<SkipSubMissionProductItem>("SkipSubMissionProductItem").gameObject);
+			var upgrades = In<TabUpgrade>(store);
+			(upgrades.i_objEventProductList = List<EventProductList>(upgrades)).i_objSource_EventProductItem = bundle;
+			(upgrades.i_objRegularProductList = List<RegularProductList>(upgrades)).i_objSource_ProductItem = upgrade.gameObject;
+			var freeCoin = In<TabFreeCoin>(store);
+			(freeCoin.i_objEarnCoinList = List<EarnCoinList>(freeCoin)).i_objItemSource = Prefab(Ui<EarnCoinItem>("EarnCoinItem").gameObject);
+
+			var storePopup = In<StorePopup>(popups);
+			(storePopup.i_objEventProductList = List<EventProductList>(storePopup)).i_objSource_EventProductItem = bundle;
+			(storePopup.i_objRegularProductList = List<RegularProductList>(storePopup)).i_objSource_ProductItem = cash;
+			var assetStore = In<AssetStore>(popups);
+			(assetStore.i_objRegularProductList = List<RegularProductList>(assetStore)).i_objSource_ProductItem = cash;
+			var runningStore = In<RunningStore>(popups);
+			(runningStore.i_objRunningProductList = List<RunningProductList>(runningStore)).i_objSource_ProductItem = single;
+			var doubleCoin = In<DoubleCoinPopup>(popups);
+			doubleCoin.i_objEventProductItem = EventRow(doubleCoin.transform);
+			var country = In<Country>(popups);
+			var countries = country.i_objCountryList = List<CountryList>(country);
+			countries.i_objCountryItem = Prefab(Ui<CountryItem>("CountryItem").gameObject);
+			countries.i_objCountryListPanel = List<VScrollPanelManager>(countries);
 		}
 	}
 }
