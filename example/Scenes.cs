@@ -47,7 +47,7 @@ namespace Example
 			Engine.RegisterScene("Main", MainScene);
 			Engine.RegisterScene("Restart", () => Ui<Restart>("Restart"));
 			for (int c = 0; c < 4; c++)
-				for (int k = 0; k < 5; k++) Model("Character/ch" + c + "_" + k, Bones.Split('|'));
+				for (int k = 0; k < 5; k++) Model("Character/ch" + c + "_" + k, Bones.Split('|')).AddComponent<AnimatorProcessor>();
 			for (int v = 0; v < 4; v++) { Model("Wing/wing" + v); Model("Wing/wing" + v + "_ui"); }
 			Model("Toy/T_DOGTOY_BONE", Bones.Split('|'));
 		}
@@ -71,11 +71,12 @@ namespace Example
 			return go;
 		}
 
-		static void Model(string path, params string[] children)
+		static GameObject Model(string path, params string[] children)
 		{
 			var go = Node(path.Substring(path.IndexOf('/') + 1), null, typeof(Animator));
 			foreach (var child in children) Node(child, go.transform);
 			Engine.RegisterPrefab("ArtResources/Prefabs/" + path, go);
+			return go;
 		}
 
 		// An object the scene refers to as a prefab asset (a template for copies).
@@ -130,6 +131,20 @@ namespace Example
 			for (int i = 0; i < 3; i++) Ui<SubMissionItem>("Mission" + i, list.transform).m_SubMissionList = list;
 		}
 
+		// The run's HUD: running-item gauge slots (an icon, a gauge in its frame, the disabled mark, the count), the
+		// starting boosters' grid and button prefab (they slide in from the left edge), the hidden debug buttons.
+		static void RunHud(Transform gameCanvas)
+		{
+			var running = gameCanvas.GetComponentInChildren<Running>(true);
+			var gauges = running.i_objInGameItemList.i_tfmGrid = Ui("Grid", running.i_objInGameItemList.transform).transform;
+			for (int i = 0; i < 5; i++) Ui<InGameItem>("Item" + i, gauges, false).i_imgGauge = Ui<Image>("Gauge", Ui("Frame", gauges.GetChild(i)).transform);
+			var boosters = running.i_objStartingPointItemList;
+			boosters.i_tfmGrid = Ui<GridLayoutGroup>("Grid", boosters.transform).transform;
+			boosters.i_objItem = Prefab(Ui<StartingPointItem>("StartingPointItem").gameObject);
+			(boosters.i_fLeft_X, boosters.i_fRight_X) = (-100, 60);
+			Ui<TestPlay>("TestPlay", gameCanvas, false);
+		}
+
 		static void Permission()
 		{
 			Ui<CheckPermission>("CheckPermission");
@@ -182,7 +197,7 @@ namespace Example
 				node.gameObject.layer = LayerMask.NameToLayer("Ground");
 				node.controls = new[] { Vector3.zero, Vector3.forward * (name == "cave" ? 200 : name == "ground_curved" ? 40.12f : 40) };
 				node.normals = new[] { Vector3.up, Vector3.up };
-				if (!name.StartsWith("tunnel")) continue;
+				if (name != "tunnel_mini 1") continue;  // the tunnel's mouth: one gate a lane, one of them open
 				var gates = node.gameObject.AddComponent<TunnelGatesControler>();
 				gates.i_objClosedGates = Enumerable.Range(0, 3).Select(i => Solid<TomInGameObject>("Gate" + i, node.transform, new Vector3(3, 5, 1)).gameObject).ToArray();
 				for (int i = 0; i < 3; i++) gates.i_objClosedGates[i].transform.localPosition = Vector3.right * (i - 1) * DynamicPlatform.letralLineWidth;
@@ -200,6 +215,9 @@ namespace Example
 				Solid<TomInGameObject>(name, pool, name.StartsWith("Jump") ? new Vector3(3, 1.5f, 1) : name.StartsWith("Long") ? new Vector3(3, 2, 8) : name == "Slope" ? new Vector3(3, 0.2f, 11.2f) : new Vector3(3, 6, 1), name == "Slope").m_type = Enum.Parse<TomInGameObject.TYPE>(name);
 			pool.Find("Slope/Body").localRotation = Quaternion.Euler(-26.6f, 0, 0);
 			pool.Find("Slope/Body").localPosition = new Vector3(0, 2.4f, 0);
+			// A fence drops into place when the runner is 1.5 s away (its trigger animation).
+			pool.Find("Fence3").gameObject.AddComponent<Animator>().AddState("TriggerAt1_5_Fence3");
+			pool.Find("Fence3").gameObject.AddComponent<TriggerAnimation>();
 			foreach (var name in "Bus BusHead BusStatic BusStatic2 Bus.Old Raft".Split(' '))
 			{
 				var bus = Solid<Bus>(name, pool, new Vector3(3, name == "Raft" ? 1 : Bus.carHeight, Bus.carLength), true);
@@ -237,6 +255,9 @@ namespace Example
 			gold.m_effectParent = Node("CoinCounter", gold.transform).transform;
 			gold.m_effectParent.localPosition = new Vector3(2, 5, 0);
 			Node("DynamicPlatform", null, typeof(DynamicPlatform), typeof(PlatformBuilder));
+			var hill = Node("FarAwayHill", null, typeof(MeshRenderer), typeof(FarAwayObject)).GetComponent<FarAwayObject>();
+			hill.transform.localPosition = new Vector3(0, 40, 300);
+			hill.m_alphaCurve = new AnimationCurve(new Keyframe(0, 0), new Keyframe(0.2f, 1), new Keyframe(0.8f, 1), new Keyframe(1, 0));
 			var sound = Ui<SoundManager>("SoundManager");
 			sound.characters = Enumerable.Range(0, 4).Select(i => Ui<TomCharacterSound>("Character" + i, sound.transform)).ToArray();
 			sound.i_aclipEffect = Enum.GetNames(typeof(SoundManager.EFFECT)).Select(name => Resources.Load<AudioClip>("Sound/" + name)).ToArray();
@@ -267,17 +288,8 @@ namespace Example
 			var gameUi = Ui<GameUIManager>("GameUIManager");
 			gameUi.i_cvsGame = Ui("GameCanvas");
 			var gameCanvas = gameUi.i_cvsGame.transform;
-			var running = Ui<Running>("Running", gameCanvas);
-			Panel(running, "i_objRunningUI");
-			// Running-item gauges: slots with an icon, a gauge in its frame, the disabled mark and the count.
-			var gauges = running.i_objInGameItemList.i_tfmGrid = Ui("Grid", running.i_objInGameItemList.transform).transform;
-			for (int i = 0; i < 5; i++) Ui<InGameItem>("Item" + i, gauges, false).i_imgGauge = Ui<Image>("Gauge", Ui("Frame", gauges.GetChild(i)).transform);
-			// Starting boosters: one button each, made from the prefab into a grid; they slide in from the left edge.
-			var boosters = running.i_objStartingPointItemList;
-			boosters.i_tfmGrid = Ui<GridLayoutGroup>("Grid", boosters.transform).transform;
-			boosters.i_objItem = Prefab(Ui<StartingPointItem>("StartingPointItem").gameObject);
-			(boosters.i_fLeft_X, boosters.i_fRight_X) = (-100, 60);
-			Ui<TestPlay>("TestPlay", gameCanvas, false);  // the hidden debug buttons (ride, item, coin, letter, weekly item)
+			Panel(Ui<Running>("Running", gameCanvas), "i_objRunningUI");
+			RunHud(gameCanvas);
 			Ui<Continue>("Continue", gameCanvas);
 			Panel(Ui<tangent.tomrun.ui.game.pause.Pause>("Pause", gameCanvas), "i_objPauseUI");
 			Ui<tangent.tomrun.ui.game.countdown.Countdown>("Countdown", gameCanvas);

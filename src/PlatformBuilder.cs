@@ -314,7 +314,7 @@ public class PlatformBuilder : MonoBehaviour
 
 
             // 터널시작플렛폼은 다른 패턴보다 우선 적용
-            if (tunnelStart)
+            if (tunnelStart && justChanged)
             {
                 patternName = p.name;
                 obstacleQueue.Clear();
@@ -332,7 +332,7 @@ public class PlatformBuilder : MonoBehaviour
             if (PlatformDataLoader.Instance != null)
             {
                 PlatformDataLoader.Row[] rows;
-                if (tunnelStart == true)
+                if (patternName == p.name)
                 {
                     rows = PlatformDataLoader.Instance.GetPattern(patternName);
 

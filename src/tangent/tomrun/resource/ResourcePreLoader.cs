@@ -286,9 +286,8 @@ namespace tangent.tomrun.resource
 			var toyDataList = ToyDataManager.Instance.GetToyDataList();
 			foreach (var data in toyDataList)
 			{
-				// Toy keys are the data key as a string and must match a name returned by
-				// GetToyPrefabNameList, or the indexer throws.
-				GameObject prefabToyModel = m_prefabToyModelList[data.Key.ToString()];
+				// Keyed by prefab name, as the prefabs were loaded and as ResourceManager looks them up.
+				GameObject prefabToyModel = m_prefabToyModelList[data.Value.PrefabName];
 				if (prefabToyModel != null)
 				{
 					//not in lobby use 
@@ -297,7 +296,7 @@ namespace tangent.tomrun.resource
 					objInstance.SetActive(false);
 					objInstance.transform.parent = tfmParent;
 
-					m_dicToyModel_InGame[data.Key.ToString()] = objInstance;
+					m_dicToyModel_InGame[data.Value.PrefabName] = objInstance;
 				}
 
 				yield return null;
