@@ -151,5 +151,190 @@ namespace TomRun.Tests
 			Assert.InRange(head.GetPlatformPos().z, target.z - 1.5f, target.z + 1.5f);
 			Assert.Equal((1f, head.GetPlatformPos().z + Bus.carLength), (line[2].GetPlatformPos().x, line[2].GetPlatformPos().z));
 		}
+
+		[Theory]
+		[InlineData("Coin")]
+		[InlineData("BigCoin")]
+		[InlineData("Magnet")]
+		[InlineData("Shoes")]
+		[InlineData("Jetpack")]
+		[InlineData("RandomBox")]
+		[InlineData("Spring")]
+		[InlineData("DailyItem")]
+		[InlineData("WeeklyItem")]
+		[InlineData("CashItem")]
+		[InlineData("DoubleScore")]
+		public void A_pickup_in_the_runners_lane_pays(string code)
+		{
+			StartRun();
+			var item = (TomInGameItem)Place(code, 6);
+			Assert.True(RunUntil(() => !item.IsActiveItem, 20));
+			Engine.RunFrames(3);
+			Assert.False(item.gameObject.activeSelf);
+			float jetpackY = TomInGameConfig.config.jetpackJumpHeight;
+			Assert.True(code switch
+			{
+				"Coin" or "BigCoin" => Data.Coin == 1,
+				"Magnet" => GameDataManager.Instance.RunningItemValidity((int)ITEM_PREDEFINED_ID.MAGNET) && Gauges.Contains((int)ITEM_PREDEFINED_ID.MAGNET),
+				"Shoes" => Runner.m_movingType == TomRunnerController.MOVING_TYPE.SHOES && Gauges.Contains((int)ITEMS.BIGFOOT),
+				"Jetpack" => Runner.m_movingType == TomRunnerController.MOVING_TYPE.JETPACK && Gauges.Contains((int)ITEMS.INFINITY)
+					&& TomInGameItem.m_items.Count(i => i.m_type == TomInGameObject.TYPE.Coin && i.GetPlatformPos().y == jetpackY) > 10,
+				"RandomBox" => MysteryBoxManager.Instance.PopMysteryBox() != null,
+				"Spring" => Runner.GetJumpType() == TomRunnerController.JUMPTYPE.POGO && TomInGameItem.m_items.Count(i => i.m_type == TomInGameObject.TYPE.Coin && i.GetPlatformPos().y > 2) > 10,
+				"DailyItem" => DailyMissionDataManager.Instance.ObtainLetterCount == 1,
+				"WeeklyItem" => WeeklyEventManager.Instance.ObtainItemCount == 1,
+				"DoubleScore" => Data.ScoreMultiplier == 2 && Gauges.Contains((int)ITEM_PREDEFINED_ID.DOUBLE_COIN),
+				_ => true,
+			});
+			Assert.Empty(Exceptions);
+		}
+
+		[Fact]
+		public void A_magnet_pulls_coins_counts_its_mission_shows_its_gauge_and_expires()
+		{
+			// A player on the second mission set: roll, get a magnet in a run, score.
+			PlayerPrefs.SetString("FirstRun", "1");
+			PlayerPrefs.SetString("MissionProgress", "1,2,0,0,0");
+			StartRun();
+			var missions = MissionManager.Instance.CurrentMissionSet.MissionList;
+			Place("Magnet", 6);
+			var coin = (TomInGameItem)Place("Coin", 14, -1);
+			Assert.True(RunUntil(() => Gauges.Contains((int)ITEM_PREDEFINED_ID.MAGNET), 20));
+			Assert.Contains(Object.FindObjectsOfType<TomInGameEffect>(), e => e.name.StartsWith("FX_Magnet"));
+			Assert.True(RunUntil(() => !coin.IsActiveItem, 30));
+			Assert.Equal(0, Runner.GetPlatformPos().x);
+			Run("key DownArrow");
+			Assert.Equal((1L, 1L), (missions[0].ProgressCount, missions[1].ProgressCount));
+
+			(HostSettings.FrameTime, TomInGameConfig.config.goldPocketPercent) = (0.1f, 0);
+			Runner.SetInvicible(1000);
+			float duration = GameDataManager.Instance.GetInstantItemDuration((int)ITEM_PREDEFINED_ID.MAGNET);
+			Assert.False(RunUntil(() => !GameDataManager.Instance.RunningItemValidity((int)ITEM_PREDEFINED_ID.MAGNET), (int)(duration * 10) - 10));
+			Assert.True(RunUntil(() => !GameDataManager.Instance.RunningItemValidity((int)ITEM_PREDEFINED_ID.MAGNET), 20));
+			Engine.Frame();
+			Assert.Empty(Gauges);
+			Assert.DoesNotContain(Object.FindObjectsOfType<TomInGameEffect>(), e => e.name.StartsWith("FX_Magnet"));
+		}
+
+		[Fact]
+		public void A_gold_pocket_pays_a_coin_a_tap_then_its_end_burst_and_the_run_goes_on()
+		{
+			StartRun();
+			Runner.SetInvicible(100);
+			Place("GoldPocket", 6);
+			Assert.True(RunUntil(() => Runner.IsGoldPocket, 20));
+			long start = Data.Coin;
+			for (int i = 0; i < 5; i++)
+			{
+				Run("tap");
+				Engine.RunFrames(3);
+			}
+			Assert.Equal(1 + 5, Object.FindObjectsOfType<GoldPocketCoin>().Length);
+			Assert.True(RunUntil(() => !Runner.IsGoldPocket, 150));
+			long tapped = Data.Coin - start;
+			Assert.True(tapped >= 5);
+			Assert.True(RunUntil(() => Data.Coin - start >= tapped + TomInGameConfig.config.goldPocketCoin, 90));
+			Assert.True(Runner.running && Runner.m_movingType == TomRunnerController.MOVING_TYPE.FOOT);
+			Assert.True(RunTo(Z + 10));
+		}
+
+		[Fact]
+		public void Starting_boosters_each_take_one_from_the_inventory_and_start_the_run_boosted()
+		{
+			BootToLobby();
+			var boosters = new[] { ITEM_PREDEFINED_ID.T_2X_OBTAIN_START, ITEM_PREDEFINED_ID.T_MEGA_HEAD_START, ITEM_PREDEFINED_ID.T_RIDE_TIME_BOOSTER, ITEM_PREDEFINED_ID.T_RIDE_COOLTIME_REDUCER };
+			foreach (var id in boosters) Inventory.Instance.AddItem(id, 2);
+			Run("call LobbyUIManager.OnClick_StartGame");
+			Assert.True(RunUntil(() => Runner.running, 60));
+			Assert.Equal(4, Object.FindObjectsOfType<StartingPointItem>().Length);
+			for (int i = 0; i < 4; i++) Run($"call StartingPointItem[{i}].OnClick_Use");
+			Run("call StartingPointItem[1].OnClick_Use");
+			Assert.Equal(new long[] { 1, 0, 1, 1 }, boosters.Select(id => Inventory.Instance.GetItemCount(id)));
+			Assert.Equal((2L, 35f, 1.5f), (Data.ScoreMultiplier, Data.RideTime, Data.RideCooltime));
+
+			// Two mega head starts: a jetpack for the base time plus the delta, with a coin trail at its height.
+			Assert.Equal(TomRunnerController.MOVING_TYPE.JETPACK, Runner.m_movingType);
+			Assert.Contains(TomInGameItem.m_items, i => i.m_type == TomInGameObject.TYPE.Coin && i.GetPlatformPos().y == TomInGameConfig.config.jetpackJumpHeight);
+			float seconds = EtcConfigManager.Instance.GetFloat("MegaHeadStartDuration_Base") + EtcConfigManager.Instance.GetFloat("MegaHeadStartDuration_Delta");
+			Assert.False(RunUntil(() => Runner.m_movingType != TomRunnerController.MOVING_TYPE.JETPACK, (int)(seconds * 30) - 3));
+			Assert.True(RunUntil(() => Runner.m_movingType != TomRunnerController.MOVING_TYPE.JETPACK, 6));
+		}
+
+		[Fact]
+		public void A_side_hit_bounces_back_a_lane_and_a_head_on_hit_kills_and_opens_the_continue_panel()
+		{
+			StartRun();
+			ParkBus(3, 1);
+			Run("key RightArrow");
+			Assert.True(RunUntil(() => Runner.GetPlatformPos().x > 0.3f, 10));
+			Assert.True(RunUntil(() => Runner.GetPlatformPos().x == 0, 20));
+			Assert.False(Runner.isDead);
+
+			var bus = ParkBus(12, 0);
+			Assert.True(RunUntil(() => Runner.isDead, 30));
+			Assert.True(Live<Continue>().gameObject.activeSelf);
+			Assert.Equal(RunningData.State.DEAD, Data.CurrentState);
+			Engine.RunFrames(30);
+			Assert.InRange(bus.GetPlatformPos().z - Bus.carLength / 2 - Z, 0, 2);
+		}
+
+		[Fact]
+		public void Continuing_with_peanuts_revives_the_runner_unhurt_for_a_while_at_a_rising_price()
+		{
+			StartRun();
+			Inventory.Instance.AddItem(ITEM_PREDEFINED_ID.PEANUT, 3);
+			ParkBus(12, 0);
+			Assert.True(RunUntil(() => Runner.isDead, 30));
+			Assert.Equal("x1", Live<Continue>().i_txtCost.text);
+			Run("call Continue.OnClick_SaveMe");
+			Assert.Equal(2, Inventory.Instance.GetItemCount(ITEM_PREDEFINED_ID.PEANUT));
+			Assert.False(Live<Continue>().gameObject.activeSelf);
+			Assert.True(RunUntil(() => Runner.running, 20));
+
+			ParkBus(8, 0);
+			Assert.True(RunTo(Z + 20));
+			Engine.RunFrames(60);
+			ParkBus(12, 0);
+			Assert.True(RunUntil(() => Runner.isDead, 30));
+			Assert.Equal("x2", Live<Continue>().i_txtCost.text);
+		}
+
+		[Fact]
+		public void Lanes_stop_at_the_edges_and_a_jump_pressed_just_before_landing_is_kept()
+		{
+			StartRun();
+			var lanes = new[] { -1, -1, 1, 1, 1, 1, -1 }.Select(step =>
+			{
+				if (step < 0) Runner.Left(); else Runner.Right();
+				Engine.RunFrames(7);
+				return Runner.GetPlatformPos().x;
+			});
+			Assert.Equal(new[] { -1f, -1, 0, 1, 1, 1, 0 }, lanes);
+
+			Runner.Up();
+			Assert.True(RunUntil(() => Runner.isGoingDown, 20));
+			Runner.Up();
+			Assert.True(RunUntil(() => Runner.isGrounded, 20));
+			Engine.RunFrames(2);
+			Assert.Equal(TomRunnerController.JUMPTYPE.NONE, Runner.GetJumpType());
+
+			Runner.Up();
+			Assert.True(RunUntil(() => Runner.isGoingDown && Runner.GetPlatformPos().y < 0.8f, 30));
+			Runner.Up();
+			Assert.True(RunUntil(() => Runner.isGrounded, 5));
+			Engine.RunFrames(2);
+			Assert.Equal(TomRunnerController.JUMPTYPE.NORMAL, Runner.GetJumpType());
+		}
+
+		[Fact]
+		public void Patterns_get_harder_with_run_time()
+		{
+			BootToLobby();
+			var game = (TomInGameManager)InGameManager.Instance;
+			var config = TomInGameConfig.config;
+			var times = new[] { config.easyPatternTime - 0.1f, config.easyPatternTime, config.normalPatternTime - 0.1f, config.normalPatternTime, config.hardPatternTime, 1000 };
+			Assert.Equal(new[] { DynamicPlatform.PatternType.Start, DynamicPlatform.PatternType.Easy, DynamicPlatform.PatternType.Easy, DynamicPlatform.PatternType.Normal, DynamicPlatform.PatternType.Hard, DynamicPlatform.PatternType.Hard },
+				times.Select(t => { game.m_StartGameTime = t; DynamicPlatform.Instance.CheckPattern(); return DynamicPlatform.Instance.m_PatternType; }));
+		}
 	}
 }
