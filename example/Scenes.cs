@@ -133,10 +133,11 @@ namespace Example
 
 		// The run's HUD: running-item gauge slots (an icon, a gauge in its frame, the disabled mark, the count), the
 		// starting boosters' grid and button prefab (they slide in from the left edge), the hidden debug buttons.
+		// (Two grids, so the scene fill gives neither to another screen's grid field.)
 		static void RunHud(Transform gameCanvas)
 		{
 			var running = gameCanvas.GetComponentInChildren<Running>(true);
-			var gauges = running.i_objInGameItemList.i_tfmGrid = Ui("Grid", running.i_objInGameItemList.transform).transform;
+			var gauges = running.i_objInGameItemList.i_tfmGrid = Ui<GridLayoutGroup>("Grid", running.i_objInGameItemList.transform).transform;
 			for (int i = 0; i < 5; i++) Ui<InGameItem>("Item" + i, gauges, false).i_imgGauge = Ui<Image>("Gauge", Ui("Frame", gauges.GetChild(i)).transform);
 			var boosters = running.i_objStartingPointItemList;
 			boosters.i_tfmGrid = Ui<GridLayoutGroup>("Grid", boosters.transform).transform;
