@@ -120,7 +120,11 @@ namespace Example
 			if (InGameManager.Instance)
 				output.Write($", state {InGameManager.Instance.GetState()}, coins {Inventory.Instance.GetItemCount(ITEM_PREDEFINED_ID.COIN)}, peanuts {Inventory.Instance.GetItemCount(ITEM_PREDEFINED_ID.PEANUT)}");
 			if (InGameManager.Instance && InGameManager.Instance.GetState() == InGameManager.STATE.PLAYING && Find(nameof(TomRunnerController)) is TomRunnerController runner)
-				output.Write($", runner at {runner.GetPlatformPos()} (lane, height, distance) {(runner.isDead ? "dead" : runner.running ? "running" : "waiting")} {runner.m_movingType} {runner.GetJumpType()}");
+			{
+				output.Write($", runner at {runner.GetPlatformPos()} (lane, height, distance) {(runner.isDead ? "dead" : runner.running ? "running" : "waiting")} {runner.m_movingType} {runner.GetJumpType()}, {DynamicPlatform.Instance.m_PatternType} track ahead:");
+				for (float z = runner.GetPlatformPos().z, d = 0; d < 35 && DynamicPlatform.Instance.GetPlatformObject(z + d) is PlatformBuilder.PlatformObject row; d = row.m_z - z + 0.1f)
+					output.Write($" +{row.m_z - z:0} [{string.Join("|", row.m_objectsName)}]");
+			}
 			output.WriteLine();
 			foreach (var url in Engine.OpenedUrls) output.WriteLine("opened " + url);
 			foreach (var text in Engine.RootObjects().SelectMany(root => root.GetComponentsInChildren<Text>()).Where(t => t.text != ""))

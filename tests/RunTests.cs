@@ -336,5 +336,21 @@ namespace TomRun.Tests
 			Assert.Equal(new[] { DynamicPlatform.PatternType.Start, DynamicPlatform.PatternType.Easy, DynamicPlatform.PatternType.Easy, DynamicPlatform.PatternType.Normal, DynamicPlatform.PatternType.Hard, DynamicPlatform.PatternType.Hard },
 				times.Select(t => { game.m_StartGameTime = t; DynamicPlatform.Instance.CheckPattern(); return DynamicPlatform.Instance.m_PatternType; }));
 		}
+
+		[Fact]
+		public void A_rewarded_video_on_the_continue_panel_gives_the_peanut_to_continue_with()
+		{
+			(HostSettings.Internet, HostSettings.AdAvailable, HostSettings.AdRewarded) = (true, true, true);
+			StartRun();
+			ParkBus(12, 0);
+			Assert.True(RunUntil(() => Runner.isDead, 30));
+			Run("call Continue.OnClick_AdRewardVideo");
+			Assert.True(RunUntil(() => Live<tangent.tomrun.ui.popup.ADRewardPopup>().gameObject.activeSelf, 30));
+			Run("call ADRewardPopup.OnClick_Tap");
+			Assert.Equal("1", Live<Continue>().i_txtRemainKey.text);
+			Run("call Continue.OnClick_SaveMe");
+			Assert.True(RunUntil(() => Runner.running, 20));
+			Assert.Equal(0, Inventory.Instance.GetItemCount(ITEM_PREDEFINED_ID.PEANUT));
+		}
 	}
 }

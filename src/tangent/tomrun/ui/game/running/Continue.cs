@@ -285,8 +285,10 @@ namespace tangent.tomrun.ui.game.running
 
                     PopupManager.Instance.i_objADRewardPopup.Open(id, long.Parse(configValues[1]), () => {
                         // The clock resumes only after the reward popup closes, not when the ad
-                        // ends.
+                        // ends, with the panel showing the rewarded balance.
                         m_bViewAD = false;
+                        StopCoroutine("PlayClock");
+                        Reset(Inventory.Instance.GetItemCount(ITEM_PREDEFINED_ID.PEANUT), GameDataManager.Instance.RunningData.KeyForContinue, m_fInhibitBackButtonTime);
                     });
 
                 } else
