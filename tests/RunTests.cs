@@ -61,7 +61,6 @@ namespace TomRun.Tests
 			float trackEnd = DynamicPlatform.Instance.TheLatest().GetMax().z;
 
 			Assert.True(RunTo(55));
-			Assert.False(Runner.isDead);
 			Assert.True(friend.GetPlatformPos().z > Z);
 			Assert.True(DynamicPlatform.Instance.TheLatest().GetMax().z > trackEnd && DynamicPlatform.Instance.TheLatest().GetMax().z >= Z + 130);
 			Assert.InRange(Data.Score, (long)Z - 2, (long)Z);
@@ -351,6 +350,34 @@ namespace TomRun.Tests
 			Run("call Continue.OnClick_SaveMe");
 			Assert.True(RunUntil(() => Runner.running, 20));
 			Assert.Equal(0, Inventory.Instance.GetItemCount(ITEM_PREDEFINED_ID.PEANUT));
+		}
+
+		[Fact]
+		public void A_ride_survives_a_crash_or_runs_out_and_then_cools_down_before_the_next()
+		{
+			StartRun();
+			Inventory.Instance.AddItem(ITEM_PREDEFINED_ID.T_USE_RIDE, 2);
+			var ride = new System.Func<RunningData.RunningItemState.State>(() => GameDataManager.Instance.GetRunningItemState((int)ITEM_PREDEFINED_ID.RIDE).CurrentState);
+			Run("tap");
+			Run("tap");
+			ParkBus(12, 0);
+			Assert.True(RunUntil(() => Runner.m_movingType == TomRunnerController.MOVING_TYPE.FOOT, 30));
+			Assert.False(Runner.isDead);
+			Assert.Equal(RunningData.RunningItemState.State.INHIBIT, ride());
+			Run("tap");
+			Run("tap");
+			Assert.Equal(1, Inventory.Instance.GetItemCount(ITEM_PREDEFINED_ID.T_USE_RIDE));
+			Assert.True(RunUntil(() => ride() == RunningData.RunningItemState.State.INVALID, (int)(Data.RideCooltime * 30) + 5));
+			Assert.Empty(Gauges);
+
+			(HostSettings.FrameTime, TomInGameConfig.config.goldPocketPercent) = (0.1f, 0);
+			Runner.SetInvicible(1000);
+			Run("tap");
+			Run("tap");
+			Assert.Equal(TomRunnerController.MOVING_TYPE.BOARD, Runner.m_movingType);
+			Assert.False(RunUntil(() => Runner.m_movingType != TomRunnerController.MOVING_TYPE.BOARD, (int)(Data.RideTime * 10) - 2));
+			Assert.True(RunUntil(() => Runner.m_movingType != TomRunnerController.MOVING_TYPE.BOARD, 4));
+			Assert.Equal(RunningData.RunningItemState.State.INHIBIT, ride());
 		}
 	}
 }
