@@ -117,6 +117,9 @@ namespace Example
 				output.Write($", state {InGameManager.Instance.GetState()}, coins {Inventory.Instance.GetItemCount(ITEM_PREDEFINED_ID.COIN)}, peanuts {Inventory.Instance.GetItemCount(ITEM_PREDEFINED_ID.PEANUT)}");
 			output.WriteLine();
 			foreach (var url in Engine.OpenedUrls) output.WriteLine("opened " + url);
+			foreach (var ad in GoogleMobileAds.Api.MobileAds.Shown) output.WriteLine("ad shown: " + ad);
+			if (Social.Active is GooglePlayGames.PlayGamesPlatform games)
+				output.WriteLine($"platform: signed in {games.localUser.authenticated}, progress [{string.Join(" ", games.Progress)}], scores [{string.Join(" ", games.Scores)}], shown [{string.Join(" ", games.ShownUI)}]");
 			foreach (var text in Engine.RootObjects().SelectMany(root => root.GetComponentsInChildren<Text>()).Where(t => t.text != ""))
 				output.WriteLine(Path(text.transform) + ": " + text.text.Replace("\n", " / "));
 		}

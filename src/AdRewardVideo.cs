@@ -49,7 +49,6 @@ public class AdRewardVideo : MonoBehaviour
 			TLog.Log("RewardBaseVideoAd.OnEnable:"+rewardVideo.IsLoaded());
 			rewardVideo.OnAdClosed += Close;
 			rewardVideo.OnAdRewarded += Rewarded;
-			rewardVideo.OnAdFailedToLoad += Close;
 		}
 		rewardVideo.Show();
 	}
@@ -57,12 +56,14 @@ public class AdRewardVideo : MonoBehaviour
 	IEnumerator ShowWhenReady(){
 		// Does nothing until Prepare has run at least once.
 		if (rewardVideo != null){
+			// Hooked before loading, so a failed load closes (no reward) and ends the wait.
+			rewardVideo.OnAdFailedToLoad += Close;
 			//미리 load하지 않은 경우 load할때까지 대기
 			if (!rewardVideo.IsLoaded()) Prepare();
-			while (!rewardVideo.IsLoaded()){
+			while (m_CallBack != null && !rewardVideo.IsLoaded()){
 				yield return null;
 			}
-			Show();
+			if (m_CallBack != null) Show();
 		}
 	}
 	public void ShowIfPossible(System.Action<bool> callback){

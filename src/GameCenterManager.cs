@@ -278,7 +278,9 @@ public class GameCenterManager : MonoBehaviour
 
     private void SavedGameLoaded(SavedGameRequestStatus status, byte[] loadData)
     {
-        if (status == SavedGameRequestStatus.Success)
+        // A game never saved opens as an empty snapshot: no data, as on iOS.
+        bool bLoaded = status == SavedGameRequestStatus.Success && loadData.Length > 0;
+        if (bLoaded)
         {
             string load = Encoding.UTF8.GetString(loadData);
 
@@ -288,7 +290,7 @@ public class GameCenterManager : MonoBehaviour
         }
 
         if (m_callBack != null)
-            m_callBack(status == SavedGameRequestStatus.Success);
+            m_callBack(bLoaded);
     }
 
     public System.Action<SavedGameRequestStatus, byte[]> OnSavedGameDataReadComplete;

@@ -94,9 +94,9 @@ public class Tangent_MoreGameIcon : UIMoreGameIcon_UGUI
         if (!string.IsNullOrEmpty(www.error))
         {
             UnityEngine.Debug.Log(www.error);
-            // On error this is invoked without a null check, so callers must pass downResult;
-            // execution then still falls through to the texture check.
+            // On error this is invoked without a null check, so callers must pass downResult.
             downResult(false);
+            yield break;
         }
 
         if (www.texture != null)

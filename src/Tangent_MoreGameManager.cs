@@ -94,7 +94,7 @@ public class Tangent_MoreGameManager : UIMoreGameIcon_UGUI, tangent.tomrun.ui.Ba
                         }
 
                         if (CheckDenyApp())
-                            curStep++;
+                            FailProcess();
                         else
                             LoadWebImage();
                     break;
@@ -225,7 +225,7 @@ public class Tangent_MoreGameManager : UIMoreGameIcon_UGUI, tangent.tomrun.ui.Ba
 #elif UNITY_IOS && !UNITY_EDITOR
             ALLOWED_CONTRY_CODE = jsonDataInfo.PACKAGE[index].IOS_ALLOW_CONTRY_CODE;
             DENIED_CONTRY_CODE = jsonDataInfo.PACKAGE[index].IOS_DENY_CONTRY_CODE;
-#elif UNITY_EDITOR
+#else
             ALLOWED_CONTRY_CODE = jsonDataInfo.PACKAGE[index].AOS_ALLOW_CONTRY_CODE;
             DENIED_CONTRY_CODE = jsonDataInfo.PACKAGE[index].AOS_DENY_CONTRY_CODE;
 #endif
@@ -313,6 +313,7 @@ public class Tangent_MoreGameManager : UIMoreGameIcon_UGUI, tangent.tomrun.ui.Ba
         {
             UnityEngine.Debug.Log(www.error);
             downResult(false);
+            yield break;
         }
 
         if (www.texture != null)
@@ -346,7 +347,7 @@ public class Tangent_MoreGameManager : UIMoreGameIcon_UGUI, tangent.tomrun.ui.Ba
         packageID = AOSID;
 #elif UNITY_IOS && !UNITY_EDITOR
         packageID = IOSID;
-#elif UNITY_EDITOR
+#else
         packageID = AOSID;
 #endif
         string[] tokens = jsonDataInfo.DENY_APPID.Split(new char[] { '|' });

@@ -1,10 +1,13 @@
-// Stand-in for the Google Mobile Ads plug-in (GoogleMobileAds.Api): no network; an ad loads only when StandIn.HostSettings.AdAvailable, a rewarded video rewards only when AdRewarded.
+// Stand-in for the Google Mobile Ads plug-in (GoogleMobileAds.Api): no network; an ad loads only when StandIn.HostSettings.AdAvailable, a rewarded video rewards only when AdRewarded; shown ads are recorded.
 using System;
+using System.Collections.Generic;
 
 namespace GoogleMobileAds.Api
 {
 	public class MobileAds
 	{
+		public static readonly List<string> Shown = new List<string>();  // "interstitial" / "rewarded", as the user saw them
+
 		public static void Initialize(string appId) { }
 	}
 
@@ -56,6 +59,7 @@ namespace GoogleMobileAds.Api
 		{
 			if (!m_Loaded) return;
 			m_Loaded = false;
+			MobileAds.Shown.Add("interstitial");
 			OnAdOpening?.Invoke(this, EventArgs.Empty);
 			OnAdClosed?.Invoke(this, EventArgs.Empty);
 		}
@@ -92,6 +96,7 @@ namespace GoogleMobileAds.Api
 		{
 			if (!m_Loaded) return;
 			m_Loaded = false;
+			MobileAds.Shown.Add("rewarded");
 			OnAdOpening?.Invoke(this, EventArgs.Empty);
 			if (StandIn.HostSettings.AdRewarded) OnAdRewarded?.Invoke(this, new Reward { Type = "reward", Amount = 1 });
 			OnAdClosed?.Invoke(this, EventArgs.Empty);

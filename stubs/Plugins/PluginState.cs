@@ -9,6 +9,7 @@ namespace StandIn
 			UnityEngine.Purchasing.StandInStore.s_PaidAnswers = 0;
 			UnityEngine.Purchasing.StandInStore.s_PaidReceipts.Clear();
 			GoogleMobileAds.Api.RewardBasedVideoAd.s_Instance = new GoogleMobileAds.Api.RewardBasedVideoAd();
+			GoogleMobileAds.Api.MobileAds.Shown.Clear();
 			GooglePlayGames.PlayGamesPlatform.sInstance = null;
 			if (UnityEngine.Social.Active is GooglePlayGames.PlayGamesPlatform) UnityEngine.Social.Active = new UnityEngine.SocialPlatforms.Local();
 			Firebase.Analytics.FirebaseAnalytics.LoggedEvents.Clear();

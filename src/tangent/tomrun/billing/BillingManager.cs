@@ -334,6 +334,10 @@ namespace tangent.tomrun.billing
 			{
 				m_appleExtensins.RestoreTransactions(OnTransactionsRestored);	// restore Purchases
 			}
+			else
+			{
+				OnTransactionsRestored(false);
+			}
 		}
 
 		void OnTransactionsRestored(bool success)

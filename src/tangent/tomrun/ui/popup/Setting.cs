@@ -163,8 +163,6 @@ namespace tangent.tomrun.ui.popup
             {
                 if (result == ConfirmPopup.RESULT.OK)
                 {
-                    SharedData.Instance.isCloudLoad = true;
-
                     GameCenterManager.Instance.SaveAndLoadData(false, delegate (bool isSuccess)
                     {
                         PopupManager.Instance.i_objLoadingIndicator.Close();
@@ -172,6 +170,7 @@ namespace tangent.tomrun.ui.popup
                         string msg = string.Empty;
                         if (isSuccess == true)
                         {
+                            SharedData.Instance.isCloudLoad = true;
                             msg = LocalizationManager.Instance.GetPhrase("UI", "NOTIFY_CLOUD_LOAD_SUCCESS").Text;
                         }
                         else

@@ -1,0 +1,337 @@
+// Platform services through their stand-ins: billing, ads, sign-in, cloud save, achievements, more games, permission, network time.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
+using GoogleMobileAds.Api;
+using GooglePlayGames;
+using JsonFx.Json;
+using StandIn;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using Xunit;
+using tangent.tomrun.data;
+using tangent.tomrun.item;
+using tangent.tomrun.loading;
+using tangent.tomrun.ui.popup;
+using tangent.tomrun.www;
+
+namespace TomRun.Tests
+{
+	public class PlatformTests : GameTest
+	{
+		static long Coins => Inventory.Instance.GetItemCount(ITEM_PREDEFINED_ID.COIN);
+		static bool Waiting => PopupManager.Instance.i_objLoadingIndicator.gameObject.activeSelf;
+
+		// A web server on 127.0.0.1 (a free port) that gets every request of the game; answer gives the body.
+		static HttpListener Serve(Func<HttpListenerContext, byte[]> answer)
+		{
+			var probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			HostSettings.ServerUrl = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			var server = new HttpListener { Prefixes = { HostSettings.ServerUrl + "/" } };
+			server.Start();
+			Task.Run(() =>
+			{
+				while (server.IsListening)
+				{
+					var context = server.GetContext();
+					context.Response.OutputStream.Write(answer(context));
+					context.Response.Close();
+				}
+			});
+			return server;
+		}
+
+		// The more-games list (null: none) and its images, but for the missing ones.
+		static HttpListener ServeMoreGames(string list, string missingImage = "none")
+		{
+			HostSettings.Internet = true;
+			byte[] png = new Texture2D(2, 2).EncodeToPNG();
+			return Serve(c =>
+			{
+				bool json = c.Request.Url.AbsolutePath.EndsWith(".json");
+				if (json ? list == null : c.Request.Url.AbsolutePath.Contains(missingImage)) c.Response.StatusCode = 404;
+				return c.Response.StatusCode == 404 ? new byte[0] : json ? Encoding.UTF8.GetBytes(list) : png;
+			});
+		}
+
+		static string MoreList(string deny = "com.other") => "{\"DENY_APPID\":\"" + deny + "\",\"RATE\":100,"
+			+ string.Join(",", Enum.GetNames(typeof(Tangent_MoreGameManager.Key)).Select(k => $"\"{k}\":\"http://cdn.example/i/{k}\""))
+			+ ",\"PACKAGE\":[" + Package("com.kr", allow: "kr") + "," + Package("com.notus", deny: "us|jp") + "," + Package("com.us", allow: "ca|us") + "," + Package("com.velrovo.puppy") + "]}";
+
+		static string Package(string id, string allow = "", string deny = "") =>
+			$"{{\"AOS_PACKAGE\":\"{id}\",\"AOS_ALLOW_CONTRY_CODE\":\"{allow}\",\"AOS_DENY_CONTRY_CODE\":\"{deny}\",\"IMG_URL\":\"http://cdn.example/i/{id}\"}}";
+
+		static string[] IconGames => Enumerable.Range(0, 3).Select(i => Live<Tangent_MoreGameIcon>(i)?.m_packageInfo.AOS_PACKAGE).Where(p => p != null).OrderBy(p => p).ToArray();
+
+		static List<BUY_RESULT_TYPE> Buy(int productId)
+		{
+			var results = new List<BUY_RESULT_TYPE>();
+			ProductDataManager.Instance.Buy(ProductDataManager.Instance.GetById(productId), results.Add);
+			return results;
+		}
+
+		[Fact]
+		public void Coins_bought_from_the_not_enough_coins_popup_come_only_with_a_paid_answer()
+		{
+			HostSettings.Internet = true;
+			BootToLobby();
+			Run("call SubMissionItem[0].OnClick_Purchase");
+			Assert.Contains("Buy 1000 coins for $0.99", Screen);
+			Run("call NotEnoughAsset.OnClick_Buy");
+			Assert.Equal(0, Coins);
+
+			Run("call SubMissionItem[0].OnClick_Purchase");
+			StandInStore.AnswerPaidOnce();
+			Run("call NotEnoughAsset.OnClick_Buy");
+			Assert.Equal(1000, Coins);
+			Assert.Empty(Exceptions);
+		}
+
+		[Theory]
+		[InlineData(true, "$1.99", BUY_RESULT_TYPE.FAIL_BILLING_CANCELED)]
+		[InlineData(false, "$3.99", BUY_RESULT_TYPE.FAIL_BILLING_PROCESS_FAIL)]
+		public void An_unpaid_answer_reaches_the_buyer_credits_nothing_and_leaves_the_purchase_state(bool online, string price, BUY_RESULT_TYPE answer)
+		{
+			HostSettings.Internet = online;
+			BootToLobby();
+			Assert.Equal((online, price), (SharedData.Instance.isInApp, ProductDataManager.Instance.GetById(2).CashPrice));
+			Assert.Equal(new[] { BUY_RESULT_TYPE.WAIT_CALLBACK, answer }, Buy(2));
+			Assert.Equal((0, false, false), (Coins, PlayerPrefs.HasKey("InApp_Purchase_State"), Waiting));
+		}
+
+		[Fact]
+		public void A_paid_answer_credits_the_product_once_and_records_the_receipt_state()
+		{
+			HostSettings.Internet = true;
+			BootToLobby();
+			StandInStore.AnswerPaidOnce();
+			Assert.Equal(new[] { BUY_RESULT_TYPE.WAIT_CALLBACK, BUY_RESULT_TYPE.SUCCESS }, Buy(1000000));
+			Assert.Equal("-1;1", PlayerPrefs.GetString("InApp_Purchase_State"));
+			Assert.Equal(BUY_RESULT_TYPE.FAIL_BILLING_CANCELED, Buy(1000000).Last());
+			Assert.Equal((5000, 1), (Coins, Inventory.Instance.GetItemCount(ITEM_PREDEFINED_ID.COIN_2X_OBTAIN)));
+			Assert.True(Inventory.Instance.HasEventProduct(1000000));
+		}
+
+		[Theory]
+		[InlineData(true, "Your refund request was sent.")]
+		[InlineData(false, "The refund request failed.")]
+		public void Restore_answers_through_its_callback_also_when_billing_never_started(bool bootOnline, string message)
+		{
+			HostSettings.Internet = bootOnline;
+			BootToLobby();
+			HostSettings.Internet = true;
+			Run("call Setting.OnClick_Refund");
+			Assert.Contains(message, Screen);
+			Assert.False(PopupManager.Instance.i_objConnectBilling.gameObject.activeSelf);
+		}
+
+		[Theory]
+		[InlineData(true, true, 100)]
+		[InlineData(true, false, 0)]
+		[InlineData(false, false, 0)]
+		public void Rewarded_video_rewards_as_the_ad_network_answers_and_the_wait_always_ends(bool available, bool rewarded, int coins)
+		{
+			(HostSettings.Internet, HostSettings.AdAvailable, HostSettings.AdRewarded) = (true, available, rewarded);
+			BootToLobby();
+			Run("call LobbyUIManager.OnClick_AdRewardVideo");
+			Engine.Frame();
+			Assert.Equal((coins, false), (Coins, Waiting));
+			Assert.Equal(available, MobileAds.Shown.Contains("rewarded"));
+		}
+
+		[Fact]
+		public void Interstitial_shows_when_loaded_and_is_not_left_waiting_without_one()
+		{
+			BootToLobby();
+			Run("call AdInterstitial.ShowIfPossible");
+			HostSettings.AdAvailable = true;
+			Run("call AdInterstitial.Prepare");
+			Engine.RunFrames(2);
+			Assert.Empty(MobileAds.Shown);
+			Run("call AdInterstitial.ShowIfPossible");
+			Assert.Equal("interstitial", MobileAds.Shown.Single());
+			Assert.True(AdInterstitial.Instance.IsLoaded());
+		}
+
+		[Fact]
+		public void Signing_out_in_the_settings_keeps_the_login_type_and_a_refused_boot_login_falls_back_to_device()
+		{
+			(HostSettings.Internet, HostSettings.SignedIn) = (true, true);
+			BootToLobby();
+			Run("call Setting.OnClick_Google");
+			Run("call Setting.OnClick_Google");
+			Assert.False(Social.localUser.authenticated);
+			Assert.Equal(((int)Loading.LoginType.Platform, true), (PlayerPrefs.GetInt("LoginType"), SharedData.Instance.isPlatformLogin));
+			Engine.ApplicationQuit();
+
+			Relaunch();
+			HostSettings.SignedIn = false;
+			BootToLobby();
+			Assert.Equal(((int)Loading.LoginType.Device, false), (PlayerPrefs.GetInt("LoginType"), SharedData.Instance.isPlatformLogin));
+		}
+
+		[Fact]
+		public void Cloud_save_then_load_from_the_settings_restarts_into_the_saved_coins()
+		{
+			(HostSettings.Internet, HostSettings.SignedIn) = (true, true);
+			BootToLobby();
+			Inventory.Instance.AddItem(ITEM_PREDEFINED_ID.COIN, 100);
+			Run("call Setting.OnClick_CloudSave");
+			Assert.Contains("Your game was saved to the cloud.", Screen);
+			Run("call ConfirmPopup.OnClick_OK");
+			Inventory.Instance.AddItem(ITEM_PREDEFINED_ID.COIN, 50);
+
+			Run("call Setting.OnClick_CloudLoad");
+			Run("call ConfirmPopup.OnClick_OK");
+			Assert.Contains("Your game was loaded.", Screen);
+			Run("call ConfirmPopup.OnClick_OK");
+			var popups = PopupManager.Instance;
+			Assert.True(RunUntil(() => InLobby && PopupManager.Instance != popups));
+			Assert.Equal(100, Coins);
+			Assert.Empty(Exceptions);
+		}
+
+		[Fact]
+		public void Cloud_data_is_RC4_over_JSON_of_the_local_data_and_reads_back_the_same()
+		{
+			(HostSettings.Internet, HostSettings.SignedIn) = (true, true);
+			BootToLobby();
+			Inventory.Instance.AddItem(ITEM_PREDEFINED_ID.COIN, 70);
+			string saved = JsonWriter.Serialize(SharedData.Instance.localDatas);
+			var answers = new List<bool>();
+			GameCenterManager.Instance.SaveAndLoadData(true, answers.Add);
+			Assert.Equal(saved, RC4Crypt.DecryptRC4(File.ReadAllText(Path.Combine(Application.persistentDataPath, "SavedGames", "puppy_dog_data.bin"))));
+			Assert.Contains("\"ItemList\"", saved);
+
+			SharedData.Instance.localDatas = new Dictionary<string, object>();
+			GameCenterManager.Instance.SaveAndLoadData(false, answers.Add);
+			Assert.Equal(saved, JsonWriter.Serialize(SharedData.Instance.localDatas));
+			Assert.Equal(new[] { true, true }, answers);
+		}
+
+		[Fact]
+		public void Cloud_load_with_nothing_saved_says_so_and_a_later_restart_keeps_the_progress()
+		{
+			(HostSettings.Internet, HostSettings.SignedIn) = (true, true);
+			BootToLobby();
+			Inventory.Instance.AddItem(ITEM_PREDEFINED_ID.COIN, 100);
+			Engine.ApplicationQuit();
+			Relaunch();
+			BootToLobby();
+
+			Run("call Setting.OnClick_CloudLoad");
+			Run("call ConfirmPopup.OnClick_OK");
+			Assert.Contains("No saved game was found.", Screen);
+			Run("call ConfirmPopup.OnClick_OK");
+			Run("call Setting.ReStart");
+			var popups = PopupManager.Instance;
+			Assert.True(RunUntil(() => InLobby && PopupManager.Instance != popups));
+			Assert.Equal(100, Coins);
+		}
+
+		[Fact]
+		public void Achievement_progress_and_scores_reach_the_platform_and_its_screens_open()
+		{
+			(HostSettings.Internet, HostSettings.SignedIn) = (true, true);
+			BootToLobby();
+			Run("call GameCenterManager.ShowAchievementUI");
+			Inventory.Instance.AddItem(ITEM_PREDEFINED_ID.COIN, 300);
+			Run("call SubMissionItem[0].OnClick_Purchase");
+			GameDataManager.Instance.NewGame();
+			GameDataManager.Instance.AddRunningScore(40);
+			Run("call UIManager.OnFinishRunning");
+			Run("call GameCenterManager.ShowLeaderboardUI");
+
+			var games = (PlayGamesPlatform)Social.Active;
+			Assert.Contains(new KeyValuePair<string, double>("YOUR_ACHIEVEMENT_ID_1", 33), games.Progress);
+			Assert.Equal("YOUR_LEADERBOARD_ID", games.Scores.Single(s => s.Value > 0).Key);
+			Assert.Equal(new[] { "achievements", "leaderboard" }, games.ShownUI);
+		}
+
+		[Fact]
+		public void More_games_show_the_games_of_the_country_open_the_store_and_close_into_the_boot()
+		{
+			using var server = ServeMoreGames(MoreList());
+			Start();
+			Assert.True(RunUntil(() => IconGames.Length > 0));
+			Assert.Equal(new[] { "com.us" }, IconGames);
+			int icon = Enumerable.Range(0, 3).First(i => Live<Tangent_MoreGameIcon>(i).m_packageInfo.AOS_PACKAGE != null);
+			Run($"call Tangent_MoreGameIcon[{icon}].OnClick");
+			Assert.Equal("market://details?id=com.us", Engine.OpenedUrls.Single());
+			Run("call Tangent_MoreGameManager.OnClick_MoreGameClose");
+			Assert.True(RunUntil(() => InLobby));
+		}
+
+		[Theory]
+		[InlineData("kr", "com.kr com.notus")]
+		[InlineData("br", "com.notus")]
+		[InlineData("jp", "")]
+		public void More_games_list_keeps_allowed_and_not_denied_countries_and_never_this_app(string country, string games)
+		{
+			HostSettings.CountryCode = country;
+			using var server = ServeMoreGames(MoreList());
+			Start();
+			Assert.True(RunUntil(() => Live<Tangent_MoreGameManager>()?.textureBG.Count == 7));
+			Engine.RunFrames(3);
+			Assert.Equal(games, string.Join(" ", IconGames));
+		}
+
+		[Theory]
+		[InlineData(null, "none")]
+		[InlineData("com.x|com.velrovo.puppy", "none")]
+		[InlineData("com.other", "MORE_IMG_URL")]
+		[InlineData("com.other", "com.us")]
+		public void More_games_close_and_the_boot_goes_on_without_a_list_for_this_app_or_an_image(string deny, string missingImage)
+		{
+			using var server = ServeMoreGames(deny == null ? null : MoreList(deny), missingImage);
+			BootToLobby();
+			Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, "DnImages", missingImage + ".png")));
+			Assert.Empty(Exceptions);
+		}
+
+		[Fact]
+		public void Refused_phone_permission_is_explained_and_the_app_quits()
+		{
+			(HostSettings.Platform, HostSettings.PermissionGranted) = (RuntimePlatform.Android, false);
+			Start();
+			Engine.Frame();
+			Assert.Contains("This permission is for identifying devices.", Screen);
+			Run("call PermissionPopup.OnClick_OK");
+			Assert.Contains("Assess setting cancelled.", Screen);
+			Assert.Contains("the game quit", Run("call PermissionPopup.OnClick_OK"));
+			Assert.Equal("Permission", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+		}
+
+		[Fact]
+		public void Network_time_is_read_from_the_Date_header_of_the_server()
+		{
+			using var server = Serve(c => { c.Response.Headers["Date"] = "Tue, 01 Jan 2030 12:00:00 GMT"; return new byte[0]; });
+			Start();
+			Assert.True(RunUntil(() => NetworkTimeManager.Instance));
+			Run("call NetworkTimeManager.StartCoroutine RequestUTC");
+			Engine.RunFrames(2);
+			Assert.Equal(new DateTime(2030, 1, 1, 12, 0, 0, DateTimeKind.Utc), NetworkTimeManager.Instance.ConnectTime);
+		}
+
+		[Fact]
+		public void WWW_helper_calls_back_once_for_a_get_a_post_and_a_time_out()
+		{
+			using var server = Serve(c => Encoding.UTF8.GetBytes(c.Request.HttpMethod + " " + c.Request.Url.PathAndQuery + " " + new StreamReader(c.Request.InputStream).ReadToEnd()));
+			Start();
+			Assert.True(RunUntil(() => WWWManager.Instance));
+			var answers = new List<string>();
+			WWWManager.Instance.RequestWWW_Get("http://game.example/ping?n=1", (timeout, www) => answers.Add(timeout + " " + www.text));
+			WWWManager.Instance.RequestWWW_Post("http://game.example/score", new Dictionary<string, string> { { "id", "7" } }, (timeout, www) => answers.Add(timeout + " " + www.text));
+			WWWManager.Instance.RequestWWW_Get("http://game.example/slow", (timeout, www) => answers.Add("timed out " + timeout), 0);
+			Engine.RunFrames(5);
+			Assert.Equal(new[] { "False GET /ping?n=1 ", "False POST /score id=7", "timed out True" }, answers);
+		}
+	}
+}
