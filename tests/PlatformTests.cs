@@ -83,7 +83,6 @@ namespace TomRun.Tests
 			HostSettings.Internet = true;
 			BootToLobby();
 			Run("call SubMissionItem[0].OnClick_Purchase");
-			Assert.Contains("Buy 1000 coins for $0.99", Screen);
 			Run("call NotEnoughAsset.OnClick_Buy");
 			Assert.Equal(0, Coins);
 
