@@ -243,8 +243,10 @@ namespace Example
 			var gameCanvas = gameUi.i_cvsGame.transform;
 			Panel(Ui<Running>("Running", gameCanvas), "i_objRunningUI");
 			Ui<Continue>("Continue", gameCanvas);
-			Panel(Ui<tangent.tomrun.ui.game.pause.Pause>("Pause", gameCanvas), "i_objPauseUI");
-			Ui<tangent.tomrun.ui.game.countdown.Countdown>("Countdown", gameCanvas);
+			var pause = Ui<tangent.tomrun.ui.game.pause.Pause>("Pause", gameCanvas);
+			Panel(pause, "i_objPauseUI");
+			Ui<tangent.tomrun.ui.game.pause.MissionGauge>("MissionGauge", pause.i_objPauseUI.transform);
+			Ui<tangent.tomrun.ui.game.countdown.Countdown>("Countdown", gameCanvas).i_asprDigit = Enumerable.Range(1, 3).Select(i => Resources.Load<Sprite>("Sprite/Countdown/" + i)).ToArray();
 			Panel(Ui<tangent.tomrun.ui.game.result.Result>("Result", gameCanvas), "i_objResultUI");
 
 			ui.i_cvsPopup = Ui("PopupCanvas", null, false);
@@ -253,10 +255,19 @@ namespace Example
 			foreach (var type in new[] { typeof(OpenMysteryBox), typeof(AwardReward), typeof(WeeklyEventReward), typeof(Highscore), typeof(NotEnoughAsset), typeof(ConnectBilling), typeof(CurtainCall),
 				typeof(RankingRewardAni), typeof(LoadingIndicator), typeof(StorePopup), typeof(ADRewardPopup), typeof(VehiclePopup), typeof(DoubleCoinPopup), typeof(MissionPopup), typeof(Country), typeof(RunningStore) })
 				Ui(type.Name, popups, false).AddComponent(type);
+			var box = popups.Find("OpenMysteryBox").GetComponent<OpenMysteryBox>();
+			(box.i_strAnimationLayerName, box.i_strState_PrepareToStart, box.i_strState_ReadyToOpen, box.i_strState_Open, box.i_strState_FinishOpen) = ("Base Layer", "Prepare", "Ready", "Open", "Opened");
+			box.i_animMysteryBox = Node("MysteryBox", box.transform, typeof(Animator)).GetComponent<Animator>();
+			box.i_animMysteryBox.AddState("Prepare", "Ready");
+			box.i_animMysteryBox.AddState("Open", "Opened");
 			Panel(Ui<ConfirmPopup>("ConfirmPopup", popups), "i_objConfirmPopup");
 			var notices = Ui<TopNotificationManager>("TopNotificationManager", popups).transform;
 			foreach (var type in new[] { typeof(MessageBox), typeof(DailyMissionWord), typeof(CompleteDailyMission), typeof(CompleteSubMission), typeof(CompleteMissionSet), typeof(CompleteSubAchievement), typeof(CompleteWeeklyEvent), typeof(ReceiveReward), typeof(WeeklyRankingReward) })
-				Ui(type.Name, notices, false).AddComponent(type);
+			{
+				var notice = (TopNotification)Ui(type.Name, notices, false).AddComponent(type);
+				(notice.i_fTop_Y, notice.i_fBottom_Y, notice.i_fMoveTime, notice.i_fWaitTime) = (100, -100, 0.3f, 1.5f);
+			}
+			notices.GetComponentInChildren<DailyMissionWord>(true).i_objLetterText = Prefab(Ui<Text>("LetterText").gameObject);
 		}
 	}
 }

@@ -72,7 +72,8 @@ namespace tangent.tomrun.ui.game {
 
 		public void StartGame(bool bRestart)
 		{
-			// Saving preferences is held off while a run is in play and allowed again on death.
+			// Saving preferences is held off while a run is in play and allowed again on death or
+			// on the way back to the lobby.
 			data.PlayerPrefsManager.Instance.Inhibit_UpdatePlayerPrefs();
 
 			if(bRestart)
@@ -269,6 +270,7 @@ namespace tangent.tomrun.ui.game {
 		}
 
 		public void ReturnToLobby() {
+			PlayerPrefsManager.Instance.Allow_UpdatePlayerPrefs(true);
 			data.GameDataManager.Instance.CloseGame();
 			UIManager.Instance.StartLobby();
             CheckReviewPopup();
