@@ -339,6 +339,9 @@ namespace TomRun.Tests
 		public void Weekly_items_complete_the_event_with_banner_and_result_reward_raise_and_a_new_week_resets()
 		{
 			BootToLobby();
+			var popups = PopupManager.Instance;
+			Run("call Setting.ReStart");
+			Assert.True(RunUntil(() => InLobby && PopupManager.Instance != popups));
 			StartRun();
 			Call("GameUIManager.ObtainItem WEEKLY_ITEM", 10);
 			Assert.True(WeeklyEventManager.Instance.IsDone);

@@ -58,8 +58,6 @@ namespace tangent.tomrun.data
 
 			Inventory.Instance.EventManager.AddListener(InventoryEventType.ADD, ITEM_PREDEFINED_ID.S_MULTIPLY_SCORE, OnAdd_ScoreMultiplier_Base);
 
-			// This subscription is not undone by DataClear, so an old instance can still receive
-			// weekly-event completion after it is replaced.
 			WeeklyEventManager.Instance.OnWeeklyEventComplete += this.OnComplete_WeeklyEvent;
 		}
 
@@ -95,6 +93,7 @@ namespace tangent.tomrun.data
 			OnObtainRunningItem_NeedTimeoutGauge= null;
 			OnCancelRunningItem					= null;
 			Event_OnFinishRunning				= null;
+			WeeklyEventManager.Instance.OnWeeklyEventComplete -= this.OnComplete_WeeklyEvent;
 
 			GameDataManager.s_objSingleton = null;
 		}
