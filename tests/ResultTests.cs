@@ -51,6 +51,13 @@ namespace TomRun.Tests
 			Run("call Highscore.OnClick_Tap");
 		}
 
+		void ToResultPanel()
+		{
+			ToResult();
+			if (Shown(Live<Highscore>())) TapHighscore();
+			Assert.True(ResultShown);
+		}
+
 		// Taps through the mystery box popup; each shown reward must already be in the inventory (on top of `before`).
 		void OpenBoxes(List<long> shown, Func<long> total, long before)
 		{
@@ -138,6 +145,8 @@ namespace TomRun.Tests
 			Assert.True(Live<StorePopup>().IsOpen);
 			Engine.RunFrames(200);
 			Assert.True(Shown(Live<Continue>()));
+			Run("call StorePopup.OnClick_Close");
+			Assert.True(RunUntil(() => !Shown(Live<Continue>()), 160));
 		}
 
 		[Fact]
@@ -203,21 +212,20 @@ namespace TomRun.Tests
 		{
 			BootToLobby();
 			StartRun();
-			ToResult();
-			TapHighscore();
+			ToResultPanel();
 			Run("call Result.OnClick_Play");
 			Assert.False(ResultShown);
 			Engine.RunFrames(30);
 			Assert.Equal(InGameManager.STATE.PLAYING, InGameManager.Instance.GetState());
 			Assert.True(RunData.Score > 0);
 
-			ToResult();
+			ToResultPanel();
 			Run("call Result.OnClick_Shop Store");
 			Assert.True(InLobby);
 			Assert.True(Live<tangent.tomrun.ui.lobby.store.Store>().gameObject.activeSelf);
 			Run("key Escape");
 			StartRun();
-			ToResult();
+			ToResultPanel();
 			Run("call Result.OnClick_Me CharacterSetting");
 			Assert.True(Live<tangent.tomrun.ui.lobby.character_setting.CharacterSetting>().gameObject.activeSelf);
 		}
@@ -228,8 +236,7 @@ namespace TomRun.Tests
 			(HostSettings.Internet, HostSettings.AdAvailable, HostSettings.AdRewarded) = (true, true, true);
 			BootToLobby();
 			StartRun();
-			ToResult();
-			TapHighscore();
+			ToResultPanel();
 			Run("call Result.OnClick_AdRewardVideo");
 			Assert.True(RunUntil(() => Shown(Live<ADRewardPopup>()), 10));
 			Assert.Equal((200, "x200"), (Count(ITEM_PREDEFINED_ID.COIN), Live<ADRewardPopup>().i_txtRewardCount.text));
@@ -241,14 +248,13 @@ namespace TomRun.Tests
 			BootToLobby();
 			SharedData.Instance.reviewGamePlayCount = 3;
 			StartRun();
-			ToResult();
-			TapHighscore();
+			ToResultPanel();
 			Run("call Result.OnClick_Home");
 			Assert.DoesNotContain("review", Screen);
 			for (int i = 0; i < 2; i++)
 			{
 				StartRun();
-				ToResult();
+				ToResultPanel();
 				Run("key Escape");
 				Assert.Equal(i == 0, Screen.Contains("leave us a review"));
 				if (i == 0) Run("call ConfirmPopup.OnClick_OK");
@@ -264,8 +270,7 @@ namespace TomRun.Tests
 			Run("swipe up");
 			Engine.RunFrames(5);
 			Run("call GameUIManager.ObtainCoin");
-			ToResult();
-			TapHighscore();
+			ToResultPanel();
 			Run("call Result.OnClick_Home");
 			Assert.Equal("1,1,1," + RunData.Coin + ",1", PlayerPrefs.GetString("MissionProgress"));
 
