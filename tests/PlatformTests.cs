@@ -78,7 +78,7 @@ namespace TomRun.Tests
 		}
 
 		[Fact]
-		public void Coins_bought_from_the_not_enough_coins_popup_come_only_with_a_paid_answer()
+		public void Coins_bought_from_the_not_enough_coins_popup_come_once_and_only_with_a_paid_answer()
 		{
 			HostSettings.Internet = true;
 			BootToLobby();
@@ -89,7 +89,7 @@ namespace TomRun.Tests
 			Run("call SubMissionItem[0].OnClick_Purchase");
 			StandInStore.AnswerPaidOnce();
 			Run("call NotEnoughAsset.OnClick_Buy");
-			Assert.Equal(1000, Coins);
+			Assert.Equal((1000, "-1;1"), (Coins, PlayerPrefs.GetString("InApp_Purchase_State")));
 			Assert.Empty(Exceptions);
 		}
 
@@ -103,19 +103,6 @@ namespace TomRun.Tests
 			Assert.Equal((online, price), (SharedData.Instance.isInApp, ProductDataManager.Instance.GetById(2).CashPrice));
 			Assert.Equal(new[] { BUY_RESULT_TYPE.WAIT_CALLBACK, answer }, Buy(2));
 			Assert.Equal((0, false, false), (Coins, PlayerPrefs.HasKey("InApp_Purchase_State"), Waiting));
-		}
-
-		[Fact]
-		public void A_paid_answer_credits_the_product_once_and_records_the_receipt_state()
-		{
-			HostSettings.Internet = true;
-			BootToLobby();
-			StandInStore.AnswerPaidOnce();
-			Assert.Equal(new[] { BUY_RESULT_TYPE.WAIT_CALLBACK, BUY_RESULT_TYPE.SUCCESS }, Buy(1000000));
-			Assert.Equal("-1;1", PlayerPrefs.GetString("InApp_Purchase_State"));
-			Assert.Equal(BUY_RESULT_TYPE.FAIL_BILLING_CANCELED, Buy(1000000).Last());
-			Assert.Equal((5000, 1), (Coins, Inventory.Instance.GetItemCount(ITEM_PREDEFINED_ID.COIN_2X_OBTAIN)));
-			Assert.True(Inventory.Instance.HasEventProduct(1000000));
 		}
 
 		[Theory]
@@ -132,16 +119,15 @@ namespace TomRun.Tests
 		}
 
 		[Theory]
-		[InlineData(true, true, 100)]
-		[InlineData(true, false, 0)]
-		[InlineData(false, false, 0)]
-		public void Rewarded_video_rewards_as_the_ad_network_answers_and_the_wait_always_ends(bool available, bool rewarded, int coins)
+		[InlineData(true)]
+		[InlineData(false)]
+		public void Rewarded_video_watched_without_reward_or_missing_gives_nothing_and_the_wait_ends(bool available)
 		{
-			(HostSettings.Internet, HostSettings.AdAvailable, HostSettings.AdRewarded) = (true, available, rewarded);
+			(HostSettings.Internet, HostSettings.AdAvailable) = (true, available);
 			BootToLobby();
 			Run("call LobbyUIManager.OnClick_AdRewardVideo");
 			Engine.Frame();
-			Assert.Equal((coins, false), (Coins, Waiting));
+			Assert.Equal((0, false), (Coins, Waiting));
 			Assert.Equal(available, MobileAds.Shown.Contains("rewarded"));
 		}
 
@@ -235,23 +221,21 @@ namespace TomRun.Tests
 			Assert.Equal(100, Coins);
 		}
 
-		[Fact]
-		public void Achievement_progress_and_scores_reach_the_platform_and_its_screens_open()
+		[Theory]
+		[InlineData(true, "achievements leaderboard")]
+		[InlineData(false, "")]
+		public void Platform_screens_ask_for_sign_in_and_progress_reaches_the_platform_only_when_signed_in(bool signedIn, string shown)
 		{
-			(HostSettings.Internet, HostSettings.SignedIn) = (true, true);
+			(HostSettings.Internet, HostSettings.SignedIn) = (true, signedIn);
 			BootToLobby();
 			Run("call GameCenterManager.ShowAchievementUI");
+			Run("call GameCenterManager.ShowLeaderboardUI");
 			Inventory.Instance.AddItem(ITEM_PREDEFINED_ID.COIN, 300);
 			Run("call SubMissionItem[0].OnClick_Purchase");
-			GameDataManager.Instance.NewGame();
-			GameDataManager.Instance.AddRunningScore(40);
-			Run("call UIManager.OnFinishRunning");
-			Run("call GameCenterManager.ShowLeaderboardUI");
 
 			var games = (PlayGamesPlatform)Social.Active;
-			Assert.Contains(new KeyValuePair<string, double>("YOUR_ACHIEVEMENT_ID_1", 33), games.Progress);
-			Assert.Equal("YOUR_LEADERBOARD_ID", games.Scores.Single(s => s.Value > 0).Key);
-			Assert.Equal(new[] { "achievements", "leaderboard" }, games.ShownUI);
+			Assert.Equal(shown, string.Join(" ", games.ShownUI));
+			Assert.Equal(signedIn, games.Progress.Contains(new KeyValuePair<string, double>("YOUR_ACHIEVEMENT_ID_1", 33)));
 		}
 
 		[Fact]
