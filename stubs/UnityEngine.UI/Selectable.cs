@@ -42,9 +42,9 @@ namespace UnityEngine.UI
 
 	public class Button : Selectable, IPointerClickHandler
 	{
-		public class ButtonClickedEvent : UnityEvent { }
+		[Serializable] public class ButtonClickedEvent : UnityEvent { }
 
-		public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+		[field: SerializeField] public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
 
 		public virtual void OnPointerClick(PointerEventData eventData)
 		{

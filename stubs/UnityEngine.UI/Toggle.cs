@@ -7,11 +7,11 @@ namespace UnityEngine.UI
 {
 	public class Toggle : Selectable, IPointerClickHandler
 	{
-		public class ToggleEvent : UnityEvent<bool> { }
+		[System.Serializable] public class ToggleEvent : UnityEvent<bool> { }
 
 		public ToggleEvent onValueChanged = new ToggleEvent();
 
-		private ToggleGroup m_Group;
+		[SerializeField] private ToggleGroup m_Group;
 		[SerializeField] private bool m_IsOn;
 
 		public ToggleGroup group
