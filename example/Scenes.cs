@@ -130,88 +130,6 @@ namespace Example
 			for (int i = 0; i < 3; i++) Ui<SubMissionItem>("Mission" + i, list.transform).m_SubMissionList = list;
 		}
 
-		static void Set(object o, string field, object value) => o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(o, value);
-
-		// A list row template whose toggle (in the list's group) tells the tab which row was picked, as the inspector wires it.
-		static GameObject ToggleRow<T>(string name, Component list, Component tab, string handler) where T : Component
-		{
-			var row = Ui<T>(name);
-			var toggle = row.gameObject.AddComponent<Toggle>();
-			toggle.group = list.GetComponent<ToggleGroup>() ?? list.gameObject.AddComponent<ToggleGroup>();
-			toggle.onValueChanged.AddPersistentListener(tab, handler, row.gameObject);
-			Set(row, "i_objToggle", toggle);
-			return Prefab(row.gameObject);
-		}
-
-		// A picker slot template: the model goes under the first child of its rotation controller.
-		static GameObject Slot(string name)
-		{
-			var slot = Ui<CenterSelectItem>(name);
-			slot.i_rtfmRotController = (RectTransform)Ui("RotController", slot.transform).transform;
-			Ui("Model", slot.i_rtfmRotController);
-			return Prefab(slot.gameObject);
-		}
-
-		// A button with its label.
-		static (Button, Text) Labelled(Component parent, string name)
-		{
-			var button = Ui<Button>(name, parent.transform);
-			return (button, Ui<Text>("Text", button.transform));
-		}
-
-		// The character settings tabs (character, wing, achievements, vehicle) and the quest tab's daily reward strip.
-		static void CharacterTabs(TabManager manager, TabManager reward)
-		{
-			T Tab<T>(TabManager m) => m.i_listTabWindow.OfType<T>().First();
-			var character = Tab<TabSelectCharacter>(manager);
-			var characters = character.i_objMainCharacterList = Ui<MainCharacterList>("MainCharacterList", character.transform);
-			characters.i_objMainCharacterItem = ToggleRow<MainCharacterItem>("MainCharacterItem", characters, character, "OnChange_Character");
-			character.i_objCostumeList = Ui<PanelManager_Select>("CostumeList", character.transform);
-			character.i_objCostumeItem = Slot("CostumeItem");
-			(character.i_btnSelect, character.i_txtSelect) = Labelled(character, "Select");
-			(character.i_btnBuy, character.i_txtCostumePrice) = Labelled(character, "Buy");
-			(character.i_btnBuyLock, character.i_txtDescriptionLock) = Labelled(character, "BuyLock");
-			var skins = Ui<ToggleGroup>("Skins", character.transform);
-			Set(character, "i_trfSkinHolder", skins.transform);
-			Set(character, "i_skinToggles", Enumerable.Range(0, 5).Select(i =>
-			{
-				var toggle = Ui<Toggle>("Skin" + i, skins.transform);
-				toggle.group = skins;
-				toggle.onValueChanged.AddPersistentListener(character, "OnChange_DisplayCostume", i);
-				return toggle;
-			}).ToArray());
-
-			var wing = Tab<TabSelectWing>(manager);
-			var wings = wing.i_wingList = Ui<WingList>("WingList", wing.transform);
-			wings.i_objWingToggleItem = ToggleRow<WingToggleItem>("WingToggleItem", wings, wing, "OnChange_Wing");
-			wing.i_wingManager = Ui<PanelManager_Select>("WingManager", wing.transform);
-			wing.i_objWingItem = Slot("WingItem");
-			(wing.i_btnSelect, wing.i_txtSelect) = Labelled(wing, "Select");
-			(wing.i_btnBuy, wing.i_txtWingPrice) = Labelled(wing, "Buy");
-
-			var vehicle = Tab<TabSelectVehicle>(manager);
-			var vehicles = vehicle.i_objVehicleList = Ui<HScrollPanelManager_CenterSelect>("VehicleList", vehicle.transform);
-			vehicles.i_rtfmClip = (RectTransform)vehicles.transform;
-			vehicles.i_rtfmClip.sizeDelta = new Vector2(600, 300);
-			vehicles.i_objGrid = Ui<GridLayoutGroup>("Content", vehicles.transform);
-			vehicles.i_objGrid.cellSize = new Vector2(200, 300);
-			vehicles.i_rtfmItemHolder = (RectTransform)vehicles.i_objGrid.transform;
-			(vehicles.i_objScrollRect = vehicles.gameObject.AddComponent<ScrollRect>()).content = vehicles.i_rtfmItemHolder;
-			vehicle.i_objVehicleItem = Slot("VehicleItem");
-			(vehicle.i_btnSelect, vehicle.i_txtVehiclePrice) = Labelled(vehicle, "Select");
-
-			var achievements = Ui<AchievementList>("AchievementList", Tab<tangent.tomrun.ui.lobby.character_setting.TabAchievement>(manager).transform);
-			achievements.i_tfmItemHolder = Ui("Items", achievements.transform).transform;
-			var row = Ui<AchievementItem>("AchievementItem");
-			row.i_objStarList = Ui("Stars", row.transform);
-			row.i_imgStarOnIcon = Enumerable.Range(0, 3).Select(i => Ui<Image>("Star" + i, row.i_objStarList.transform)).ToArray();
-			(row.i_btnCollect = Ui<Button>("Collect", row.transform)).onClick.AddPersistentListener(row, "OnClick_Reward");
-			achievements.i_objItem = Prefab(row.gameObject);
-
-			var days = Ui<DailyRewardList>("DailyRewardList", Tab<tangent.tomrun.ui.lobby.reward.TabQuest>(reward).transform);
-			for (int i = 0; i < 5; i++) Ui<DailyRewardItem>("Day" + (i + 1), days.transform);
-		}
-
 		static void Permission()
 		{
 			Ui<CheckPermission>("CheckPermission");
@@ -312,10 +230,6 @@ namespace Example
 			foreach (var type in new[] { typeof(LobbyMain), typeof(UITopInfo), typeof(Level), typeof(QuestGauge), typeof(tangent.tomrun.ui.lobby.main.Vehicle), typeof(WeeklyHunt), typeof(Menu), typeof(CurrentDailyMissionInfo) })
 				Ui(type.Name, lobby.i_objMain.transform).AddComponent(type);
 			Missions(lobby.i_objMain.transform);
-			var menu = lobby.i_objMain.GetComponentInChildren<Menu>();
-			(menu.i_fShrinkSize, menu.i_fExpandSize, menu.i_fTargetTime) = (120, 480, 0.3f);
-			var gauge = lobby.i_objMain.GetComponentInChildren<QuestGauge>();
-			gauge.i_imgGaugeBar = Ui<Image>("GaugeBar", gauge.transform);
 			lobby.i_objSetting = Ui<Setting>("Setting", lobbyCanvas);
 			var language = Ui<SelectLanguagePopup>("SelectLanguage", lobby.i_objSetting.transform);
 			language.i_objLanguageItem = Prefab(Ui<LanguageItem>("LanguageItem").gameObject);
@@ -323,8 +237,9 @@ namespace Example
 			lobby.i_objRanking = Manager<tangent.tomrun.ui.lobby.ranking.Ranking>("Ranking", lobbyCanvas, false, typeof(TabWorldRanking), typeof(TabFriendRanking), typeof(TabCollect));
 			lobby.i_objCharacterSetting = Manager<CharacterSetting>("CharacterSetting", lobbyCanvas, true, typeof(TabSelectCharacter), typeof(TabSelectWing), typeof(tangent.tomrun.ui.lobby.character_setting.TabAchievement), typeof(TabSelectVehicle));
 			lobby.i_objStore = Manager<Store>("Store", lobbyCanvas, true, typeof(TabBooster), typeof(TabAsset), typeof(TabFreeCoin), typeof(TabUpgrade));
-			CharacterTabs(lobby.i_objCharacterSetting, Manager<tangent.tomrun.ui.lobby.reward.Reward>("Reward", lobbyCanvas, false, typeof(tangent.tomrun.ui.lobby.reward.TabQuest), typeof(tangent.tomrun.ui.lobby.reward.TabAchievement)));
+			Manager<tangent.tomrun.ui.lobby.reward.Reward>("Reward", lobbyCanvas, false, typeof(tangent.tomrun.ui.lobby.reward.TabQuest), typeof(tangent.tomrun.ui.lobby.reward.TabAchievement));
 			lobby.m_moreGame = MoreGames(lobbyCanvas);
+			LobbyScreens(lobby);
 
 			var gameUi = Ui<GameUIManager>("GameUIManager");
 			gameUi.i_cvsGame = Ui("GameCanvas");
@@ -347,8 +262,6 @@ namespace Example
 			var notices = Ui<TopNotificationManager>("TopNotificationManager", popups).transform;
 			foreach (var type in new[] { typeof(MessageBox), typeof(DailyMissionWord), typeof(CompleteDailyMission), typeof(CompleteSubMission), typeof(CompleteMissionSet), typeof(CompleteSubAchievement), typeof(CompleteWeeklyEvent), typeof(ReceiveReward), typeof(WeeklyRankingReward) })
 				Ui(type.Name, notices, false).AddComponent(type);
-			var word = notices.GetComponentInChildren<DailyMissionWord>(true);
-			word.i_objGrid = Ui<GridLayoutGroup>("i_objGrid", word.transform);
 		}
 
 		// A bundle row: its item slots sit in its package object.
@@ -400,6 +313,98 @@ namespace Example
 			var countries = country.i_objCountryList = List<CountryList>(country);
 			countries.i_objCountryItem = Prefab(Ui<CountryItem>("CountryItem").gameObject);
 			countries.i_objCountryListPanel = List<VScrollPanelManager>(countries);
+		}
+
+		// A private serialized field, as the inspector sets it.
+		static void Set(object o, string field, object value) => o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(o, value);
+
+		// A list row template whose toggle (in the list's group) tells the tab which row was picked, as the inspector wires it.
+		static GameObject ToggleRow<T>(string name, Component list, Component tab, string handler) where T : Component
+		{
+			var row = Ui<T>(name);
+			var toggle = row.gameObject.AddComponent<Toggle>();
+			toggle.group = list.GetComponent<ToggleGroup>() ?? list.gameObject.AddComponent<ToggleGroup>();
+			toggle.onValueChanged.AddPersistentListener(tab, handler, row.gameObject);
+			Set(row, "i_objToggle", toggle);
+			return Prefab(row.gameObject);
+		}
+
+		// A picker slot template: the model goes under the first child of its rotation controller.
+		static GameObject Slot(string name)
+		{
+			var slot = Ui<CenterSelectItem>(name);
+			slot.i_rtfmRotController = (RectTransform)Ui("RotController", slot.transform).transform;
+			Ui("Model", slot.i_rtfmRotController);
+			return Prefab(slot.gameObject);
+		}
+
+		// A button with its label.
+		static (Button, Text) Labelled(Component parent, string name)
+		{
+			var button = Ui<Button>(name, parent.transform);
+			return (button, Ui<Text>("Text", button.transform));
+		}
+
+		// The lobby's main view (menu sizes, quest gauge), the character settings tabs (character, wing, achievements, vehicle)
+		// with their row and slot templates, and the quest tab's daily reward strip.
+		static void LobbyScreens(LobbyUIManager lobby)
+		{
+			T Tab<T>(TabManager m) => m.i_listTabWindow.OfType<T>().First();
+			var menu = lobby.i_objMain.GetComponentInChildren<Menu>();
+			(menu.i_fShrinkSize, menu.i_fExpandSize, menu.i_fTargetTime) = (120, 480, 0.3f);
+			var gauge = lobby.i_objMain.GetComponentInChildren<QuestGauge>();
+			gauge.i_imgGaugeBar = Ui<Image>("GaugeBar", gauge.transform);
+
+			var manager = lobby.i_objCharacterSetting;
+			var reward = lobby.i_cvsLobby.GetComponentInChildren<tangent.tomrun.ui.lobby.reward.Reward>(true);
+			var character = Tab<TabSelectCharacter>(manager);
+			var characters = character.i_objMainCharacterList = Ui<MainCharacterList>("MainCharacterList", character.transform);
+			characters.i_objMainCharacterItem = ToggleRow<MainCharacterItem>("MainCharacterItem", characters, character, "OnChange_Character");
+			character.i_objCostumeList = Ui<PanelManager_Select>("CostumeList", character.transform);
+			character.i_objCostumeItem = Slot("CostumeItem");
+			(character.i_btnSelect, character.i_txtSelect) = Labelled(character, "Select");
+			(character.i_btnBuy, character.i_txtCostumePrice) = Labelled(character, "Buy");
+			(character.i_btnBuyLock, character.i_txtDescriptionLock) = Labelled(character, "BuyLock");
+			var skins = Ui<ToggleGroup>("Skins", character.transform);
+			Set(character, "i_trfSkinHolder", skins.transform);
+			Set(character, "i_skinToggles", Enumerable.Range(0, 5).Select(i =>
+			{
+				var toggle = Ui<Toggle>("Skin" + i, skins.transform);
+				toggle.group = skins;
+				toggle.onValueChanged.AddPersistentListener(character, "OnChange_DisplayCostume", i);
+				return toggle;
+			}).ToArray());
+
+			var wing = Tab<TabSelectWing>(manager);
+			var wings = wing.i_wingList = Ui<WingList>("WingList", wing.transform);
+			wings.gameObject.AddComponent<GridLayoutGroup>();
+			wings.i_objWingToggleItem = ToggleRow<WingToggleItem>("WingToggleItem", wings, wing, "OnChange_Wing");
+			wing.i_wingManager = Ui<PanelManager_Select>("WingManager", wing.transform);
+			wing.i_objWingItem = Slot("WingItem");
+			(wing.i_btnSelect, wing.i_txtSelect) = Labelled(wing, "Select");
+			(wing.i_btnBuy, wing.i_txtWingPrice) = Labelled(wing, "Buy");
+
+			var vehicle = Tab<TabSelectVehicle>(manager);
+			var vehicles = vehicle.i_objVehicleList = Ui<HScrollPanelManager_CenterSelect>("VehicleList", vehicle.transform);
+			vehicles.i_rtfmClip = (RectTransform)vehicles.transform;
+			vehicles.i_rtfmClip.sizeDelta = new Vector2(600, 300);
+			vehicles.i_objGrid = Ui<GridLayoutGroup>("Content", vehicles.transform);
+			vehicles.i_objGrid.cellSize = new Vector2(200, 300);
+			vehicles.i_rtfmItemHolder = (RectTransform)vehicles.i_objGrid.transform;
+			(vehicles.i_objScrollRect = vehicles.gameObject.AddComponent<ScrollRect>()).content = vehicles.i_rtfmItemHolder;
+			vehicle.i_objVehicleItem = Slot("VehicleItem");
+			(vehicle.i_btnSelect, vehicle.i_txtVehiclePrice) = Labelled(vehicle, "Select");
+
+			var achievements = Ui<AchievementList>("AchievementList", Tab<tangent.tomrun.ui.lobby.character_setting.TabAchievement>(manager).transform);
+			achievements.i_tfmItemHolder = Ui("Items", achievements.transform).transform;
+			var row = Ui<AchievementItem>("AchievementItem");
+			row.i_objStarList = Ui("Stars", row.transform);
+			row.i_imgStarOnIcon = Enumerable.Range(0, 3).Select(i => Ui<Image>("Star" + i, row.i_objStarList.transform)).ToArray();
+			(row.i_btnCollect = Ui<Button>("Collect", row.transform)).onClick.AddPersistentListener(row, "OnClick_Reward");
+			achievements.i_objItem = Prefab(row.gameObject);
+
+			var days = Ui<DailyRewardList>("DailyRewardList", Tab<tangent.tomrun.ui.lobby.reward.TabQuest>(reward).transform);
+			for (int i = 0; i < 5; i++) Ui<DailyRewardItem>("Day" + (i + 1), days.transform);
 		}
 	}
 }

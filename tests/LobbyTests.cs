@@ -133,7 +133,7 @@ namespace TomRun.Tests
 			Relaunch();
 			BootToLobby();
 			Assert.Equal((1, 0, 1), (MyInfo.Instance.CurrentCharacterID, MyInfo.Instance.CurrentCostumeID, MyInfo.Instance.CurrentVehicleID));
-			Assert.Equal("ch1_0(Clone)", ModelIn(Live<TomRunnerController>().transform).Split(' ')[0]);
+			Assert.Contains(Live<TomRunnerController>().GetComponentsInChildren<Animator>(), a => a.name == "ch1_0(Clone)");
 			Run("call CharacterSetting.Open 0");
 			Assert.Equal(("Bella", "Selected"), (Live<TabSelectCharacter>().i_txtCharacterName.text, Live<TabSelectCharacter>().i_txtSelect.text));
 		}
@@ -207,27 +207,28 @@ namespace TomRun.Tests
 		}
 
 		[Fact]
-		public void Daily_rewards_and_the_mission_word_show_the_collected_letters()
+		public void Daily_rewards_and_the_mission_word_show_the_saved_day_and_letters()
 		{
 			BootToLobby();
-			var daily = DailyMissionDataManager.Instance;
-			daily.ObtainOneLetter();
-			Run("frames 1");
-			var info = Live<CurrentDailyMissionInfo>();
-			Assert.StartsWith("Time left : ", info.i_txtDescription.text);
-			Run("call CharacterSetting.Open 0");
-			Run("key Escape");
-			string word = daily.CurrentMissionWord;
-			Assert.Equal($"<color=#FFD800>{word[0]}</color>{word.Substring(1)}", info.i_txtMissionWord.text);
+			string word = DailyMissionDataManager.Instance.CurrentMissionWord;
+			Assert.StartsWith("Time left : ", Live<CurrentDailyMissionInfo>().i_txtDescription.text);
+			Engine.ApplicationQuit();
+			Relaunch();
+			PlayerPrefs.SetString("ObtainLetterCount", "2");
+			PlayerPrefs.SetString("DailyMissionDayCount", "3");
+			PlayerPrefs.SetString("CurrentDailyMissionSuccess", "1");
+			PlayerPrefs.Save();
 
-			while (!daily.CurrentMissionSuccess) daily.ObtainOneLetter();
-			Run("frames 1");
-			Assert.Equal(500, Coins);
+			BootToLobby();
+			var info = Live<CurrentDailyMissionInfo>();
+			Assert.Equal($"<color=#FFD800>{word.Substring(0, 2)}</color>{word.Substring(2)}", info.i_txtMissionWord.text);
+			Assert.StartsWith("Next mission in : ", info.i_txtDescription.text);
+			Assert.Equal("x1500", info.i_txtRewardCount.text);
 			Run("call Reward.Open 0");
 			var days = Live<DailyRewardList>().GetComponentsInChildren<DailyRewardItem>();
 			Assert.Equal(("Day 1", "x500", "Day 5", "x10"), (days[0].i_txtDay.text, days[0].i_txtCoinCount.text, days[4].i_txtDay.text, days[4].i_txtCoinCount.text));
-			Assert.Equal(new[] { true, false, false, false, false }, days.Select(d => d.i_objCheckMark.activeSelf));
-			Assert.NotEqual(days[0].i_imgBackground.color, days[1].i_imgBackground.color);
+			Assert.Equal(new[] { true, true, true, false, false }, days.Select(d => d.i_objCheckMark.activeSelf));
+			Assert.Equal(new[] { false, false, true, false, false }, days.Select(d => d.i_txtDay.color == Color.white));
 			Assert.Empty(Exceptions);
 		}
 	}
