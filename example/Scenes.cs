@@ -365,6 +365,7 @@ namespace Example
 			(character.i_btnSelect, character.i_txtSelect) = Labelled(character, "Select");
 			(character.i_btnBuy, character.i_txtCostumePrice) = Labelled(character, "Buy");
 			(character.i_btnBuyLock, character.i_txtDescriptionLock) = Labelled(character, "BuyLock");
+			character.i_btnBuyLock.gameObject.SetActive(false);
 			var skins = Ui<ToggleGroup>("Skins", character.transform);
 			Set(character, "i_trfSkinHolder", skins.transform);
 			Set(character, "i_skinToggles", Enumerable.Range(0, 5).Select(i =>
