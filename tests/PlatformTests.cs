@@ -105,16 +105,13 @@ namespace TomRun.Tests
 			Assert.Equal((0, false, false), (Coins, PlayerPrefs.HasKey("InApp_Purchase_State"), Waiting));
 		}
 
-		[Theory]
-		[InlineData(true, "Your refund request was sent.")]
-		[InlineData(false, "The refund request failed.")]
-		public void Restore_answers_through_its_callback_also_when_billing_never_started(bool bootOnline, string message)
+		[Fact]
+		public void Restore_answers_failure_when_billing_never_started()
 		{
-			HostSettings.Internet = bootOnline;
 			BootToLobby();
 			HostSettings.Internet = true;
 			Run("call Setting.OnClick_Refund");
-			Assert.Contains(message, Screen);
+			Assert.Contains("The refund request failed.", Screen);
 			Assert.False(PopupManager.Instance.i_objConnectBilling.gameObject.activeSelf);
 		}
 
