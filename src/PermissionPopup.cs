@@ -95,6 +95,11 @@ public class PermissionPopup : MonoBehaviour
                 info = permissionInfo_kor;
                 permissionDenied = permissionDenied_kor;
                 break;
+            default:
+                title = permissionTitle_eng;
+                info = permissionInfo_eng;
+                permissionDenied = permissionDenied_eng;
+                break;
         }
 
         i_txtTitle.text = title;
