@@ -1612,9 +1612,7 @@ public class TomRunnerController : TomInGameObject
             on = true;
 
         }
-        // The shoes check is against the original type being SHOES, unlike the board check, which
-        // looks for GOLDPOCKET.
-        if (isPrevShoes && origMovingType == MOVING_TYPE.SHOES && !on)
+        if (isPrevShoes && origMovingType == MOVING_TYPE.GOLDPOCKET && !on)
         {
             isPrevShoes = false;
             m_movingTypeOn[(int)MOVING_TYPE.SHOES] = true;

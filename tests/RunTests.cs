@@ -216,11 +216,12 @@ namespace TomRun.Tests
 		}
 
 		[Fact]
-		public void A_gold_pocket_pays_a_coin_a_tap_then_its_end_burst_and_the_run_goes_on()
+		public void A_gold_pocket_pays_a_coin_a_tap_then_its_end_burst_and_the_run_goes_on_in_the_same_shoes()
 		{
 			StartRun();
 			Runner.SetInvicible(100);
-			Place("GoldPocket", 6);
+			Place("Shoes", 4);
+			Place("GoldPocket", 10);
 			Assert.True(RunUntil(() => Runner.IsGoldPocket, 20));
 			long start = Data.Coin;
 			for (int i = 0; i < 5; i++)
@@ -233,7 +234,7 @@ namespace TomRun.Tests
 			long tapped = Data.Coin - start;
 			Assert.True(tapped >= 5);
 			Assert.True(RunUntil(() => Data.Coin - start >= tapped + TomInGameConfig.config.goldPocketCoin, 90));
-			Assert.True(Runner.running && Runner.m_movingType == TomRunnerController.MOVING_TYPE.FOOT);
+			Assert.True(Runner.running && Runner.m_movingType == TomRunnerController.MOVING_TYPE.SHOES);
 			Assert.True(RunTo(Z + 10));
 		}
 
