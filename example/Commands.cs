@@ -124,6 +124,8 @@ namespace Example
 				output.Write($", runner at {runner.GetPlatformPos()} (lane, height, distance) {(runner.isDead ? "dead" : runner.running ? "running" : "waiting")} {runner.m_movingType} {runner.GetJumpType()}, {DynamicPlatform.Instance.m_PatternType} track ahead:");
 				for (float z = runner.GetPlatformPos().z, d = 0; d < 35 && DynamicPlatform.Instance.GetPlatformObject(z + d) is PlatformBuilder.PlatformObject row; d = row.m_z - z + 0.1f)
 					output.Write($" +{row.m_z - z:0} [{string.Join("|", row.m_objectsName)}]");
+				foreach (var gates in UnityEngine.Object.FindObjectsOfType<TunnelGatesControler>())
+					output.Write($", tunnel gate at +{gates.GetComponent<PlatformNode>().GetMin().z - runner.GetPlatformPos().z:0} open in lane {gates.openGateIndex - 1}");
 			}
 			output.WriteLine();
 			foreach (var url in Engine.OpenedUrls) output.WriteLine("opened " + url);
