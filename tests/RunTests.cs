@@ -107,6 +107,35 @@ namespace TomRun.Tests
 		}
 
 		[Fact]
+		public void A_ride_survives_a_crash_or_runs_out_and_then_cools_down_before_the_next()
+		{
+			StartRun();
+			Inventory.Instance.AddItem(ITEM_PREDEFINED_ID.T_USE_RIDE, 2);
+			var ride = new System.Func<RunningData.RunningItemState.State>(() => GameDataManager.Instance.GetRunningItemState((int)ITEM_PREDEFINED_ID.RIDE).CurrentState);
+			Run("tap");
+			Run("tap");
+			ParkBus(12, 0);
+			Assert.True(RunUntil(() => Runner.m_movingType == TomRunnerController.MOVING_TYPE.FOOT, 30));
+			Assert.False(Runner.isDead);
+			Assert.Equal(RunningData.RunningItemState.State.INHIBIT, ride());
+			Run("tap");
+			Run("tap");
+			Assert.Equal(1, Inventory.Instance.GetItemCount(ITEM_PREDEFINED_ID.T_USE_RIDE));
+			Assert.True(RunUntil(() => ride() == RunningData.RunningItemState.State.INVALID, (int)(Data.RideCooltime * 30) + 5));
+			Assert.Empty(Gauges);
+
+			// Ten frames a second, unhurt, and no gold pocket in a tunnel to hold the gauge.
+			(HostSettings.FrameTime, TomInGameConfig.config.goldPocketPercent) = (0.1f, 0);
+			Runner.SetInvicible(1000);
+			Run("tap");
+			Run("tap");
+			Assert.Equal(TomRunnerController.MOVING_TYPE.BOARD, Runner.m_movingType);
+			Assert.False(RunUntil(() => Runner.m_movingType != TomRunnerController.MOVING_TYPE.BOARD, (int)(Data.RideTime * 10) - 2));
+			Assert.True(RunUntil(() => Runner.m_movingType != TomRunnerController.MOVING_TYPE.BOARD, 4));
+			Assert.Equal(RunningData.RunningItemState.State.INHIBIT, ride());
+		}
+
+		[Fact]
 		public void Track_lays_the_start_pattern_then_harder_ones_by_run_time_and_a_tunnel_with_one_open_gate()
 		{
 			StartRun(2);
@@ -205,7 +234,7 @@ namespace TomRun.Tests
 			Run("key DownArrow");
 			Assert.Equal((1L, 1L), (missions[0].ProgressCount, missions[1].ProgressCount));
 
-			(HostSettings.FrameTime, TomInGameConfig.config.goldPocketPercent) = (0.1f, 0);
+			HostSettings.FrameTime = 0.1f;
 			Runner.SetInvicible(1000);
 			float duration = GameDataManager.Instance.GetInstantItemDuration((int)ITEM_PREDEFINED_ID.MAGNET);
 			Assert.False(RunUntil(() => !GameDataManager.Instance.RunningItemValidity((int)ITEM_PREDEFINED_ID.MAGNET), (int)(duration * 10) - 10));
@@ -300,6 +329,22 @@ namespace TomRun.Tests
 		}
 
 		[Fact]
+		public void A_rewarded_video_on_the_continue_panel_gives_the_peanut_to_continue_with()
+		{
+			(HostSettings.Internet, HostSettings.AdAvailable, HostSettings.AdRewarded) = (true, true, true);
+			StartRun();
+			ParkBus(12, 0);
+			Assert.True(RunUntil(() => Runner.isDead, 30));
+			Run("call Continue.OnClick_AdRewardVideo");
+			Assert.True(RunUntil(() => Live<tangent.tomrun.ui.popup.ADRewardPopup>().gameObject.activeSelf, 30));
+			Run("call ADRewardPopup.OnClick_Tap");
+			Assert.Equal("1", Live<Continue>().i_txtRemainKey.text);
+			Run("call Continue.OnClick_SaveMe");
+			Assert.True(RunUntil(() => Runner.running, 20));
+			Assert.Equal(0, Inventory.Instance.GetItemCount(ITEM_PREDEFINED_ID.PEANUT));
+		}
+
+		[Fact]
 		public void Lanes_stop_at_the_edges_and_a_jump_pressed_just_before_landing_is_kept()
 		{
 			StartRun();
@@ -335,50 +380,6 @@ namespace TomRun.Tests
 			var times = new[] { config.easyPatternTime - 0.1f, config.easyPatternTime, config.normalPatternTime - 0.1f, config.normalPatternTime, config.hardPatternTime, 1000 };
 			Assert.Equal(new[] { DynamicPlatform.PatternType.Start, DynamicPlatform.PatternType.Easy, DynamicPlatform.PatternType.Easy, DynamicPlatform.PatternType.Normal, DynamicPlatform.PatternType.Hard, DynamicPlatform.PatternType.Hard },
 				times.Select(t => { game.m_StartGameTime = t; DynamicPlatform.Instance.CheckPattern(); return DynamicPlatform.Instance.m_PatternType; }));
-		}
-
-		[Fact]
-		public void A_rewarded_video_on_the_continue_panel_gives_the_peanut_to_continue_with()
-		{
-			(HostSettings.Internet, HostSettings.AdAvailable, HostSettings.AdRewarded) = (true, true, true);
-			StartRun();
-			ParkBus(12, 0);
-			Assert.True(RunUntil(() => Runner.isDead, 30));
-			Run("call Continue.OnClick_AdRewardVideo");
-			Assert.True(RunUntil(() => Live<tangent.tomrun.ui.popup.ADRewardPopup>().gameObject.activeSelf, 30));
-			Run("call ADRewardPopup.OnClick_Tap");
-			Assert.Equal("1", Live<Continue>().i_txtRemainKey.text);
-			Run("call Continue.OnClick_SaveMe");
-			Assert.True(RunUntil(() => Runner.running, 20));
-			Assert.Equal(0, Inventory.Instance.GetItemCount(ITEM_PREDEFINED_ID.PEANUT));
-		}
-
-		[Fact]
-		public void A_ride_survives_a_crash_or_runs_out_and_then_cools_down_before_the_next()
-		{
-			StartRun();
-			Inventory.Instance.AddItem(ITEM_PREDEFINED_ID.T_USE_RIDE, 2);
-			var ride = new System.Func<RunningData.RunningItemState.State>(() => GameDataManager.Instance.GetRunningItemState((int)ITEM_PREDEFINED_ID.RIDE).CurrentState);
-			Run("tap");
-			Run("tap");
-			ParkBus(12, 0);
-			Assert.True(RunUntil(() => Runner.m_movingType == TomRunnerController.MOVING_TYPE.FOOT, 30));
-			Assert.False(Runner.isDead);
-			Assert.Equal(RunningData.RunningItemState.State.INHIBIT, ride());
-			Run("tap");
-			Run("tap");
-			Assert.Equal(1, Inventory.Instance.GetItemCount(ITEM_PREDEFINED_ID.T_USE_RIDE));
-			Assert.True(RunUntil(() => ride() == RunningData.RunningItemState.State.INVALID, (int)(Data.RideCooltime * 30) + 5));
-			Assert.Empty(Gauges);
-
-			(HostSettings.FrameTime, TomInGameConfig.config.goldPocketPercent) = (0.1f, 0);
-			Runner.SetInvicible(1000);
-			Run("tap");
-			Run("tap");
-			Assert.Equal(TomRunnerController.MOVING_TYPE.BOARD, Runner.m_movingType);
-			Assert.False(RunUntil(() => Runner.m_movingType != TomRunnerController.MOVING_TYPE.BOARD, (int)(Data.RideTime * 10) - 2));
-			Assert.True(RunUntil(() => Runner.m_movingType != TomRunnerController.MOVING_TYPE.BOARD, 4));
-			Assert.Equal(RunningData.RunningItemState.State.INHIBIT, ride());
 		}
 	}
 }
