@@ -1,9 +1,5 @@
 // The start: from the permission scene to the lobby, the consent and terms steps, login, restart and language change.
-using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Threading.Tasks;
 using StandIn;
 using UnityEngine;
 using Xunit;
@@ -143,39 +139,6 @@ namespace TomRun.Tests
 			Assert.Equal("Korean", PlayerPrefs.GetString("SelectLanguage"));
 			Assert.True(RunUntil(() => InLobby && Live<SubMissionList>().i_txtMission.text != "Missions"));
 			Assert.Contains("Missions/Title: 미션", Screen);
-		}
-
-		[Fact]
-		public void More_games_from_the_server_wait_for_their_close_button()
-		{
-			var listener = new TcpListener(IPAddress.Loopback, 0);
-			listener.Start();
-			int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-			listener.Stop();
-			using var server = new HttpListener { Prefixes = { $"http://127.0.0.1:{port}/" } };
-			server.Start();
-			byte[] png = new Texture2D(2, 2).EncodeToPNG();
-			string json = "{\"DENY_APPID\":\"com.other\",\"RATE\":100,\"BG_IMG_URL_ROW\":\"http://cdn.example/i/bg\",\"BG_IMG_URL_COL\":\"http://cdn.example/i/bg2\","
-				+ "\"GOTIT_IMG_URL\":\"http://cdn.example/i/got\",\"ICONBACK_IMG_URL\":\"http://cdn.example/i/back\",\"MORE_IMG_URL\":\"http://cdn.example/i/more\","
-				+ "\"START_IMG_URL\":\"http://cdn.example/i/start\",\"X_IMG_URL\":\"http://cdn.example/i/x\",\"PACKAGE\":[{\"AOS_PACKAGE\":\"com.other.game\",\"IMG_URL\":\"http://cdn.example/i/icon\"}]}";
-			Task.Run(() =>
-			{
-				while (server.IsListening)
-				{
-					var context = server.GetContext();
-					byte[] body = context.Request.Url.AbsolutePath.EndsWith(".json") ? System.Text.Encoding.UTF8.GetBytes(json) : png;
-					context.Response.OutputStream.Write(body);
-					context.Response.Close();
-				}
-			});
-			(HostSettings.Internet, HostSettings.ServerUrl) = (true, $"http://127.0.0.1:{port}");
-
-			Start();
-			Assert.True(RunUntil(() => Live<Tangent_MoreGameManager>()?.gameObject.activeSelf == true));
-			Assert.False(RunUntil(() => InLobby, 60));
-			Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "DnImages", "icon.png")));
-			Run("call Tangent_MoreGameManager.OnClick_MoreGameClose");
-			Assert.True(RunUntil(() => InLobby));
 		}
 	}
 }

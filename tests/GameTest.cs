@@ -2,6 +2,9 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
 using System.Reflection;
 using System.Reflection.Emit;
 using Example;
@@ -85,6 +88,27 @@ namespace TomRun.Tests
 		protected string Screen => Run("show");
 
 		protected static T Live<T>(int index = 0) where T : Component => (T)Commands.Find(typeof(T).FullName, index);
+
+		// A web server on 127.0.0.1 (a free port) that gets every request of the game; answer gives the body.
+		protected static HttpListener Serve(Func<HttpListenerContext, byte[]> answer)
+		{
+			var probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			HostSettings.ServerUrl = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			var server = new HttpListener { Prefixes = { HostSettings.ServerUrl + "/" } };
+			server.Start();
+			Task.Run(() =>
+			{
+				while (server.IsListening)
+				{
+					var context = server.GetContext();
+					context.Response.OutputStream.Write(answer(context));
+					context.Response.Close();
+				}
+			});
+			return server;
+		}
 
 		protected static string[] Exceptions => Engine.Errors.Where(e => e.Contains("Exception:")).ToArray();
 	}

@@ -27,27 +27,6 @@ namespace TomRun.Tests
 		static long Coins => Inventory.Instance.GetItemCount(ITEM_PREDEFINED_ID.COIN);
 		static bool Waiting => PopupManager.Instance.i_objLoadingIndicator.gameObject.activeSelf;
 
-		// A web server on 127.0.0.1 (a free port) that gets every request of the game; answer gives the body.
-		static HttpListener Serve(Func<HttpListenerContext, byte[]> answer)
-		{
-			var probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			HostSettings.ServerUrl = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port;
-			probe.Stop();
-			var server = new HttpListener { Prefixes = { HostSettings.ServerUrl + "/" } };
-			server.Start();
-			Task.Run(() =>
-			{
-				while (server.IsListening)
-				{
-					var context = server.GetContext();
-					context.Response.OutputStream.Write(answer(context));
-					context.Response.Close();
-				}
-			});
-			return server;
-		}
-
 		// The more-games list (null: none) and its images, but for the missing ones.
 		static HttpListener ServeMoreGames(string list, string missingImage = "none")
 		{

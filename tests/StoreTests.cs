@@ -2,9 +2,6 @@
 // inspector buttons open, played through the host's scenes from a fresh boot; then the buying rules they rest on.
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Threading.Tasks;
 using Example;
 using StandIn;
 using UnityEngine;
@@ -144,21 +141,12 @@ namespace TomRun.Tests
 		[InlineData("0", 0, "There is no reward waiting for you.")]
 		public void Check_process_reward_adds_the_peanuts_the_server_answers_or_shows_the_failure(string answer, long peanuts, string shown)
 		{
-			var listener = new TcpListener(IPAddress.Loopback, 0);
-			listener.Start();
-			int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-			listener.Stop();
-			using var server = new HttpListener { Prefixes = { $"http://127.0.0.1:{port}/" } };
-			server.Start();
 			string form = null;
-			Task.Run(() =>
+			using var server = Serve(context =>
 			{
-				var context = server.GetContext();
 				form = context.Request.HttpMethod + " " + context.Request.Url.AbsolutePath + " " + new System.IO.StreamReader(context.Request.InputStream).ReadToEnd();
-				context.Response.OutputStream.Write(System.Text.Encoding.UTF8.GetBytes(answer));
-				context.Response.Close();
+				return System.Text.Encoding.UTF8.GetBytes(answer);
 			});
-			HostSettings.ServerUrl = $"http://127.0.0.1:{port}";
 			BootToLobby();
 			Run("call Setting.Open");
 			Run("call Setting.OnClick_CheckProcess");
