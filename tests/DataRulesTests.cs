@@ -1,7 +1,6 @@
-// The rules everything rests on: CSV rows into a loader's data, the PlayerPrefs containers, inventory add/consume with
-// its events, and a user task's progress.
+// The rules everything rests on: CSV rows into a loader's data, the PlayerPrefs containers, and inventory add/consume
+// with its events (a user task's progress: ResultTests).
 using System.Collections.Generic;
-using tangent.gamelib.usertask;
 using tangent.tomrun.data;
 using tangent.tomrun.item;
 using UnityEngine;
@@ -61,21 +60,6 @@ namespace TomRun.Tests
 			Relaunch();
 			BootToLobby();
 			Assert.Equal(3, Inventory.Instance.GetItemCount(ITEM_PREDEFINED_ID.PEANUT));
-		}
-
-		[Fact]
-		public void UserTaskCountsOnlyItsEventAndTargetsUntilComplete()
-		{
-			var task = new UserTask(0, 10, (int)USERTASK_EVENT_TYPE.OBTAIN, new HashSet<int> { (int)ITEM_PREDEFINED_ID.COIN },
-				UserTask.PROGRESS_TYPE.INCREMENTAL, (int)USERTASK_RESET_EVENT_TYPE.ON_OBTAIN_ITEM);
-			Assert.Equal(0, task.OnProgressEvent((int)USERTASK_EVENT_TYPE.OBTAIN, (int)ITEM_PREDEFINED_ID.PEANUT, 4, 0));
-			Assert.Equal(0, task.OnProgressEvent((int)USERTASK_EVENT_TYPE.JUMP, (int)ITEM_PREDEFINED_ID.COIN, 4, 0));
-			Assert.Equal(4, task.OnProgressEvent((int)USERTASK_EVENT_TYPE.OBTAIN, (int)ITEM_PREDEFINED_ID.Coin, 4, 0));
-			Assert.Equal(4, task.OnResetEvent((int)USERTASK_RESET_EVENT_TYPE.ON_OBTAIN_ITEM));
-			task.OnProgressEvent((int)USERTASK_EVENT_TYPE.OBTAIN, (int)ITEM_PREDEFINED_ID.COIN, 12, 0);
-			Assert.True(task.IsComplete);
-			Assert.Equal(10, task.ProgressCount);
-			Assert.Equal(0, task.OnResetEvent((int)USERTASK_RESET_EVENT_TYPE.ON_OBTAIN_ITEM));  // a complete task keeps it
 		}
 	}
 }
