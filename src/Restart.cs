@@ -21,6 +21,9 @@ public class Restart : MonoBehaviour {
 
         GameDataManager.Instance.DataClear();
         UserTaskManager.Instance.DataClear();
+        MyInfo.Instance.DataClear();
+        AchievementManager.Instance.DataClear();
+        EarnCoinManager.Instance.DataClear();
 
         GameUIManager.Instance.DataClear();
         LobbyUIManager.Instance.DataClear();

@@ -139,15 +139,28 @@ namespace TomRun.Tests
 		}
 
 		[Fact]
-		public void Cloud_save_then_load_from_the_settings_restarts_into_the_saved_coins()
+		public void Cloud_save_in_a_later_session_then_load_restarts_into_all_the_saved_progress()
 		{
 			(HostSettings.Internet, HostSettings.SignedIn) = (true, true);
 			BootToLobby();
-			Inventory.Instance.AddItem(ITEM_PREDEFINED_ID.COIN, 100);
+			Inventory.Instance.AddItem(ITEM_PREDEFINED_ID.COIN, 3100);
+			Run("call CharacterSetting.Open 0");
+			Run("call TabSelectCharacter.OnChange_DisplayCostume 1");
+			Run("call TabSelectCharacter.OnClick_Select");
+			MyInfo.Instance.SetMyTopScore(70);
+			Engine.ApplicationQuit();
+
+			Relaunch();
+			BootToLobby();
+			string[] keys = { "ItemList", "CharacterList", "CostumeID", "MyTopScore", "AchievementProgress", "UserID", "FirstRun" };
+			string[] saved = keys.Select(PlayerPrefs.GetString).ToArray();
 			Run("call Setting.OnClick_CloudSave");
 			Assert.Contains("Your game was saved to the cloud.", Screen);
 			Run("call ConfirmPopup.OnClick_OK");
 			Inventory.Instance.AddItem(ITEM_PREDEFINED_ID.COIN, 50);
+			Run("call TabSelectCharacter.OnChange_DisplayCostume 0");
+			Run("call TabSelectCharacter.OnClick_Select");
+			MyInfo.Instance.SetMyTopScore(136);
 
 			Run("call Setting.OnClick_CloudLoad");
 			Run("call ConfirmPopup.OnClick_OK");
@@ -155,7 +168,9 @@ namespace TomRun.Tests
 			Run("call ConfirmPopup.OnClick_OK");
 			var popups = PopupManager.Instance;
 			Assert.True(RunUntil(() => InLobby && PopupManager.Instance != popups));
-			Assert.Equal(100, Coins);
+			Assert.Equal(saved, keys.Select(PlayerPrefs.GetString));
+			Assert.Equal((100L, 1, 70L), (Coins, MyInfo.Instance.CurrentCostumeID, MyInfo.Instance.MyTopScore));
+			Assert.DoesNotContain(Engine.Errors, e => e.Contains("First Run"));
 			Assert.Empty(Exceptions);
 		}
 

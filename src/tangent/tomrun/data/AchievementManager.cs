@@ -42,6 +42,11 @@ namespace tangent.tomrun.data
             }
         }
 
+        public void DataClear()
+        {
+            s_objSingleton = null;
+        }
+
         /// <summary>
         /// 진행 중인 리스트
         /// </summary>

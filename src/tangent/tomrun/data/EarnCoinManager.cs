@@ -18,6 +18,9 @@ namespace tangent.tomrun.data {
 			}
 		}
 		private static EarnCoinManager s_objSingleton = null;
+		public void DataClear() {
+			s_objSingleton = null;
+		}
 		#endregion singleton.
 
 		//////////////////

@@ -65,6 +65,11 @@ namespace tangent.tomrun.data
 				return s_objSingleton;
 			}
 		}
+
+		public void DataClear()
+		{
+			s_objSingleton = null;
+		}
 		public string UserID
 		{
 			get

@@ -33,7 +33,7 @@ namespace tangent.tomrun.data
                     string strValue = PlayerPrefsManager.Instance.GetString( strKey );
                     // Stored as the DateTime.ToBinary number in text, which keeps the Kind along
                     // with the ticks.
-                    m_dtValue = System.DateTime.FromBinary( System.Convert.ToInt64( strValue ) );
+                    SetValue( System.DateTime.FromBinary( System.Convert.ToInt64( strValue ) ) );
                 }
             }
 		} // PlayerPrefsDateTime end...

@@ -78,8 +78,6 @@ namespace tangent.tomrun.data
 
 		public void CheckFirst()
 		{
-			// Created before the wipe; it still holds 0 in memory, and only the raw "FirstRun"
-			// string written next marks later runs.
 			m_ppnFirstRun = PlayerPrefsInteger.Create( "FirstRun", 0 );
 
 			if(m_ppnFirstRun.Value == 0 )
@@ -89,7 +87,7 @@ namespace tangent.tomrun.data
 				PlayerPrefs.DeleteAll();
 				PlayerPrefs.Save();
 
-				SetInt( "FirstRun", 1 );
+				m_ppnFirstRun.SetValue( 1 );
 				Debug.LogError("First Run!!!");
 			}
 		}

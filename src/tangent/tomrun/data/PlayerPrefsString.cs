@@ -32,9 +32,7 @@ namespace tangent.tomrun.data
                 }
                 else
                 {
-                    // Assigned directly, not through SetValue, so a value read from preferences is
-                    // not dirty and is not written back.
-                    m_strValue = PlayerPrefsManager.Instance.GetString(strKey);
+                    SetValue(PlayerPrefsManager.Instance.GetString(strKey));
 
                 }
             }
