@@ -64,9 +64,10 @@ public class AdInterstitial : MonoBehaviour
 		if (interstitial != null){
 			//미리 load하지 않은 경우 load할때까지 대기
 			if (!interstitial.IsLoaded()) Prepare();
-			// With no ad loaded by now there is nothing to show; the wait ends here instead of polling forever.
-			if (!interstitial.IsLoaded())
-				yield break;
+			// Polls once per frame until loaded.
+			while (!interstitial.IsLoaded()){
+				yield return null;
+			}
 			Show();
 		}
 	}

@@ -919,12 +919,13 @@ public class PlatformBuilder : MonoBehaviour
             string assetName;
 
             // A vehicle in the same lane whose target z plus this space reaches the new z counts
-            // as close enough to link; paired vehicles use 0.7 car length, single ones 1.5.
+            // as close enough to link; paired vehicles use 0.7 car length, single ones 1.5. A
+            // static car ("BS") gets no speed, so it links only to a car that does not move.
             float availableSpace = BSSet ? Bus.carLength * 0.7f : Bus.carLength * 1.5f;
 
             if (lastBus[x] != null)
             {
-                if (lastBus[x].GetTargetPosition().z + availableSpace > pos.z)
+                if (lastBus[x].GetTargetPosition().z + availableSpace > pos.z && (pName[0] != "BS" || lastBus[x].moveSpeed == 0))
                 {
                     bus = lastBus[x];
                 }

@@ -484,6 +484,7 @@ public class TomInGameManager : InGameManager
     {
         if (runner == m_runner)
         {
+            EndGame();
             gameUIManager.OnTomDead();
             SoundManager.Instance.ChangePitch(1f);
             InGameTimeManager.Instance.SetTimeScale(1f);

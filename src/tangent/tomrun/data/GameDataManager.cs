@@ -170,8 +170,8 @@ namespace tangent.tomrun.data
 		public void 	OnAdd_ScoreMultiplier_Base(Item objItem, long lAdded)
 		{
 			// Items can be added outside a run, so the null check skips them before the first
-			// NewGame.
-			if(m_objRunningData != null) {
+			// NewGame; a finished run keeps the multiplier it was banked with.
+			if(m_objRunningData != null && m_objRunningData.CurrentState == RunningData.State.RUNNING) {
 				m_objRunningData.Add_ScoreMultiplierBase (lAdded);
 
 				DispatchEvent_ChangeScoreMultiplier();

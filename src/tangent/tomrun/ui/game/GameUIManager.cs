@@ -274,6 +274,7 @@ namespace tangent.tomrun.ui.game {
 			data.GameDataManager.Instance.CloseGame();
 			UIManager.Instance.StartLobby();
             CheckReviewPopup();
+            AdInterstitial.Instance.ShowIfPossible();
 		}
 
 		void CheckReviewPopup()

@@ -61,6 +61,7 @@ namespace tangent.tomrun.ui.popup
 
         public void Open()
         {
+            BackButtonHandler.Instance.Push(this);
             OnResetData += SetData;
             m_bOpen = true;
             gameObject.SetActive(true);
@@ -68,6 +69,7 @@ namespace tangent.tomrun.ui.popup
 
         public void Close()
         {
+            BackButtonHandler.Instance.Pop(this);
             OnResetData -= SetData;
             CloseForce();
         }
