@@ -59,7 +59,7 @@ namespace Example
 				.Where(c => Is(c.GetType())).OrderBy(c => c.gameObject.activeInHierarchy ? 0 : 1).ElementAtOrDefault(index);
 		}
 
-		// "Type.Method" or "Type[n].Method" with the method's arguments.
+		// "Type.Method" or "Type[n].Method" with the method's arguments; public methods only, as a button reaches them.
 		void Call(string target, string[] args)
 		{
 			int dot = target.LastIndexOf('.');
@@ -72,7 +72,7 @@ namespace Example
 				typeName = typeName.Substring(0, open);
 			}
 			var component = Find(typeName, index) ?? throw new ArgumentException("no live " + typeName);
-			foreach (var method in component.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Where(m => m.Name == target.Substring(dot + 1)))
+			foreach (var method in component.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public).Where(m => m.Name == target.Substring(dot + 1)))
 			{
 				var parameters = method.GetParameters();
 				if (args.Length > parameters.Length) continue;
@@ -83,7 +83,7 @@ namespace Example
 				if (method.ReturnType != typeof(void)) output.WriteLine("= " + result);
 				return;
 			}
-			throw new ArgumentException("no method " + target + " taking these arguments");
+			throw new ArgumentException("no public method " + target + " taking these arguments");
 		}
 
 		static object Parse(string text, Type type)

@@ -37,10 +37,13 @@ namespace TomRun.Tests
 			for (int i = 0; i < times; i++) Run("call " + handler);
 		}
 
+		// With no input the runner meets the start pattern's first hurdle (about 145 frames after the start button).
+		static void Die() => Assert.True(RunUntil(() => Shown(Live<Continue>()), 150));
+
 		// Dies, then declines the continue with the back key once its grace time is over.
 		void ToResult()
 		{
-			Run("call TomRunnerController.EnterTheWater");
+			Die();
 			Engine.RunFrames(20);
 			Run("key Escape");
 		}
@@ -124,9 +127,8 @@ namespace TomRun.Tests
 		{
 			BootToLobby();
 			StartRun();
-			Run("call TomRunnerController.EnterTheWater");
+			Die();
 			var panel = Live<Continue>();
-			Assert.True(Shown(panel));
 			int frames = 0;
 			Assert.True(RunUntil(() => { frames++; return !Shown(panel); }, 200));
 			Assert.InRange(frames * HostSettings.FrameTime, TomInGameConfig.config.continueTime, TomInGameConfig.config.continueTime + 0.2f);
@@ -138,7 +140,7 @@ namespace TomRun.Tests
 		{
 			BootToLobby();
 			StartRun();
-			Run("call TomRunnerController.EnterTheWater");
+			Die();
 			Run("call Continue.OnClick_SaveMe");
 			Assert.Contains("You need 1 more peanuts", Screen);
 			Run("call ConfirmPopup.OnClick_OK");
@@ -155,7 +157,7 @@ namespace TomRun.Tests
 			(HostSettings.Internet, HostSettings.AdAvailable, HostSettings.AdRewarded) = (true, true, true);
 			BootToLobby();
 			StartRun();
-			Run("call TomRunnerController.EnterTheWater");
+			Die();
 			Run("call Continue.OnClick_AdRewardVideo");
 			Assert.True(RunUntil(() => Shown(Live<ADRewardPopup>()), 10));
 			Assert.Equal(1, Count(ITEM_PREDEFINED_ID.PEANUT));
@@ -174,25 +176,24 @@ namespace TomRun.Tests
 			Run("call Setting.OnClick_Google");
 			Inventory.Instance.AddItem(ITEM_PREDEFINED_ID.S_MULTIPLY_SCORE, 1);
 			StartRun();
-			Call("GameUIManager.ObtainCoin", 3);
 			Call("GameUIManager.ObtainItem MYSTERY_BOX", 2);
 			Call("GameUIManager.ObtainItem WEEKLY_ITEM", 10);
 			var boxItems = new[] { ITEM_PREDEFINED_ID.COIN, ITEM_PREDEFINED_ID.PEANUT, ITEM_PREDEFINED_ID.T_MEGA_HEAD_START, ITEM_PREDEFINED_ID.T_2X_OBTAIN_START, ITEM_PREDEFINED_ID.T_USE_RIDE };
 			Func<long> rewards = () => boxItems.Sum(Count);
 			ToResult();
 
-			long score = GameDataManager.Instance.ResultScore;
+			long coins = RunData.Coin, score = GameDataManager.Instance.ResultScore;
 			Assert.Equal(score, MyInfo.Instance.MyTopScore);
 			Assert.Contains(PlayGamesPlatform.Instance.Scores, s => s.Value == score);
 			var shown = new List<long>();
-			OpenBoxes(shown, rewards, 3);
+			OpenBoxes(shown, rewards, coins);
 			Assert.Equal(2, shown.Count);
 
 			var weekly = Live<WeeklyEventReward>();
 			Assert.True(Shown(weekly));
 			Assert.True(RunUntil(() => weekly.i_objChoiceMenu.activeSelf, 70));
 			Run("call WeeklyEventReward.OnClick_OpenNow");
-			OpenBoxes(shown, rewards, 3);
+			OpenBoxes(shown, rewards, coins);
 			Assert.Equal(3, shown.Count);
 			Assert.False(Shown(weekly));
 
@@ -203,8 +204,8 @@ namespace TomRun.Tests
 			var texts = Live<Score>();
 			Assert.Equal(RunData.Score.ToString("N0"), texts.i_txtScore.text);
 			Engine.RunFrames(120);
-			Assert.Equal((score.ToString("N0"), "3"), (texts.i_txtScore.text, texts.i_txtCoin.text));
-			Assert.Equal(RunData.Score + 3 * 2, score);
+			Assert.Equal((score.ToString("N0"), coins.ToString()), (texts.i_txtScore.text, texts.i_txtCoin.text));
+			Assert.Equal(RunData.Score + coins * 2, score);
 		}
 
 		[Fact]
@@ -239,7 +240,7 @@ namespace TomRun.Tests
 			ToResultPanel();
 			Run("call Result.OnClick_AdRewardVideo");
 			Assert.True(RunUntil(() => Shown(Live<ADRewardPopup>()), 10));
-			Assert.Equal((200, "x200"), (Count(ITEM_PREDEFINED_ID.COIN), Live<ADRewardPopup>().i_txtRewardCount.text));
+			Assert.Equal((RunData.Coin + 200, "x200"), (Count(ITEM_PREDEFINED_ID.COIN), Live<ADRewardPopup>().i_txtRewardCount.text));
 		}
 
 		[Fact]
@@ -316,9 +317,9 @@ namespace TomRun.Tests
 			Call("TomInGameManager.OnGettingLetter", word.Length);
 			Assert.Equal(500, Count(ITEM_PREDEFINED_ID.COIN));
 			Assert.True(daily.CurrentMissionSuccess);
+			ToResult();
 			Assert.True(RunUntil(() => Shown(Live<CompleteDailyMission>()), 600));
 			Assert.Equal("500", Live<CompleteDailyMission>().i_txtCount.text);
-			ToResult();
 
 			Restart(("CurrentDailyMissionExpireDateTime", DateTime.UtcNow.AddHours(-1).ToBinary().ToString()));
 			daily = DailyMissionDataManager.Instance;
