@@ -19,7 +19,6 @@ namespace TomRun.Tests
 			BootToLobby();
 			Inventory.Instance.AddItem(ITEM_PREDEFINED_ID.COIN, 250);
 			Inventory.Instance.AddItem(ITEM_PREDEFINED_ID.PEANUT, 7);
-			Engine.ApplicationQuit();
 
 			Relaunch();
 			BootToLobby();

@@ -44,7 +44,7 @@ namespace TomRun.Tests
 		}
 
 		[Fact]
-		public void InventoryRaisesEventsAndKeepsCountsAcrossLaunches()
+		public void InventoryRaisesEventsForWhatIsAddedAndUsed()
 		{
 			BootToLobby();
 			var events = new List<string>();
@@ -55,10 +55,6 @@ namespace TomRun.Tests
 			Assert.False(Inventory.Instance.ConsumeItem(ITEM_PREDEFINED_ID.PEANUT, 6));
 			Assert.True(Inventory.Instance.ConsumeItem(ITEM_PREDEFINED_ID.PEANUT, 2));
 			Assert.Equal(new[] { "add 5", "use 2" }, events);
-			Assert.Equal(3, Inventory.Instance.GetItemCount(ITEM_PREDEFINED_ID.PEANUT));
-
-			Relaunch();
-			BootToLobby();
 			Assert.Equal(3, Inventory.Instance.GetItemCount(ITEM_PREDEFINED_ID.PEANUT));
 		}
 	}

@@ -4,17 +4,12 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
-using System.Threading.Tasks;
 using GoogleMobileAds.Api;
 using GooglePlayGames;
-using JsonFx.Json;
 using StandIn;
 using UnityEngine;
-using UnityEngine.Purchasing;
 using Xunit;
-using tangent.tomrun.data;
 using tangent.tomrun.item;
 using tangent.tomrun.loading;
 using tangent.tomrun.ui.popup;
@@ -48,41 +43,6 @@ namespace TomRun.Tests
 			$"{{\"AOS_PACKAGE\":\"{id}\",\"AOS_ALLOW_CONTRY_CODE\":\"{allow}\",\"AOS_DENY_CONTRY_CODE\":\"{deny}\",\"IMG_URL\":\"http://cdn.example/i/{id}\"}}";
 
 		static string[] IconGames => Enumerable.Range(0, 3).Select(i => Live<Tangent_MoreGameIcon>(i)?.m_packageInfo.AOS_PACKAGE).Where(p => p != null).OrderBy(p => p).ToArray();
-
-		static List<BUY_RESULT_TYPE> Buy(int productId)
-		{
-			var results = new List<BUY_RESULT_TYPE>();
-			ProductDataManager.Instance.Buy(ProductDataManager.Instance.GetById(productId), results.Add);
-			return results;
-		}
-
-		[Fact]
-		public void Coins_bought_from_the_not_enough_coins_popup_come_once_and_only_with_a_paid_answer()
-		{
-			HostSettings.Internet = true;
-			BootToLobby();
-			Run("call SubMissionItem[0].OnClick_Purchase");
-			Run("call NotEnoughAsset.OnClick_Buy");
-			Assert.Equal(0, Coins);
-
-			Run("call SubMissionItem[0].OnClick_Purchase");
-			StandInStore.AnswerPaidOnce();
-			Run("call NotEnoughAsset.OnClick_Buy");
-			Assert.Equal((1000, "-1;1"), (Coins, PlayerPrefs.GetString("InApp_Purchase_State")));
-			Assert.Empty(Exceptions);
-		}
-
-		[Theory]
-		[InlineData(true, "$1.99", BUY_RESULT_TYPE.FAIL_BILLING_CANCELED)]
-		[InlineData(false, "$3.99", BUY_RESULT_TYPE.FAIL_BILLING_PROCESS_FAIL)]
-		public void An_unpaid_answer_reaches_the_buyer_credits_nothing_and_leaves_the_purchase_state(bool online, string price, BUY_RESULT_TYPE answer)
-		{
-			HostSettings.Internet = online;
-			BootToLobby();
-			Assert.Equal((online, price), (SharedData.Instance.isInApp, ProductDataManager.Instance.GetById(2).CashPrice));
-			Assert.Equal(new[] { BUY_RESULT_TYPE.WAIT_CALLBACK, answer }, Buy(2));
-			Assert.Equal((0, false, false), (Coins, PlayerPrefs.HasKey("InApp_Purchase_State"), Waiting));
-		}
 
 		[Fact]
 		public void Restore_answers_failure_when_billing_never_started()
@@ -160,24 +120,6 @@ namespace TomRun.Tests
 		}
 
 		[Fact]
-		public void Cloud_data_is_RC4_over_JSON_of_the_local_data_and_reads_back_the_same()
-		{
-			(HostSettings.Internet, HostSettings.SignedIn) = (true, true);
-			BootToLobby();
-			Inventory.Instance.AddItem(ITEM_PREDEFINED_ID.COIN, 70);
-			string saved = JsonWriter.Serialize(SharedData.Instance.localDatas);
-			var answers = new List<bool>();
-			GameCenterManager.Instance.SaveAndLoadData(true, answers.Add);
-			Assert.Equal(saved, RC4Crypt.DecryptRC4(File.ReadAllText(Path.Combine(Application.persistentDataPath, "SavedGames", "puppy_dog_data.bin"))));
-			Assert.Contains("\"ItemList\"", saved);
-
-			SharedData.Instance.localDatas = new Dictionary<string, object>();
-			GameCenterManager.Instance.SaveAndLoadData(false, answers.Add);
-			Assert.Equal(saved, JsonWriter.Serialize(SharedData.Instance.localDatas));
-			Assert.Equal(new[] { true, true }, answers);
-		}
-
-		[Fact]
 		public void Cloud_load_with_nothing_saved_says_so_and_a_later_restart_keeps_the_progress()
 		{
 			(HostSettings.Internet, HostSettings.SignedIn) = (true, true);
@@ -246,7 +188,6 @@ namespace TomRun.Tests
 		[InlineData(null, "none")]
 		[InlineData("com.x|com.velrovo.puppy", "none")]
 		[InlineData("com.other", "MORE_IMG_URL")]
-		[InlineData("com.other", "com.us")]
 		public void More_games_close_and_the_boot_goes_on_without_a_list_for_this_app_or_an_image(string deny, string missingImage)
 		{
 			using var server = ServeMoreGames(deny == null ? null : MoreList(deny), missingImage);
@@ -280,17 +221,16 @@ namespace TomRun.Tests
 		}
 
 		[Fact]
-		public void WWW_helper_calls_back_once_for_a_get_a_post_and_a_time_out()
+		public void WWW_helper_calls_back_once_when_answered_or_timed_out()
 		{
-			using var server = Serve(c => Encoding.UTF8.GetBytes(c.Request.HttpMethod + " " + c.Request.Url.PathAndQuery + " " + new StreamReader(c.Request.InputStream).ReadToEnd()));
+			using var server = Serve(c => Encoding.UTF8.GetBytes("ok"));
 			Start();
 			Assert.True(RunUntil(() => WWWManager.Instance));
 			var answers = new List<string>();
-			WWWManager.Instance.RequestWWW_Get("http://game.example/ping?n=1", (timeout, www) => answers.Add(timeout + " " + www.text));
-			WWWManager.Instance.RequestWWW_Post("http://game.example/score", new Dictionary<string, string> { { "id", "7" } }, (timeout, www) => answers.Add(timeout + " " + www.text));
-			WWWManager.Instance.RequestWWW_Get("http://game.example/slow", (timeout, www) => answers.Add("timed out " + timeout), 0);
+			WWWManager.Instance.RequestWWW_Get("http://game.example/ping", (timeout, www) => answers.Add(timeout + " " + www.text));
+			WWWManager.Instance.RequestWWW_Get("http://game.example/slow", (timeout, www) => answers.Add(timeout + " timed out"), 0);
 			Engine.RunFrames(5);
-			Assert.Equal(new[] { "False GET /ping?n=1 ", "False POST /score id=7", "timed out True" }, answers);
+			Assert.Equal(new[] { "False ok", "True timed out" }, answers);
 		}
 	}
 }

@@ -164,6 +164,7 @@ namespace TomRun.Tests
 			Engine.RunFrames(200);
 			Assert.True(Shown(Live<Continue>()));
 			Run("call ADRewardPopup.OnClick_Tap");
+			Assert.Equal("1", Live<Continue>().i_txtRemainKey.text);
 			Assert.False(RunUntil(() => !Shown(Live<Continue>()), 140));
 			Assert.True(RunUntil(() => !Shown(Live<Continue>()), 20));
 		}
@@ -308,37 +309,34 @@ namespace TomRun.Tests
 		}
 
 		[Fact]
-		public void Daily_letters_fill_the_word_pay_the_day_and_a_new_word_starts_after_the_rollover()
+		public void Daily_letters_fill_the_word_and_pay_the_day()
 		{
 			BootToLobby();
 			var daily = DailyMissionDataManager.Instance;
-			string word = daily.CurrentMissionWord;
 			StartRun();
-			Call("TomInGameManager.OnGettingLetter", word.Length);
+			Call("TomInGameManager.OnGettingLetter", daily.CurrentMissionWord.Length);
 			Assert.Equal(500, Count(ITEM_PREDEFINED_ID.COIN));
 			Assert.True(daily.CurrentMissionSuccess);
 			ToResult();
+			Assert.Equal("1", PlayerPrefs.GetString("CurrentDailyMissionSuccess"));
 			Assert.True(RunUntil(() => Shown(Live<CompleteDailyMission>()), 600));
 			Assert.Equal("500", Live<CompleteDailyMission>().i_txtCount.text);
-
-			Restart(("CurrentDailyMissionExpireDateTime", DateTime.UtcNow.AddHours(-1).ToBinary().ToString()));
-			daily = DailyMissionDataManager.Instance;
-			Assert.Equal((2, 0, false), (daily.DayCount, daily.ObtainLetterCount, daily.CurrentMissionSuccess));
-			Assert.NotEqual(word, daily.CurrentMissionWord);
-			Assert.Contains(daily.CurrentMissionWord, Screen);
 		}
 
 		[Theory]
 		[InlineData("1", -1, 3)]
 		[InlineData("0", -1, 1)]
 		[InlineData("1", -25, 1)]
-		public void Daily_rollover_counts_the_streak_only_after_a_finished_word_and_expires_next_at_04_UTC(string success, int hoursAgo, int days)
+		public void Daily_rollover_starts_a_new_word_counts_the_streak_only_after_a_finished_one_and_expires_next_at_04_UTC(string success, int hoursAgo, int days)
 		{
 			BootToLobby();
-			Restart(("CurrentDailyMissionSuccess", success), ("DailyMissionDayCount", "2"),
+			string word = DailyMissionDataManager.Instance.CurrentMissionWord;
+			Restart(("CurrentDailyMissionSuccess", success), ("DailyMissionDayCount", "2"), ("ObtainLetterCount", "2"),
 				("CurrentDailyMissionExpireDateTime", DateTime.UtcNow.AddHours(hoursAgo).ToBinary().ToString()));
-			Assert.Equal(days, DailyMissionDataManager.Instance.DayCount);
-			Assert.Equal(Next04Utc, DailyMissionDataManager.Instance.CurrentMissionExpireDateTime);
+			var daily = DailyMissionDataManager.Instance;
+			Assert.Equal((days, 0, false, Next04Utc), (daily.DayCount, daily.ObtainLetterCount, daily.CurrentMissionSuccess, daily.CurrentMissionExpireDateTime));
+			Assert.NotEqual(word, daily.CurrentMissionWord);
+			Assert.Contains(daily.CurrentMissionWord, Screen);
 		}
 
 		[Fact]

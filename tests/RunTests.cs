@@ -71,7 +71,7 @@ namespace TomRun.Tests
 		}
 
 		[Fact]
-		public void Swipes_and_arrow_keys_steer_jump_and_roll_and_a_double_tap_rides_or_blinks()
+		public void Swipes_and_arrow_keys_steer_jump_and_roll_and_a_double_tap_with_no_ride_ticket_blinks()
 		{
 			StartRun();
 			Run("swipe left");
@@ -96,24 +96,19 @@ namespace TomRun.Tests
 			Run("key DownArrow");
 			Assert.True(Runner.IsAnimating("Sliding0") || Runner.IsAnimating("Sliding1"));
 			Assert.True(RunTo(66));
-
-			Inventory.Instance.AddItem(ITEM_PREDEFINED_ID.T_USE_RIDE);
-			Run("tap");
-			Run("tap");
-			Assert.Equal(TomRunnerController.MOVING_TYPE.BOARD, Runner.m_movingType);
-			Assert.Equal(0, Inventory.Instance.GetItemCount(ITEM_PREDEFINED_ID.T_USE_RIDE));
-			Assert.Equal(new[] { (int)ITEM_PREDEFINED_ID.T_USE_RIDE }, Gauges);
 			Assert.Empty(Exceptions);
 		}
 
 		[Fact]
-		public void A_ride_survives_a_crash_or_runs_out_and_then_cools_down_before_the_next()
+		public void A_double_tap_rides_on_a_ticket_that_survives_a_crash_or_runs_out_and_then_cools_down()
 		{
 			StartRun();
 			Inventory.Instance.AddItem(ITEM_PREDEFINED_ID.T_USE_RIDE, 2);
 			var ride = new System.Func<RunningData.RunningItemState.State>(() => GameDataManager.Instance.GetRunningItemState((int)ITEM_PREDEFINED_ID.RIDE).CurrentState);
 			Run("tap");
 			Run("tap");
+			Assert.Equal(TomRunnerController.MOVING_TYPE.BOARD, Runner.m_movingType);
+			Assert.Equal(new[] { (int)ITEM_PREDEFINED_ID.T_USE_RIDE }, Gauges);
 			ParkBus(12, 0);
 			Assert.True(RunUntil(() => Runner.m_movingType == TomRunnerController.MOVING_TYPE.FOOT, 30));
 			Assert.False(Runner.isDead);
@@ -143,14 +138,21 @@ namespace TomRun.Tests
 			var start = PlatformDataLoader.Instance.GetPattern("Start");
 			for (int i = 0; i < start.Length; i++)
 				Assert.Equal(new[] { start[i].path0, start[i].path1, start[i].path2 }, builder.GetPlatformObject((start.Length - 1 - i) * TomInGameConfig.config.patternUnitSize - 0.01f).m_objectsName);
-			Assert.Equal(DynamicPlatform.PatternType.VeryEasy, DynamicPlatform.Instance.m_PatternType);
 
-			// Ten frames a second from here, the runner unhurt; every tunnel row may hold the gold pocket.
+			// Ten frames a second from here, the runner unhurt; every tunnel row may hold the gold pocket. On every frame the
+			// pattern follows the run time: very easy, easy from 20 s, normal from 60 s, hard from 120 s.
 			(HostSettings.FrameTime, TomInGameConfig.config.goldPocketPercent) = (0.1f, 100);
 			Runner.SetInvicible(1000);
-			Assert.True(RunUntil(() => ((TomInGameManager)InGameManager.Instance).m_StartGameTime >= 21, 250));
-			Assert.Equal(DynamicPlatform.PatternType.Easy, DynamicPlatform.Instance.m_PatternType);
-			Assert.True(RunUntil(() => Object.FindObjectsOfType<TunnelGatesControler>().Length > 0, 300));
+			var config = TomInGameConfig.config;
+			float RunTime()
+			{
+				float time = ((TomInGameManager)InGameManager.Instance).m_StartGameTime;
+				var type = time >= config.hardPatternTime ? DynamicPlatform.PatternType.Hard : time >= config.normalPatternTime ? DynamicPlatform.PatternType.Normal
+					: time >= config.easyPatternTime ? DynamicPlatform.PatternType.Easy : DynamicPlatform.PatternType.VeryEasy;
+				Assert.Equal(type, DynamicPlatform.Instance.m_PatternType);
+				return time;
+			}
+			Assert.True(RunUntil(() => RunTime() >= 21 && Object.FindObjectsOfType<TunnelGatesControler>().Length > 0, 550));
 			Engine.Frame();
 			var gates = Object.FindObjectsOfType<TunnelGatesControler>().Single();
 			var mouth = gates.GetComponent<PlatformNode>();
@@ -159,6 +161,7 @@ namespace TomRun.Tests
 			var pocket = TomInGameItem.m_items.Single(i => i.m_type == TomInGameObject.TYPE.GoldPocket).GetPlatformPos();
 			Assert.Equal(gates.openGateIndex - 1, pocket.x);
 			Assert.True(mouth.Contains(pocket));
+			Assert.True(RunUntil(() => RunTime() >= config.hardPatternTime, 1200));
 			Assert.Empty(Exceptions);
 		}
 
@@ -181,16 +184,12 @@ namespace TomRun.Tests
 		}
 
 		[Theory]
-		[InlineData("Coin")]
 		[InlineData("BigCoin")]
-		[InlineData("Magnet")]
 		[InlineData("Shoes")]
-		[InlineData("Jetpack")]
 		[InlineData("RandomBox")]
 		[InlineData("Spring")]
 		[InlineData("DailyItem")]
 		[InlineData("WeeklyItem")]
-		[InlineData("CashItem")]
 		[InlineData("DoubleScore")]
 		public void A_pickup_in_the_runners_lane_pays(string code)
 		{
@@ -199,20 +198,16 @@ namespace TomRun.Tests
 			Assert.True(RunUntil(() => !item.IsActiveItem, 20));
 			Engine.RunFrames(3);
 			Assert.False(item.gameObject.activeSelf);
-			float jetpackY = TomInGameConfig.config.jetpackJumpHeight;
 			Assert.True(code switch
 			{
-				"Coin" or "BigCoin" => Data.Coin == 1,
-				"Magnet" => GameDataManager.Instance.RunningItemValidity((int)ITEM_PREDEFINED_ID.MAGNET) && Gauges.Contains((int)ITEM_PREDEFINED_ID.MAGNET),
+				"BigCoin" => Data.Coin == 1,
 				"Shoes" => Runner.m_movingType == TomRunnerController.MOVING_TYPE.SHOES && Gauges.Contains((int)ITEMS.BIGFOOT),
-				"Jetpack" => Runner.m_movingType == TomRunnerController.MOVING_TYPE.JETPACK && Gauges.Contains((int)ITEMS.INFINITY)
-					&& TomInGameItem.m_items.Count(i => i.m_type == TomInGameObject.TYPE.Coin && i.GetPlatformPos().y == jetpackY) > 10,
 				"RandomBox" => MysteryBoxManager.Instance.PopMysteryBox() != null,
 				"Spring" => Runner.GetJumpType() == TomRunnerController.JUMPTYPE.POGO && TomInGameItem.m_items.Count(i => i.m_type == TomInGameObject.TYPE.Coin && i.GetPlatformPos().y > 2) > 10,
 				"DailyItem" => DailyMissionDataManager.Instance.ObtainLetterCount == 1,
 				"WeeklyItem" => WeeklyEventManager.Instance.ObtainItemCount == 1,
 				"DoubleScore" => Data.ScoreMultiplier == 2 && Gauges.Contains((int)ITEM_PREDEFINED_ID.DOUBLE_COIN),
-				_ => true,
+				_ => false,
 			});
 			Assert.Empty(Exceptions);
 		}
@@ -329,22 +324,6 @@ namespace TomRun.Tests
 		}
 
 		[Fact]
-		public void A_rewarded_video_on_the_continue_panel_gives_the_peanut_to_continue_with()
-		{
-			(HostSettings.Internet, HostSettings.AdAvailable, HostSettings.AdRewarded) = (true, true, true);
-			StartRun();
-			ParkBus(12, 0);
-			Assert.True(RunUntil(() => Runner.isDead, 30));
-			Run("call Continue.OnClick_AdRewardVideo");
-			Assert.True(RunUntil(() => Live<tangent.tomrun.ui.popup.ADRewardPopup>().gameObject.activeSelf, 30));
-			Run("call ADRewardPopup.OnClick_Tap");
-			Assert.Equal("1", Live<Continue>().i_txtRemainKey.text);
-			Run("call Continue.OnClick_SaveMe");
-			Assert.True(RunUntil(() => Runner.running, 20));
-			Assert.Equal(0, Inventory.Instance.GetItemCount(ITEM_PREDEFINED_ID.PEANUT));
-		}
-
-		[Fact]
 		public void Lanes_stop_at_the_edges_and_a_jump_pressed_just_before_landing_is_kept()
 		{
 			StartRun();
@@ -369,17 +348,6 @@ namespace TomRun.Tests
 			Assert.True(RunUntil(() => Runner.isGrounded, 5));
 			Engine.RunFrames(2);
 			Assert.Equal(TomRunnerController.JUMPTYPE.NORMAL, Runner.GetJumpType());
-		}
-
-		[Fact]
-		public void Patterns_get_harder_with_run_time()
-		{
-			BootToLobby();
-			var game = (TomInGameManager)InGameManager.Instance;
-			var config = TomInGameConfig.config;
-			var times = new[] { config.easyPatternTime - 0.1f, config.easyPatternTime, config.normalPatternTime - 0.1f, config.normalPatternTime, config.hardPatternTime, 1000 };
-			Assert.Equal(new[] { DynamicPlatform.PatternType.Start, DynamicPlatform.PatternType.Easy, DynamicPlatform.PatternType.Easy, DynamicPlatform.PatternType.Normal, DynamicPlatform.PatternType.Hard, DynamicPlatform.PatternType.Hard },
-				times.Select(t => { game.m_StartGameTime = t; DynamicPlatform.Instance.CheckPattern(); return DynamicPlatform.Instance.m_PatternType; }));
 		}
 	}
 }

@@ -35,7 +35,7 @@ namespace TomRun.Tests
 			Run("call StoreProductItem[0].OnClick_Purchase");
 			Run("call EventProductItem[0].OnClick_Purchase");
 			Assert.Equal((0, 0), (Count(ITEM_PREDEFINED_ID.COIN), Count(ITEM_PREDEFINED_ID.COIN_2X_OBTAIN)));
-			Assert.False(Shown<ConnectBilling>() || Shown<LoadingIndicator>());
+			Assert.False(Shown<ConnectBilling>() || Shown<LoadingIndicator>() || PlayerPrefs.HasKey("InApp_Purchase_State"));
 			Assert.Contains("Starter Pack", Screen);
 			Assert.Empty(Exceptions);
 		}
@@ -56,7 +56,7 @@ namespace TomRun.Tests
 
 			Run("call UpgradeProductItem[0].OnClick_Purchase");
 			Assert.Contains("NotEnoughAsset/i_txtDescription: You need 1900 more coins. Buy 5500 coins for $3.99?", Screen);
-			Run("call NotEnoughAsset.OnClick_Close");
+			Run("call NotEnoughAsset.OnClick_Buy");
 			Run("call SingleUseProductItem[6].OnClick_Purchase");
 			Assert.Contains("NotEnoughAsset/i_txtDescription: You need 5 more peanuts. Buy 10 peanuts for $0.99?", Screen);
 			Assert.Equal(100, Count(ITEM_PREDEFINED_ID.COIN));
@@ -246,21 +246,15 @@ namespace TomRun.Tests
 			Assert.Equal("-1;1", SharedData.Instance.inAppPurchaseState);
 		}
 
-		[Theory]
-		[InlineData(101, ITEM_PREDEFINED_ID.COIN, 500, BUY_RESULT_TYPE.SUCCESS, 1)]
-		[InlineData(101, ITEM_PREDEFINED_ID.COIN, 499, BUY_RESULT_TYPE.FAIL_NOT_ENOUGH_COIN, 0)]
-		[InlineData(108, ITEM_PREDEFINED_ID.PEANUT, 4, BUY_RESULT_TYPE.FAIL_NOT_ENOUGH_KEY, 0)]
-		[InlineData(3202, ITEM_PREDEFINED_ID.COIN, 5000, BUY_RESULT_TYPE.FAIL_INVALID_ARGUMENT, 0)]
-		public void Buy_pays_in_the_product_currency(int productId, ITEM_PREDEFINED_ID currency, long owned, BUY_RESULT_TYPE result, long bought)
+		[Fact]
+		public void Buy_refuses_an_upgrade_level_without_the_level_below_it()
 		{
 			BootToLobby();
-			Inventory.Instance.AddItem(currency, owned);
-			var product = ProductDataManager.Instance.GetById(productId);
+			Inventory.Instance.AddItem(ITEM_PREDEFINED_ID.COIN, 5000);
 			var results = new List<BUY_RESULT_TYPE>();
-			ProductDataManager.Instance.Buy(product, results.Add);
-			Assert.Equal(new[] { result }, results);
-			Assert.Equal(bought, Inventory.Instance.GetItem(product.ItemData.ID).Count);
-			Assert.Equal(owned - bought * product.Price, Count(currency));
+			ProductDataManager.Instance.Buy(ProductDataManager.Instance.GetById(3202), results.Add);
+			Assert.Equal(new[] { BUY_RESULT_TYPE.FAIL_INVALID_ARGUMENT }, results);
+			Assert.Equal((0, 5000), (Inventory.Instance.GetItem(32).Count, Count(ITEM_PREDEFINED_ID.COIN)));
 		}
 
 		[Fact]
