@@ -31,13 +31,16 @@ namespace Example
 	{
 		public const string First = "Permission";
 
-		const string Items = "Coin BigCoin Magnet Shoes DoubleScore Jetpack GoldPocket Spring RandomBox DailyItem WeeklyItem CashItem LeftBridge RightBridge MiniBridge";
+		const string Items = "Coin BigCoin Magnet Shoes DoubleScore Jetpack GoldPocket Spring RandomBox DailyItem WeeklyItem CashItem"
+			+ " LeftBridge RightBridge MiniBridge";
 		const string Obstacles = "JumpObstacle SlideObstacle SlideObstacle2 Fence3 LongBench LongBenchJumpCoin Slope";
-		const string Platforms = "start|forest_ground 1|forest_ground 2|forest_ground 3|cave|ground_curved|ground_main_bisket 1|ground_main_bisket 2|ground_main_bisket 3|"
+		const string Platforms = "start|forest_ground 1|forest_ground 2|forest_ground 3|cave|ground_curved|"
+			+ "ground_main_bisket 1|ground_main_bisket 2|ground_main_bisket 3|"
 			+ "ground_main_Cheese 1|ground_main_Cheese 2|ground_main_Cheese 3|ground_main_pinkcake 1|ground_main_pinkcake 2|ground_main_pinkcake 3|"
 			+ "ground_main_RollCake 1|ground_main_RollCake 2|ground_main_RollCake 3|pudding_ground 1|pudding_ground 2|pudding_ground 3|"
 			+ "ground_main_type_B|ground_main_type_B2|ground_main_type_C|ground_main_type_C2|tunnel_mini 1|tunnel_mini";
-		const string Effects = "angelwing SplashEffect FX_Magnet FX_StarTrail FX_coin_gain FX_Item_Gain FX_Smoke_explosion FX_Smoke_smash FX_Bike_Sliding FX_GoldPocket_Coin_Explosion";
+		const string Effects = "angelwing SplashEffect FX_Magnet FX_StarTrail FX_coin_gain FX_Item_Gain FX_Smoke_explosion FX_Smoke_smash"
+			+ " FX_Bike_Sliding FX_GoldPocket_Coin_Explosion";
 		const string Bones = "Bip001|Bip001 Spine1|Bip001 Head|Bip001 HeadNub|Bip001 L Foot|Bip001 R Foot|Dummy001|Point_Jetpack|Bone_Gold|Dummy_trophy";
 
 		public static void Register()
@@ -118,7 +121,8 @@ namespace Example
 				if (f.GetValue(c) == null && (f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType)) && !f.FieldType.IsAbstract)
 				{
 					var go = f.Name == panelField ? panel : Ui(f.Name, panel.transform);
-					f.SetValue(c, f.FieldType == typeof(GameObject) ? go : typeof(Transform).IsAssignableFrom(f.FieldType) ? go.transform : go.AddComponent(f.FieldType));
+					f.SetValue(c, f.FieldType == typeof(GameObject) ? go
+						: typeof(Transform).IsAssignableFrom(f.FieldType) ? go.transform : go.AddComponent(f.FieldType));
 				}
 		}
 
@@ -138,12 +142,14 @@ namespace Example
 		static void RunHud(Transform gameCanvas)
 		{
 			var running = gameCanvas.GetComponentInChildren<Running>(true);
-			var gauges = running.i_objInGameItemList.i_tfmGrid = Ui<GridLayoutGroup>("Grid", running.i_objInGameItemList.transform).transform;
+			var gauges = Ui<GridLayoutGroup>("Grid", running.i_objInGameItemList.transform).transform;
+			running.i_objInGameItemList.i_tfmGrid = gauges;
 			for (int i = 0; i < 5; i++) Ui<InGameItem>("Item" + i, gauges, false).i_imgGauge = Ui<Image>("Gauge", Ui("Frame", gauges.GetChild(i)).transform);
 			var boosters = running.i_objStartingPointItemList;
 			boosters.i_tfmGrid = Ui<GridLayoutGroup>("Grid", boosters.transform).transform;
 			boosters.i_objItem = Prefab(Ui<StartingPointItem>("StartingPointItem").gameObject);
-			(boosters.i_fLeft_X, boosters.i_fRight_X) = (-100, 60);
+			boosters.i_fLeft_X = -100;
+			boosters.i_fRight_X = 60;
 			Ui<TestPlay>("TestPlay", gameCanvas, false);
 		}
 
@@ -156,7 +162,8 @@ namespace Example
 		static void Loading()
 		{
 			var global = Ui("Global");
-			foreach (var type in new[] { typeof(ResourcePreLoader), typeof(BackButtonHandler), typeof(PlayerPrefsSaveManager), typeof(WWWManager), typeof(NetworkTimeManager) })
+			foreach (var type in new[] { typeof(ResourcePreLoader), typeof(BackButtonHandler), typeof(PlayerPrefsSaveManager), typeof(WWWManager),
+				typeof(NetworkTimeManager) })
 				global.AddComponent(type);
 			Ui<SharedData>("SharedData");
 			Ui<GameCenterManager>("GameCenterManager");
@@ -201,7 +208,8 @@ namespace Example
 				node.normals = new[] { Vector3.up, Vector3.up };
 				if (name != "tunnel_mini 1") continue;  // the tunnel's mouth: one gate a lane, one of them open
 				var gates = node.gameObject.AddComponent<TunnelGatesControler>();
-				gates.i_objClosedGates = Enumerable.Range(0, 3).Select(i => Solid<TomInGameObject>("Gate" + i, node.transform, new Vector3(3, 5, 1)).gameObject).ToArray();
+				gates.i_objClosedGates = Enumerable.Range(0, 3)
+					.Select(i => Solid<TomInGameObject>("Gate" + i, node.transform, new Vector3(3, 5, 1)).gameObject).ToArray();
 				for (int i = 0; i < 3; i++) gates.i_objClosedGates[i].transform.localPosition = Vector3.right * (i - 1) * DynamicPlatform.letralLineWidth;
 			}
 			foreach (var name in Items.Split(' '))
@@ -214,7 +222,12 @@ namespace Example
 			// Jump over a hurdle, roll under a slide bar or fence (its collider reaches the ground and above the runner's
 			// ground ray), jump onto a bench, run up a slope onto the buses' roofs.
 			foreach (var name in Obstacles.Split(' '))
-				Solid<TomInGameObject>(name, pool, name.StartsWith("Jump") ? new Vector3(3, 1.5f, 1) : name.StartsWith("Long") ? new Vector3(3, 2, 8) : name == "Slope" ? new Vector3(3, 0.2f, 11.2f) : new Vector3(3, 6, 1), name == "Slope").m_type = Enum.Parse<TomInGameObject.TYPE>(name);
+			{
+				var size = name.StartsWith("Jump") ? new Vector3(3, 1.5f, 1) : name.StartsWith("Long") ? new Vector3(3, 2, 8)
+					: name == "Slope" ? new Vector3(3, 0.2f, 11.2f) : new Vector3(3, 6, 1);
+				var obstacle = Solid<TomInGameObject>(name, pool, size, name == "Slope");
+				obstacle.m_type = Enum.Parse<TomInGameObject.TYPE>(name);
+			}
 			pool.Find("Slope/Body").localRotation = Quaternion.Euler(-26.6f, 0, 0);
 			pool.Find("Slope/Body").localPosition = new Vector3(0, 2.4f, 0);
 			// A fence drops into place when the runner is 1.5 s away (its trigger animation).
@@ -244,7 +257,8 @@ namespace Example
 			game.m_bumpPosition = Node("BumpPosition", game.m_mainCamera.transform).transform;
 			game.m_bumpPosition.localPosition = Vector3.forward * 1.5f;
 			game.m_busShiftingCurve = new AnimationCurve(new Keyframe(0, 0), new Keyframe(0.6f, 1.1f), new Keyframe(1, 1));
-			game.m_runner = Node("Runner", game.transform, typeof(TomRunnerController), typeof(TomInGameInputManager), typeof(EventTrigger)).GetComponent<TomRunnerController>();
+			var runner = Node("Runner", game.transform, typeof(TomRunnerController), typeof(TomInGameInputManager), typeof(EventTrigger));
+			game.m_runner = runner.GetComponent<TomRunnerController>();
 			game.m_runner.m_pogoJumpCurve = new AnimationCurve(new Keyframe(0, 0, 4, 4), new Keyframe(0.5f, 1), new Keyframe(1, 0, -4, -4));
 			game.m_runner.m_shoesJumpCurve = game.m_runner.m_pogoJumpCurve;
 			game.m_friend = Node("Friend", game.transform, typeof(TomFriendController)).GetComponent<TomFriendController>();
@@ -252,7 +266,9 @@ namespace Example
 			camera.m_target = game.m_runner;
 			var gold = Node("GoldPocketController", game.m_mainCamera.transform, typeof(GoldPocketController)).GetComponent<GoldPocketController>();
 			gold.transform.localPosition = new Vector3(0, -1, 4);
-			gold.controlPoints = new System.Collections.Generic.List<GoldPocketController.Bezier> { new GoldPocketController.Bezier { points = Enumerable.Range(0, 4).Select(i => Node("Point" + i, gold.transform).transform).ToArray() } };
+			var curve = new GoldPocketController.Bezier();
+			curve.points = Enumerable.Range(0, 4).Select(i => Node("Point" + i, gold.transform).transform).ToArray();
+			gold.controlPoints = new System.Collections.Generic.List<GoldPocketController.Bezier> { curve };
 			for (int i = 0; i < 4; i++) gold.controlPoints[0].points[i].localPosition = new Vector3(i % 2 * 2 - 1, i * 1.5f, 0);
 			gold.m_effectParent = Node("CoinCounter", gold.transform).transform;
 			gold.m_effectParent.localPosition = new Vector3(2, 5, 0);
@@ -263,7 +279,9 @@ namespace Example
 			var sound = Ui<SoundManager>("SoundManager");
 			sound.characters = Enumerable.Range(0, 4).Select(i => Ui<TomCharacterSound>("Character" + i, sound.transform)).ToArray();
 			sound.i_aclipEffect = Enum.GetNames(typeof(SoundManager.EFFECT)).Select(name => Resources.Load<AudioClip>("Sound/" + name)).ToArray();
-			Ui<FlagSprite>("FlagSprite").i_asprFlag = tangent.tomrun.data.CountryDataManager.Instance.CountryDataArray?.Select(c => Resources.Load<Sprite>("Sprite/Flag/" + c.Code)).ToArray();
+			var flags = Ui<FlagSprite>("FlagSprite");
+			flags.i_asprFlag = tangent.tomrun.data.CountryDataManager.Instance.CountryDataArray
+				?.Select(c => Resources.Load<Sprite>("Sprite/Flag/" + c.Code)).ToArray();
 			Ui<UISprite>("UISprite").i_asprSubAchievement = Enumerable.Range(0, 3).Select(i => Resources.Load<Sprite>("Sprite/SubAchievement/" + i)).ToArray();
 			Ui<AdInterstitial>("AdInterstitial");
 			Ui<AdRewardVideo>("AdRewardVideo");
@@ -274,17 +292,21 @@ namespace Example
 			lobby.i_cvsLobby = Ui("LobbyCanvas");
 			var lobbyCanvas = lobby.i_cvsLobby.transform;
 			lobby.i_objMain = Ui("Main", lobbyCanvas);
-			foreach (var type in new[] { typeof(LobbyMain), typeof(UITopInfo), typeof(Level), typeof(QuestGauge), typeof(tangent.tomrun.ui.lobby.main.Vehicle), typeof(WeeklyHunt), typeof(Menu), typeof(CurrentDailyMissionInfo) })
+			foreach (var type in new[] { typeof(LobbyMain), typeof(UITopInfo), typeof(Level), typeof(QuestGauge), typeof(tangent.tomrun.ui.lobby.main.Vehicle),
+				typeof(WeeklyHunt), typeof(Menu), typeof(CurrentDailyMissionInfo) })
 				Ui(type.Name, lobby.i_objMain.transform).AddComponent(type);
 			Missions(lobby.i_objMain.transform);
 			lobby.i_objSetting = Ui<Setting>("Setting", lobbyCanvas);
 			var language = Ui<SelectLanguagePopup>("SelectLanguage", lobby.i_objSetting.transform);
 			language.i_objLanguageItem = Prefab(Ui<LanguageItem>("LanguageItem").gameObject);
 			lobby.i_objSetting.m_GDPR = Ui<GDPR>("GDPR", lobbyCanvas, false);
-			lobby.i_objRanking = Manager<tangent.tomrun.ui.lobby.ranking.Ranking>("Ranking", lobbyCanvas, false, typeof(TabWorldRanking), typeof(TabFriendRanking), typeof(TabCollect));
-			lobby.i_objCharacterSetting = Manager<CharacterSetting>("CharacterSetting", lobbyCanvas, true, typeof(TabSelectCharacter), typeof(TabSelectWing), typeof(tangent.tomrun.ui.lobby.character_setting.TabAchievement), typeof(TabSelectVehicle));
+			lobby.i_objRanking = Manager<tangent.tomrun.ui.lobby.ranking.Ranking>("Ranking", lobbyCanvas, false,
+				typeof(TabWorldRanking), typeof(TabFriendRanking), typeof(TabCollect));
+			lobby.i_objCharacterSetting = Manager<CharacterSetting>("CharacterSetting", lobbyCanvas, true,
+				typeof(TabSelectCharacter), typeof(TabSelectWing), typeof(tangent.tomrun.ui.lobby.character_setting.TabAchievement), typeof(TabSelectVehicle));
 			lobby.i_objStore = Manager<Store>("Store", lobbyCanvas, true, typeof(TabBooster), typeof(TabAsset), typeof(TabFreeCoin), typeof(TabUpgrade));
-			Manager<tangent.tomrun.ui.lobby.reward.Reward>("Reward", lobbyCanvas, false, typeof(tangent.tomrun.ui.lobby.reward.TabQuest), typeof(tangent.tomrun.ui.lobby.reward.TabAchievement));
+			Manager<tangent.tomrun.ui.lobby.reward.Reward>("Reward", lobbyCanvas, false,
+				typeof(tangent.tomrun.ui.lobby.reward.TabQuest), typeof(tangent.tomrun.ui.lobby.reward.TabAchievement));
 			lobby.m_moreGame = MoreGames(lobbyCanvas);
 			LobbyScreens(lobby);
 
@@ -297,28 +319,38 @@ namespace Example
 			var pause = Ui<tangent.tomrun.ui.game.pause.Pause>("Pause", gameCanvas);
 			Panel(pause, "i_objPauseUI");
 			Ui<tangent.tomrun.ui.game.pause.MissionGauge>("MissionGauge", pause.i_objPauseUI.transform);
-			Ui<tangent.tomrun.ui.game.countdown.Countdown>("Countdown", gameCanvas).i_asprDigit = Enumerable.Range(1, 3).Select(i => Resources.Load<Sprite>("Sprite/Countdown/" + i)).ToArray();
+			var countdown = Ui<tangent.tomrun.ui.game.countdown.Countdown>("Countdown", gameCanvas);
+			countdown.i_asprDigit = Enumerable.Range(1, 3).Select(i => Resources.Load<Sprite>("Sprite/Countdown/" + i)).ToArray();
 			Panel(Ui<tangent.tomrun.ui.game.result.Result>("Result", gameCanvas), "i_objResultUI");
 
 			ui.i_cvsPopup = Ui("PopupCanvas", null, false);
 			var popups = ui.i_cvsPopup.transform;
 			Ui<PopupManager>("PopupManager", popups);
-			foreach (var type in new[] { typeof(OpenMysteryBox), typeof(AwardReward), typeof(WeeklyEventReward), typeof(Highscore), typeof(NotEnoughAsset), typeof(ConnectBilling), typeof(CurtainCall),
-				typeof(RankingRewardAni), typeof(LoadingIndicator), typeof(StorePopup), typeof(ADRewardPopup), typeof(VehiclePopup), typeof(DoubleCoinPopup), typeof(MissionPopup), typeof(Country), typeof(RunningStore),
-				typeof(AssetStore), typeof(WeeklyEvent), typeof(DailyChallengePopup) })
+			foreach (var type in new[] { typeof(OpenMysteryBox), typeof(AwardReward), typeof(WeeklyEventReward), typeof(Highscore), typeof(NotEnoughAsset),
+				typeof(ConnectBilling), typeof(CurtainCall), typeof(RankingRewardAni), typeof(LoadingIndicator), typeof(StorePopup), typeof(ADRewardPopup),
+				typeof(VehiclePopup), typeof(DoubleCoinPopup), typeof(MissionPopup), typeof(Country), typeof(RunningStore), typeof(AssetStore),
+				typeof(WeeklyEvent), typeof(DailyChallengePopup) })
 				Ui(type.Name, popups, false).AddComponent(type);
 			var box = popups.Find("OpenMysteryBox").GetComponent<OpenMysteryBox>();
-			(box.i_strAnimationLayerName, box.i_strState_PrepareToStart, box.i_strState_ReadyToOpen, box.i_strState_Open, box.i_strState_FinishOpen) = ("Base Layer", "Prepare", "Ready", "Open", "Opened");
+			box.i_strAnimationLayerName = "Base Layer";
+			box.i_strState_PrepareToStart = "Prepare";
+			box.i_strState_ReadyToOpen = "Ready";
+			box.i_strState_Open = "Open";
+			box.i_strState_FinishOpen = "Opened";
 			box.i_animMysteryBox = Node("MysteryBox", box.transform, typeof(Animator)).GetComponent<Animator>();
 			box.i_animMysteryBox.AddState("Prepare", "Ready");
 			box.i_animMysteryBox.AddState("Open", "Opened");
 			StoreLists(lobby.i_objStore.transform, popups);
 			Panel(Ui<ConfirmPopup>("ConfirmPopup", popups), "i_objConfirmPopup");
 			var notices = Ui<TopNotificationManager>("TopNotificationManager", popups).transform;
-			foreach (var type in new[] { typeof(MessageBox), typeof(DailyMissionWord), typeof(CompleteDailyMission), typeof(CompleteSubMission), typeof(CompleteMissionSet), typeof(CompleteSubAchievement), typeof(CompleteWeeklyEvent), typeof(ReceiveReward), typeof(WeeklyRankingReward) })
+			foreach (var type in new[] { typeof(MessageBox), typeof(DailyMissionWord), typeof(CompleteDailyMission), typeof(CompleteSubMission),
+				typeof(CompleteMissionSet), typeof(CompleteSubAchievement), typeof(CompleteWeeklyEvent), typeof(ReceiveReward), typeof(WeeklyRankingReward) })
 			{
 				var notice = (TopNotification)Ui(type.Name, notices, false).AddComponent(type);
-				(notice.i_fTop_Y, notice.i_fBottom_Y, notice.i_fMoveTime, notice.i_fWaitTime) = (100, -100, 0.3f, 1.5f);
+				notice.i_fTop_Y = 100;
+				notice.i_fBottom_Y = -100;
+				notice.i_fMoveTime = 0.3f;
+				notice.i_fWaitTime = 1.5f;
 			}
 			notices.GetComponentInChildren<DailyMissionWord>(true).i_objLetterText = Prefab(Ui<Text>("LetterText").gameObject);
 		}
@@ -346,36 +378,50 @@ namespace Example
 			Prefab(upgrade.gameObject);
 
 			var asset = In<TabAsset>(store);
-			(asset.i_objEventProductList = List<EventProductList>(asset)).i_objSource_EventProductItem = bundle;
-			(asset.i_objRegularProductList = List<RegularProductList>(asset)).i_objSource_ProductItem = cash;
+			asset.i_objEventProductList = List<EventProductList>(asset);
+			asset.i_objEventProductList.i_objSource_EventProductItem = bundle;
+			asset.i_objRegularProductList = List<RegularProductList>(asset);
+			asset.i_objRegularProductList.i_objSource_ProductItem = cash;
 			var booster = In<TabBooster>(store);
-			(booster.i_objUseItemProductList = Ui<RegularProductList>("UseItemList", booster.transform)).i_objSource_ProductItem = single;
-			(booster.i_objDogtoyProductList = Ui<RegularProductList>("DogtoyList", booster.transform)).i_objSource_ProductItem = single;
-			(booster.i_objUpgradeProductList = Ui<RegularProductList>("UpgradeList", booster.transform)).i_objSource_ProductItem = upgrade.gameObject;
+			booster.i_objUseItemProductList = Ui<RegularProductList>("UseItemList", booster.transform);
+			booster.i_objUseItemProductList.i_objSource_ProductItem = single;
+			booster.i_objDogtoyProductList = Ui<RegularProductList>("DogtoyList", booster.transform);
+			booster.i_objDogtoyProductList.i_objSource_ProductItem = single;
+			booster.i_objUpgradeProductList = Ui<RegularProductList>("UpgradeList", booster.transform);
+			booster.i_objUpgradeProductList.i_objSource_ProductItem = upgrade.gameObject;
 			List<SkipSubMissionProductList>(booster).i_objSource_ProductItem = Prefab(Ui<SkipSubMissionProductItem>("SkipSubMissionProductItem").gameObject);
 			var upgrades = In<TabUpgrade>(store);
-			(upgrades.i_objEventProductList = List<EventProductList>(upgrades)).i_objSource_EventProductItem = bundle;
-			(upgrades.i_objRegularProductList = List<RegularProductList>(upgrades)).i_objSource_ProductItem = upgrade.gameObject;
+			upgrades.i_objEventProductList = List<EventProductList>(upgrades);
+			upgrades.i_objEventProductList.i_objSource_EventProductItem = bundle;
+			upgrades.i_objRegularProductList = List<RegularProductList>(upgrades);
+			upgrades.i_objRegularProductList.i_objSource_ProductItem = upgrade.gameObject;
 			var freeCoin = In<TabFreeCoin>(store);
-			(freeCoin.i_objEarnCoinList = List<EarnCoinList>(freeCoin)).i_objItemSource = Prefab(Ui<EarnCoinItem>("EarnCoinItem").gameObject);
+			freeCoin.i_objEarnCoinList = List<EarnCoinList>(freeCoin);
+			freeCoin.i_objEarnCoinList.i_objItemSource = Prefab(Ui<EarnCoinItem>("EarnCoinItem").gameObject);
 
 			var storePopup = In<StorePopup>(popups);
-			(storePopup.i_objEventProductList = List<EventProductList>(storePopup)).i_objSource_EventProductItem = bundle;
-			(storePopup.i_objRegularProductList = List<RegularProductList>(storePopup)).i_objSource_ProductItem = cash;
+			storePopup.i_objEventProductList = List<EventProductList>(storePopup);
+			storePopup.i_objEventProductList.i_objSource_EventProductItem = bundle;
+			storePopup.i_objRegularProductList = List<RegularProductList>(storePopup);
+			storePopup.i_objRegularProductList.i_objSource_ProductItem = cash;
 			var assetStore = In<AssetStore>(popups);
-			(assetStore.i_objRegularProductList = List<RegularProductList>(assetStore)).i_objSource_ProductItem = cash;
+			assetStore.i_objRegularProductList = List<RegularProductList>(assetStore);
+			assetStore.i_objRegularProductList.i_objSource_ProductItem = cash;
 			var runningStore = In<RunningStore>(popups);
-			(runningStore.i_objRunningProductList = List<RunningProductList>(runningStore)).i_objSource_ProductItem = single;
+			runningStore.i_objRunningProductList = List<RunningProductList>(runningStore);
+			runningStore.i_objRunningProductList.i_objSource_ProductItem = single;
 			var doubleCoin = In<DoubleCoinPopup>(popups);
 			doubleCoin.i_objEventProductItem = EventRow(doubleCoin.transform);
 			var country = In<Country>(popups);
-			var countries = country.i_objCountryList = List<CountryList>(country);
+			var countries = List<CountryList>(country);
+			country.i_objCountryList = countries;
 			countries.i_objCountryItem = Prefab(Ui<CountryItem>("CountryItem").gameObject);
 			countries.i_objCountryListPanel = List<VScrollPanelManager>(countries);
 		}
 
 		// A private serialized field, as the inspector sets it.
-		static void Set(object o, string field, object value) => o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(o, value);
+		static void Set(object o, string field, object value) =>
+			o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(o, value);
 
 		// A list row template whose toggle (in the list's group) tells the tab which row was picked, as the inspector wires it.
 		static GameObject ToggleRow<T>(string name, Component list, Component tab, string handler) where T : Component
@@ -410,14 +456,17 @@ namespace Example
 		{
 			T Tab<T>(TabManager m) => m.i_listTabWindow.OfType<T>().First();
 			var menu = lobby.i_objMain.GetComponentInChildren<Menu>();
-			(menu.i_fShrinkSize, menu.i_fExpandSize, menu.i_fTargetTime) = (120, 480, 0.3f);
+			menu.i_fShrinkSize = 120;
+			menu.i_fExpandSize = 480;
+			menu.i_fTargetTime = 0.3f;
 			var gauge = lobby.i_objMain.GetComponentInChildren<QuestGauge>();
 			gauge.i_imgGaugeBar = Ui<Image>("GaugeBar", gauge.transform);
 
 			var manager = lobby.i_objCharacterSetting;
 			var reward = lobby.i_cvsLobby.GetComponentInChildren<tangent.tomrun.ui.lobby.reward.Reward>(true);
 			var character = Tab<TabSelectCharacter>(manager);
-			var characters = character.i_objMainCharacterList = Ui<MainCharacterList>("MainCharacterList", character.transform);
+			var characters = Ui<MainCharacterList>("MainCharacterList", character.transform);
+			character.i_objMainCharacterList = characters;
 			characters.i_objMainCharacterItem = ToggleRow<MainCharacterItem>("MainCharacterItem", characters, character, "OnChange_Character");
 			character.i_objCostumeList = Ui<PanelManager_Select>("CostumeList", character.transform);
 			character.i_objCostumeItem = Slot("CostumeItem");
@@ -436,7 +485,8 @@ namespace Example
 			}).ToArray());
 
 			var wing = Tab<TabSelectWing>(manager);
-			var wings = wing.i_wingList = Ui<WingList>("WingList", wing.transform);
+			var wings = Ui<WingList>("WingList", wing.transform);
+			wing.i_wingList = wings;
 			wings.gameObject.AddComponent<GridLayoutGroup>();
 			wings.i_objWingToggleItem = ToggleRow<WingToggleItem>("WingToggleItem", wings, wing, "OnChange_Wing");
 			wing.i_wingManager = Ui<PanelManager_Select>("WingManager", wing.transform);
@@ -445,13 +495,15 @@ namespace Example
 			(wing.i_btnBuy, wing.i_txtWingPrice) = Labelled(wing, "Buy");
 
 			var vehicle = Tab<TabSelectVehicle>(manager);
-			var vehicles = vehicle.i_objVehicleList = Ui<HScrollPanelManager_CenterSelect>("VehicleList", vehicle.transform);
+			var vehicles = Ui<HScrollPanelManager_CenterSelect>("VehicleList", vehicle.transform);
+			vehicle.i_objVehicleList = vehicles;
 			vehicles.i_rtfmClip = (RectTransform)vehicles.transform;
 			vehicles.i_rtfmClip.sizeDelta = new Vector2(600, 300);
 			vehicles.i_objGrid = Ui<GridLayoutGroup>("Content", vehicles.transform);
 			vehicles.i_objGrid.cellSize = new Vector2(200, 300);
 			vehicles.i_rtfmItemHolder = (RectTransform)vehicles.i_objGrid.transform;
-			(vehicles.i_objScrollRect = vehicles.gameObject.AddComponent<ScrollRect>()).content = vehicles.i_rtfmItemHolder;
+			vehicles.i_objScrollRect = vehicles.gameObject.AddComponent<ScrollRect>();
+			vehicles.i_objScrollRect.content = vehicles.i_rtfmItemHolder;
 			vehicle.i_objVehicleItem = Slot("VehicleItem");
 			(vehicle.i_btnSelect, vehicle.i_txtVehiclePrice) = Labelled(vehicle, "Select");
 
@@ -460,7 +512,8 @@ namespace Example
 			var row = Ui<AchievementItem>("AchievementItem");
 			row.i_objStarList = Ui("Stars", row.transform);
 			row.i_imgStarOnIcon = Enumerable.Range(0, 3).Select(i => Ui<Image>("Star" + i, row.i_objStarList.transform)).ToArray();
-			(row.i_btnCollect = Ui<Button>("Collect", row.transform)).onClick.AddPersistentListener(row, "OnClick_Reward");
+			row.i_btnCollect = Ui<Button>("Collect", row.transform);
+			row.i_btnCollect.onClick.AddPersistentListener(row, "OnClick_Reward");
 			achievements.i_objItem = Prefab(row.gameObject);
 
 			var days = Ui<DailyRewardList>("DailyRewardList", Tab<tangent.tomrun.ui.lobby.reward.TabQuest>(reward).transform);
