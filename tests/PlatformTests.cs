@@ -10,6 +10,7 @@ using GooglePlayGames;
 using StandIn;
 using UnityEngine;
 using Xunit;
+using tangent.tomrun.data;
 using tangent.tomrun.item;
 using tangent.tomrun.loading;
 using tangent.tomrun.ui.popup;
@@ -65,20 +66,6 @@ namespace TomRun.Tests
 			Engine.Frame();
 			Assert.Equal((0, false), (Coins, Waiting));
 			Assert.Equal(available, MobileAds.Shown.Contains("rewarded"));
-		}
-
-		[Fact]
-		public void Interstitial_shows_when_loaded_and_is_not_left_waiting_without_one()
-		{
-			BootToLobby();
-			Run("call AdInterstitial.ShowIfPossible");
-			HostSettings.AdAvailable = true;
-			Run("call AdInterstitial.Prepare");
-			Engine.RunFrames(2);
-			Assert.Empty(MobileAds.Shown);
-			Run("call AdInterstitial.ShowIfPossible");
-			Assert.Equal("interstitial", MobileAds.Shown.Single());
-			Assert.True(AdInterstitial.Instance.IsLoaded());
 		}
 
 		[Fact]

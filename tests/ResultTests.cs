@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using GoogleMobileAds.Api;
 using GooglePlayGames;
 using StandIn;
 using UnityEngine;
@@ -114,9 +115,11 @@ namespace TomRun.Tests
 			BootToLobby();
 			StartRun();
 			Call("GameUIManager.ObtainCoin", 3);
+			HostSettings.AdAvailable = true;
 			Run("key Escape");
 			Run("call Pause.OnClick_Home");
 			Assert.True(InLobby);
+			Assert.Equal("interstitial", MobileAds.Shown.Single());
 			Assert.Equal(0, Count(ITEM_PREDEFINED_ID.COIN));
 			Inventory.Instance.AddItem(ITEM_PREDEFINED_ID.PEANUT, 2);
 			Assert.Contains("3,2", PlayerPrefs.GetString("ItemList"));
@@ -128,6 +131,7 @@ namespace TomRun.Tests
 			BootToLobby();
 			StartRun();
 			Die();
+			Assert.Equal(InGameManager.STATE.GAME_END, InGameManager.Instance.GetState());
 			var panel = Live<Continue>();
 			int frames = 0;
 			Assert.True(RunUntil(() => { frames++; return !Shown(panel); }, 200));
@@ -147,7 +151,8 @@ namespace TomRun.Tests
 			Assert.True(Live<StorePopup>().IsOpen);
 			Engine.RunFrames(200);
 			Assert.True(Shown(Live<Continue>()));
-			Run("call StorePopup.OnClick_Close");
+			Run("key Escape");
+			Assert.True(!Live<StorePopup>().IsOpen && Shown(Live<Continue>()));
 			Assert.True(RunUntil(() => !Shown(Live<Continue>()), 160));
 		}
 
@@ -285,7 +290,7 @@ namespace TomRun.Tests
 			Assert.Equal(2, MissionManager.Instance.CurrentMissionSet.CompleteCount);
 			Assert.Equal("Jump 10 times", Live<CompleteSubMission>().i_txtSubMission.text);
 			ToResult();
-			Assert.Equal((2, 1L, 2L), (MissionManager.Instance.CurrentMissionSetNumber, Count(ITEM_PREDEFINED_ID.PEANUT), Count(ITEM_PREDEFINED_ID.S_MULTIPLY_SCORE)));
+			Assert.Equal((2, 1L, 2L, 1L), (MissionManager.Instance.CurrentMissionSetNumber, Count(ITEM_PREDEFINED_ID.PEANUT), Count(ITEM_PREDEFINED_ID.S_MULTIPLY_SCORE), RunData.ScoreMultiplier_Base));
 			Assert.Equal("1,2,0,0,0", PlayerPrefs.GetString("MissionProgress"));
 			Assert.True(RunUntil(() => Shown(Live<CompleteMissionSet>()), 600));
 			Assert.Equal(("x2", "x1"), (Live<CompleteMissionSet>().i_txtMultiplier.text, Live<CompleteMissionSet>().i_txtKey.text));

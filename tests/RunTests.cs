@@ -176,11 +176,16 @@ namespace TomRun.Tests
 			var head = Object.FindObjectsOfType<Bus>().Single(b => b.GetNext() == line[2]);
 			Assert.Equal((0f, "BusHead"), (head.GetPlatformPos().x, head.GetBusType()));
 			Assert.True(head.GetPlatformPos().z > target.z + 50);
+			var tail = line[2];
+			var parked = tail.GetTargetPosition() + Vector3.forward * Bus.carLength;
+			DynamicPlatform.Instance.m_builder.SetBus(DynamicPlatform.Instance.GetNode(parked).transform, new[] { "BS" }, ref line, 2, parked, new PlatformBuilder.PlatformObject { m_objs = new TomInGameObject[3] });
+			Assert.Null(tail.GetNext());
+			Assert.Equal(1, line[2].GetPlatformPos().x);
 
 			Assert.True(RunTo(target.z));
 			Assert.Equal(1, head.GetPlatformPos().x);
 			Assert.InRange(head.GetPlatformPos().z, target.z - 1.5f, target.z + 1.5f);
-			Assert.Equal((1f, head.GetPlatformPos().z + Bus.carLength), (line[2].GetPlatformPos().x, line[2].GetPlatformPos().z));
+			Assert.Equal((1f, head.GetPlatformPos().z + Bus.carLength), (tail.GetPlatformPos().x, tail.GetPlatformPos().z));
 		}
 
 		[Theory]
