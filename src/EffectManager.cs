@@ -29,13 +29,16 @@ public class EffectManager : MonoBehaviour
         return effect;
     }
 
+    /// <summary>
+    /// An effect that a timer already returned to the pool (inactive) is left there.
+    /// </summary>
     public void Despawn(GameObject effect, float delay = 0f)
     {
         if (delay > 0f)
         {
             StartCoroutine(DespawnLater(effect, delay));
         }
-        else
+        else if (effect.activeSelf)
         {
             effectPool.Despawn(effect.transform);
         }

@@ -2595,7 +2595,7 @@ public class TomRunnerController : TomInGameObject
 
     void AttachEffect(string effectName, float destroyTime = 0f, Vector3 offset = default(Vector3))
     {
-        // Only one copy of each lasting effect is kept; attaching it again replaces the earlier one.
+        // Only one copy of each named effect is kept; attaching it again replaces the earlier one.
         if (effects.ContainsKey(effectName))
         {
             DetachEffect(effectName);
@@ -2609,11 +2609,7 @@ public class TomRunnerController : TomInGameObject
             tie.SetTarget(transform, offset);
         }
 
-        // A timed effect goes back to the pool by itself, so it is not kept to be detached later.
-        if (destroyTime <= 0f)
-        {
-            effects[effectName] = effect.transform;
-        }
+        effects[effectName] = effect.transform;
     }
     void DetachEffect(string effectName)
     {

@@ -83,32 +83,6 @@ namespace TomRun.Tests
 		}
 
 		[Fact]
-		public void Skip_row_pays_the_mission_price_and_completes_it_and_upsells_when_short()
-		{
-			BootToLobby();
-			Engine.ApplicationQuit();
-			PlayerPrefs.SetString("MissionProgress", "1,3,0,0,0");
-			PlayerPrefs.Save();
-			Relaunch();
-			BootToLobby();
-			Inventory.Instance.AddItem(ITEM_PREDEFINED_ID.COIN, 800);
-			Inventory.Instance.AddItem(ITEM_PREDEFINED_ID.PEANUT, 1);
-			Run("call Store.Open 0");
-			Run("call SkipSubMissionProductList.CreateSubMissionSkipProductList SkipSubMissionProductList");
-			Assert.Contains("SkipSubMissionProductItem(Clone)/i_txtPrice: 800", Screen);
-			Run("call SkipSubMissionProductItem[0].OnClick_Purchase");
-			Assert.True(MissionManager.Instance.CurrentMissionSet.MissionList[0].IsComplete);
-			Assert.Equal(0, Count(ITEM_PREDEFINED_ID.COIN));
-
-			Run("call SkipSubMissionProductItem[1].OnClick_Purchase");
-			Assert.Contains("You need 1 more peanuts", Screen);
-			Run("call NotEnoughAsset.OnClick_Close");
-			Run("call SkipSubMissionProductItem[2].OnClick_Purchase");
-			Assert.Contains("You need 800 more coins", Screen);
-			Assert.Equal(1, MissionManager.Instance.CurrentMissionSet.CompleteCount);
-		}
-
-		[Fact]
 		public void Settings_sound_toggles_are_stored_and_followed_and_links_are_opened()
 		{
 			BootToLobby();

@@ -289,7 +289,6 @@ namespace tangent.tomrun.billing
 		{
 			m_fnOnResultBuy = null;
 			m_fnOnResultBuy = resultBuyCallBack;
-			m_buyProduct = ProductDataManager.Instance.GetById(Id);
 
 			if (!IsInitialized())
 			{

@@ -388,7 +388,7 @@ namespace tangent.tomrun.ui.lobby.character_setting
             {
                 foreach (GameObject model in m_vehicleModels.Values)
                 {
-                    ResourceManager.Instance.ReleaseVehicleModel(this, model);
+                    ResourceManager.Instance.ReleaseCharacterModel(this, model);
                 }
                 m_vehicleModels = null;
             }

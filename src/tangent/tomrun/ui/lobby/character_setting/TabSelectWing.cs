@@ -362,7 +362,7 @@ namespace tangent.tomrun.ui.lobby.character_setting
             {
                 foreach (var item in m_wingModels.Values)
                 {
-                    resource.ResourceManager.Instance.ReleaseVehicleModel(this, item);
+                    resource.ResourceManager.Instance.ReleaseCharacterModel(this, item);
                 }
                 m_wingModels = null;
             }
