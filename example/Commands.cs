@@ -10,6 +10,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using tangent.tomrun.item;
+using tangent.tomrun.ui.lobby.main;
 
 namespace Example
 {
@@ -104,9 +105,12 @@ namespace Example
 			Pointer(d * 100);
 		}
 
+		// In the lobby a touch lands on the start panel, in a run on the run's input.
 		void Pointer(Vector2 move)
 		{
 			var target = ((TomInGameInputManager)Find(nameof(TomInGameInputManager))).i_eventTrigger.gameObject;
+			if (Find(nameof(LobbyMain)) is LobbyMain lobby && lobby.gameObject.activeInHierarchy)
+				target = lobby.i_rtfmPanelStart.gameObject;
 			var start = new Vector2(Screen.width / 2, Screen.height / 2);
 			ExecuteEvents.Execute(target, new PointerEventData(EventSystem.current) { position = start }, ExecuteEvents.pointerDownHandler);
 			if (move != Vector2.zero)

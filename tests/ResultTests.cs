@@ -29,7 +29,7 @@ namespace TomRun.Tests
 
 		void StartRun()
 		{
-			Run("call LobbyUIManager.OnClick_StartGame");
+			Run("tap");
 			Engine.RunFrames(60);
 		}
 
