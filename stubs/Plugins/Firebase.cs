@@ -1,12 +1,8 @@
-// Stand-in for Firebase Analytics (Firebase.Analytics): events are recorded in LoggedEvents, nothing is sent.
-using System.Collections.Generic;
-
+// Stand-in for Firebase Analytics (Firebase.Analytics): nothing is sent.
 namespace Firebase.Analytics
 {
 	public static class FirebaseAnalytics
 	{
-		public static readonly List<string> LoggedEvents = new List<string>();
-
-		public static void LogEvent(string name) { LoggedEvents.Add(name); }
+		public static void LogEvent(string name) { }
 	}
 }

@@ -23,16 +23,9 @@ namespace GoogleMobileAds.Api
 
 	public class BannerView { }
 
-	public class AdFailedToLoadEventArgs : EventArgs
-	{
-		public string Message { get; set; }
-	}
+	public class AdFailedToLoadEventArgs : EventArgs { }
 
-	public class Reward : EventArgs
-	{
-		public string Type { get; set; }
-		public double Amount { get; set; }
-	}
+	public class Reward : EventArgs { }
 
 	public class InterstitialAd
 	{
@@ -40,17 +33,14 @@ namespace GoogleMobileAds.Api
 
 		public InterstitialAd(string adUnitId) { }
 
-		public event EventHandler<EventArgs> OnAdLoaded;
 		public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
-		public event EventHandler<EventArgs> OnAdOpening;
 		public event EventHandler<EventArgs> OnAdClosed;
 		public event EventHandler<EventArgs> OnAdLeavingApplication;
 
 		public void LoadAd(AdRequest request)
 		{
 			m_Loaded = StandIn.HostSettings.AdAvailable;
-			if (m_Loaded) OnAdLoaded?.Invoke(this, EventArgs.Empty);
-			else OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "No fill" });
+			if (!m_Loaded) OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs());
 		}
 
 		public bool IsLoaded() { return m_Loaded; }
@@ -60,7 +50,6 @@ namespace GoogleMobileAds.Api
 			if (!m_Loaded) return;
 			m_Loaded = false;
 			MobileAds.Shown.Add("interstitial");
-			OnAdOpening?.Invoke(this, EventArgs.Empty);
 			OnAdClosed?.Invoke(this, EventArgs.Empty);
 		}
 
@@ -76,29 +65,25 @@ namespace GoogleMobileAds.Api
 
 		public static RewardBasedVideoAd Instance { get { return s_Instance; } }
 
-		public event EventHandler<EventArgs> OnAdLoaded;
 		public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
-		public event EventHandler<EventArgs> OnAdOpening;
 		public event EventHandler<EventArgs> OnAdClosed;
 		public event EventHandler<Reward> OnAdRewarded;
 
 		public void LoadAd(AdRequest request, string adUnitId)
 		{
 			m_Loaded = StandIn.HostSettings.AdAvailable;
-			if (m_Loaded) OnAdLoaded?.Invoke(this, EventArgs.Empty);
-			else OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "No fill" });
+			if (!m_Loaded) OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs());
 		}
 
 		public bool IsLoaded() { return m_Loaded; }
 
-		// Opening, then the reward if the host says the user watched to the end, then closed; the ad is used up.
+		// The reward if the host says the user watched to the end, then closed; the ad is used up.
 		public void Show()
 		{
 			if (!m_Loaded) return;
 			m_Loaded = false;
 			MobileAds.Shown.Add("rewarded");
-			OnAdOpening?.Invoke(this, EventArgs.Empty);
-			if (StandIn.HostSettings.AdRewarded) OnAdRewarded?.Invoke(this, new Reward { Type = "reward", Amount = 1 });
+			if (StandIn.HostSettings.AdRewarded) OnAdRewarded?.Invoke(this, new Reward());
 			OnAdClosed?.Invoke(this, EventArgs.Empty);
 		}
 	}

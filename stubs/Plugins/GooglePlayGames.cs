@@ -157,11 +157,7 @@ namespace GooglePlayGames.BasicApi.SavedGame
 
 	public enum SavedGameRequestStatus { Success = 1, AuthenticationError = -3, BadInputError = -4 }
 
-	public interface ISavedGameMetadata
-	{
-		bool IsOpen { get; }
-		string Filename { get; }
-	}
+	public interface ISavedGameMetadata { }
 
 	public struct SavedGameMetadataUpdate
 	{

@@ -12,7 +12,6 @@ namespace StandIn
 			GoogleMobileAds.Api.MobileAds.Shown.Clear();
 			GooglePlayGames.PlayGamesPlatform.sInstance = null;
 			if (UnityEngine.Social.Active is GooglePlayGames.PlayGamesPlatform) UnityEngine.Social.Active = new UnityEngine.SocialPlatforms.Local();
-			Firebase.Analytics.FirebaseAnalytics.LoggedEvents.Clear();
 			KeyChainBinding.s_Uuid = KeyChainBinding.s_Value = null;
 			UnityEngine.EventSystems.EventSystem.current = null;
 		}

@@ -1,5 +1,4 @@
 // Stand-in for PoolManager (PathologicalGames): pools by name; Spawn reuses a despawned copy or instantiates one, activates it and broadcasts OnSpawned; Despawn broadcasts OnDespawned and deactivates it.
-using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -23,12 +22,6 @@ namespace PathologicalGames
 					throw new KeyNotFoundException(string.Format("A Pool with the name '{0}' not found.", key));
 				return pool;
 			}
-		}
-
-		public bool ContainsKey(string poolName)
-		{
-			SpawnPool pool;
-			return _pools.TryGetValue(poolName, out pool) && pool != null;
 		}
 
 		internal void Clear() { _pools.Clear(); }
@@ -146,23 +139,6 @@ namespace PathologicalGames
 			instance.gameObject.BroadcastMessage("OnDespawned", this, SendMessageOptions.DontRequireReceiver);
 			instance.gameObject.SetActive(false);
 			instance.parent = group;
-		}
-
-		public void Despawn(Transform instance, float seconds)
-		{
-			StartCoroutine(DoDespawnAfterSeconds(instance, seconds));
-		}
-
-		private IEnumerator DoDespawnAfterSeconds(Transform instance, float seconds)
-		{
-			GameObject go = instance.gameObject;
-			while (seconds > 0f)
-			{
-				yield return null;
-				if (!go.activeInHierarchy) yield break;
-				seconds -= Time.deltaTime;
-			}
-			Despawn(instance);
 		}
 	}
 }

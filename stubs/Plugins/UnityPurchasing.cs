@@ -8,7 +8,7 @@ using Newtonsoft.Json;
 namespace UnityEngine.Purchasing
 {
 	public enum ProductType { Consumable }
-	public enum FakeStoreUIMode { Default, DeveloperUser = 2 }
+	public enum FakeStoreUIMode { DeveloperUser = 2 }
 	public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
 	public enum PurchaseFailureReason { UserCancelled = 4 }
 	public enum PurchaseProcessingResult { Complete }
@@ -257,7 +257,7 @@ namespace UnityEngine.Purchasing.Security
 		DateTime purchaseDate { get; }
 	}
 
-	public enum GooglePurchaseState { Purchased, Cancelled, Refunded }
+	public enum GooglePurchaseState { Purchased }
 
 	public class GooglePlayReceipt : IPurchaseReceipt
 	{

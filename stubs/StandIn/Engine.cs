@@ -58,17 +58,6 @@ namespace StandIn
 
 		public static void PressKey(KeyCode key) => Input.Queue(key);
 
-		public static void PressMouseButton(int button, Vector3 position)
-		{
-			Input.mousePosition = position;
-			Input.Queue(KeyCode.Mouse0 + button);
-		}
-
-		public static void SetTouches(params Touch[] touches) => Input.s_QueuedTouches = touches;
-
-		// OnApplicationPause(paused) to every active component, as when the app goes to or comes from the background.
-		public static void ApplicationPause(bool paused) => Lifecycle.BroadcastAll("OnApplicationPause", paused);
-
 		// OnApplicationQuit to every active component, then PlayerPrefs are written.
 		public static void ApplicationQuit()
 		{

@@ -8,7 +8,6 @@ using System.Runtime.ExceptionServices;
 
 namespace UnityEngine.Events
 {
-	public delegate void UnityAction();
 	public delegate void UnityAction<T0>(T0 arg0);
 
 	// One inspector-wired call: the target's method with no argument, the event's own argument, an int or an object.
@@ -25,8 +24,6 @@ namespace UnityEngine.Events
 	{
 		internal readonly List<System.Delegate> m_Calls = new List<System.Delegate>();
 		[SerializeField] private List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
-
-		public void RemoveAllListeners() { m_Calls.Clear(); }
 
 		// What the inspector stores (the host wires its scenes with it): argument is an int, an Object or null.
 		public void AddPersistentListener(Object target, string methodName, object argument = null)
@@ -51,13 +48,9 @@ namespace UnityEngine.Events
 	[Serializable]
 	public class UnityEvent : UnityEventBase
 	{
-		public void AddListener(UnityAction call) { m_Calls.Add(call); }
-		public void RemoveListener(UnityAction call) { m_Calls.Remove(call); }
-
 		public void Invoke()
 		{
 			InvokePersistent(null);
-			foreach (UnityAction call in m_Calls.ToArray()) call();
 		}
 	}
 
@@ -65,7 +58,6 @@ namespace UnityEngine.Events
 	public class UnityEvent<T0> : UnityEventBase
 	{
 		public void AddListener(UnityAction<T0> call) { m_Calls.Add(call); }
-		public void RemoveListener(UnityAction<T0> call) { m_Calls.Remove(call); }
 
 		public void Invoke(T0 arg0)
 		{

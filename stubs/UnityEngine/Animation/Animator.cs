@@ -86,9 +86,7 @@ namespace UnityEngine
 		float Now() { return stateTime + (Time.time - since) * m_speed; }
 
 		public void SetBool(string name, bool value) { parameters[StringToHash(name)] = value; }
-		public bool GetBool(string name) { object v; return parameters.TryGetValue(StringToHash(name), out v) && (bool)v; }
 		public void SetInteger(string name, int value) { parameters[StringToHash(name)] = value; }
-		public int GetInteger(string name) { object v; return parameters.TryGetValue(StringToHash(name), out v) ? (int)v : 0; }
 
 		// There is no IK pass here, so the look-at goal has nothing to act on.
 		public void SetLookAtPosition(Vector3 lookAtPosition) { }

@@ -33,7 +33,6 @@ namespace UnityEngine
 			set { m_Keys = new List<Keyframe>(value ?? new Keyframe[0]); m_Keys.Sort((a, b) => a.time.CompareTo(b.time)); }
 		}
 
-		public int length => m_Keys.Count;
 		// Cubic Hermite between keys; clamped outside the first and last key.
 		public float Evaluate(float time)
 		{

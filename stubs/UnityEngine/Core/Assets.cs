@@ -28,18 +28,13 @@ namespace UnityEngine
 		public TextAsset(string text) { m_Bytes = Encoding.UTF8.GetBytes(text); }
 		internal TextAsset(string name, byte[] bytes) { this.name = name; m_Bytes = bytes; }
 
-		public byte[] bytes => m_Bytes;
 		public string text => new UTF8Encoding(false).GetString(m_Bytes).TrimStart('\uFEFF');
 		public override string ToString() => text;
 	}
 
 	public enum TextureFormat
 	{
-		Alpha8 = 1,
-		ARGB4444 = 2,
-		RGB24 = 3,
-		RGBA32 = 4,
-		ARGB32 = 5
+		RGBA32 = 4
 	}
 
 	public class Texture : Object
@@ -95,15 +90,11 @@ namespace UnityEngine
 	{
 		internal Sprite() { }
 
-		public Texture2D texture { get; private set; }
-		public Rect rect { get; private set; }
-		public Vector2 pivot { get; private set; }
-
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => Create(texture, rect, pivot, 100f);
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) =>
-			new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture != null ? texture.name : "" };
+			new Sprite { name = texture != null ? texture.name : "" };
 
-		internal static Sprite Blank(string name) => new Sprite { name = name, texture = new Texture2D { name = name }, rect = new Rect(0f, 0f, 2f, 2f) };
+		internal static Sprite Blank(string name) => new Sprite { name = name };
 	}
 
 	internal static class Png

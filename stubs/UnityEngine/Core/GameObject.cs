@@ -13,7 +13,6 @@ namespace UnityEngine
 		internal SceneData m_Scene; // only meaningful on roots; null on prefab templates
 		string m_Tag = "Untagged";
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, new Type[0]) { }
 
 		public GameObject(string name, params Type[] components)
@@ -35,10 +34,8 @@ namespace UnityEngine
 		}
 
 		public Transform transform => m_Transform;
-		public GameObject gameObject => this;
 		public int layer { get; set; }
 		public string tag { get => m_Tag; set => m_Tag = value; }
-		public bool CompareTag(string tag) => m_Tag == tag;
 		public bool activeSelf => m_ActiveSelf;
 		public bool activeInHierarchy => m_ActiveSelf && (m_Transform.m_Parent == null || m_Transform.m_Parent.gameObject.activeInHierarchy);
 
@@ -63,8 +60,7 @@ namespace UnityEngine
 				return null;
 			}
 			foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (var t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-					if (t != null && !t.IsAbstract && GetComponent(t) == null) AddComponent(t);
+				if (req.m_Type0 != null && !req.m_Type0.IsAbstract && GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0);
 			var c = AddComponentRaw(componentType);
 			if (c is MonoBehaviour mb && Lifecycle.IsRunning(this)) Lifecycle.Wake(mb);
 			return c;
@@ -100,13 +96,6 @@ namespace UnityEngine
 		{
 			foreach (var c in m_Components)
 				if (!c.m_Destroyed && type.IsInstanceOfType(c)) return c;
-			return null;
-		}
-
-		public Component GetComponent(string type)
-		{
-			foreach (var c in m_Components)
-				if (!c.m_Destroyed && (c.GetType().Name == type || c.GetType().FullName == type)) return c;
 			return null;
 		}
 
@@ -172,18 +161,12 @@ namespace UnityEngine
 			return null;
 		}
 
-		public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-		public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			if (!Messages.Send(this, methodName, value) && options == SendMessageOptions.RequireReceiver && activeInHierarchy)
 				Debug.LogError($"SendMessage {methodName} has no receiver!");
 		}
 
-		public void BroadcastMessage(string methodName) => BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		public void BroadcastMessage(string methodName, object parameter) => BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
-		public void BroadcastMessage(string methodName, SendMessageOptions options) => BroadcastMessage(methodName, null, options);
 		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
 		{
 			bool any = false;

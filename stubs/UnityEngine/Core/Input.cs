@@ -7,16 +7,10 @@ namespace UnityEngine
 	{
 		static readonly HashSet<KeyCode> s_Queued = new HashSet<KeyCode>(), s_Down = new HashSet<KeyCode>(),
 			s_Held = new HashSet<KeyCode>(), s_Up = new HashSet<KeyCode>();
-		internal static Touch[] s_QueuedTouches, s_Touches = new Touch[0];
-
-		public static Vector3 mousePosition { get; internal set; }
 
 		internal static void Reset()
 		{
 			s_Queued.Clear(); s_Down.Clear(); s_Held.Clear(); s_Up.Clear();
-			s_QueuedTouches = null;
-			s_Touches = new Touch[0];
-			mousePosition = Vector3.zero;
 		}
 
 		internal static void Queue(KeyCode key) => s_Queued.Add(key);
@@ -33,37 +27,19 @@ namespace UnityEngine
 			s_Held.Clear();
 			s_Held.UnionWith(s_Queued);
 			s_Queued.Clear();
-			s_Touches = s_QueuedTouches ?? new Touch[0];
-			s_QueuedTouches = null;
 		}
 
 		public static bool GetKeyDown(KeyCode key) => s_Down.Contains(key);
-		public static bool GetKey(KeyCode key) => s_Held.Contains(key);
 		public static bool GetKeyUp(KeyCode key) => s_Up.Contains(key);
 		public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
-		public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
-		public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
 
-		public static Touch[] touches => (Touch[])s_Touches.Clone();
-		public static int touchCount => s_Touches.Length;
-		public static Touch GetTouch(int index) => s_Touches[index];
+		// The host delivers pointer events, not touches.
+		public static Touch[] touches => new Touch[0];
 	}
 
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
-		public TouchPhase phase { get; set; }
-	}
-
-	public enum TouchPhase
-	{
-		Began = 0,
-		Moved = 1,
-		Stationary = 2,
-		Ended = 3,
-		Canceled = 4
 	}
 
 	public enum KeyCode

@@ -26,8 +26,6 @@ namespace UnityEngine
 			return routine == null ? null : Coroutines.Start(this, routine, methodName);
 		}
 
-		public void StopCoroutine(IEnumerator routine) => Coroutines.Stop(this, c => c.m_Root == routine);
-		public void StopCoroutine(Coroutine routine) => Coroutines.Stop(this, c => c == routine);
 		public void StopCoroutine(string methodName) => Coroutines.Stop(this, c => c.m_MethodName == methodName);
 		public void StopAllCoroutines() => Coroutines.Stop(this, c => true);
 

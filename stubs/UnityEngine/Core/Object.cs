@@ -16,8 +16,6 @@ namespace UnityEngine
 		internal virtual string GetName() => m_Name;
 		internal virtual void SetName(string value) => m_Name = value;
 
-		public int GetInstanceID() => m_InstanceID;
-
 		internal Object CloneAsset()
 		{
 			var copy = (Object)MemberwiseClone();
@@ -51,21 +49,11 @@ namespace UnityEngine
 		public static implicit operator bool(Object exists) => IsAlive(exists);
 
 		public static Object Instantiate(Object original) => Cloner.Instantiate(original, null, false, null);
-		public static Object Instantiate(Object original, Transform parent) => Instantiate(original, parent, false);
-		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) =>
-			Cloner.Instantiate(original, parent, instantiateInWorldSpace, null);
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) =>
 			Cloner.Instantiate(original, null, true, (position, rotation));
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) =>
-			Cloner.Instantiate(original, parent, true, (position, rotation));
 		public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
-		public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate(original, parent, false);
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object =>
-			(T)Instantiate((Object)original, parent, worldPositionStays);
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
 			(T)Instantiate((Object)original, position, rotation);
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
-			(T)Instantiate((Object)original, position, rotation, parent);
 
 		public static void Destroy(Object obj) => Destroy(obj, 0f);
 		public static void Destroy(Object obj, float t)
@@ -74,16 +62,8 @@ namespace UnityEngine
 		}
 
 		public static void DestroyImmediate(Object obj) => Lifecycle.DestroyNow(obj);
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => Lifecycle.DestroyNow(obj);
 
 		public static void DontDestroyOnLoad(Object target) => SceneManagement.SceneManager.KeepOnLoad(target);
-
-		public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
-		public static Object FindObjectOfType(Type type)
-		{
-			var all = FindObjectsOfType(type);
-			return all.Length > 0 ? all[0] : null;
-		}
 
 		public static T[] FindObjectsOfType<T>() where T : Object => Array.ConvertAll(FindObjectsOfType(typeof(T)), o => (T)o);
 		public static Object[] FindObjectsOfType(Type type)

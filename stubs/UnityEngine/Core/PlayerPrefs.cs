@@ -48,18 +48,14 @@ namespace UnityEngine
 		}
 
 		public static void SetInt(string key, int value) { Remove(key); Prefs.Ints[key] = value; }
-		public static void SetFloat(string key, float value) { Remove(key); Prefs.Floats[key] = value; }
 		public static void SetString(string key, string value) { Remove(key); Prefs.Strings[key] = value ?? ""; }
 
 		public static int GetInt(string key) => GetInt(key, 0);
 		public static int GetInt(string key, int defaultValue) => Prefs.Ints.TryGetValue(key, out var v) ? v : defaultValue;
-		public static float GetFloat(string key) => GetFloat(key, 0f);
-		public static float GetFloat(string key, float defaultValue) => Prefs.Floats.TryGetValue(key, out var v) ? v : defaultValue;
 		public static string GetString(string key) => GetString(key, "");
 		public static string GetString(string key, string defaultValue) => Prefs.Strings.TryGetValue(key, out var v) ? v : defaultValue;
 
 		public static bool HasKey(string key) => Prefs.Ints.ContainsKey(key) || Prefs.Floats.ContainsKey(key) || Prefs.Strings.ContainsKey(key);
-		public static void DeleteKey(string key) => Remove(key);
 		public static void DeleteAll()
 		{
 			Prefs.Ints.Clear();

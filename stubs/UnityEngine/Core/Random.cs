@@ -15,8 +15,6 @@ namespace UnityEngine
 
 		static Random() { InitState(0); }
 
-		public static State state { get => s_State; set => s_State = value; }
-
 		public static void InitState(int seed)
 		{
 			uint s = (uint)seed;

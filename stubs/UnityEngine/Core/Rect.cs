@@ -17,18 +17,9 @@ namespace UnityEngine
 		public float height { get => m_Height; set => m_Height = value; }
 		public Vector2 position { get => new Vector2(m_XMin, m_YMin); set { m_XMin = value.x; m_YMin = value.y; } }
 		public Vector2 size { get => new Vector2(m_Width, m_Height); set { m_Width = value.x; m_Height = value.y; } }
-		public Vector2 center => new Vector2(m_XMin + m_Width / 2f, m_YMin + m_Height / 2f);
-		public Vector2 min => new Vector2(xMin, yMin);
-		public Vector2 max => new Vector2(xMax, yMax);
 		public float xMin => m_XMin;
 		public float yMin => m_YMin;
-		public float xMax => m_XMin + m_Width;
-		public float yMax => m_YMin + m_Height;
 
-		public bool Contains(Vector2 point) => point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-
-		public static bool operator ==(Rect a, Rect b) => a.Equals(b);
-		public static bool operator !=(Rect a, Rect b) => !a.Equals(b);
 		public bool Equals(Rect o) => x.Equals(o.x) && y.Equals(o.y) && width.Equals(o.width) && height.Equals(o.height);
 		public override bool Equals(object other) => other is Rect r && Equals(r);
 		public override int GetHashCode() => HashCode.Combine(m_XMin, m_YMin, m_Width, m_Height);

@@ -40,23 +40,7 @@ namespace UnityEngine
 			}
 		}
 
-		public Vector3 anchoredPosition3D
-		{
-			get { Vector2 a = anchoredPosition; return new Vector3(a.x, a.y, localPosition.z); }
-			set { anchoredPosition = value; localPosition = new Vector3(localPosition.x, localPosition.y, value.z); }
-		}
-
-		public Vector2 anchorMin { get => m_AnchorMin; set => KeepAnchored(() => m_AnchorMin = value); }
-		public Vector2 anchorMax { get => m_AnchorMax; set => KeepAnchored(() => m_AnchorMax = value); }
-		public Vector2 pivot { get => m_Pivot; set => KeepAnchored(() => m_Pivot = value); }
 		public Vector2 sizeDelta { get => m_SizeDelta; set => m_SizeDelta = value; }
-
-		void KeepAnchored(System.Action change)
-		{
-			Vector2 a = anchoredPosition;
-			change();
-			anchoredPosition = a;
-		}
 
 		public Rect rect
 		{
@@ -76,17 +60,6 @@ namespace UnityEngine
 				Vector2 offset = value - offsetMin;
 				m_SizeDelta -= offset;
 				anchoredPosition += Vector2.Scale(offset, Vector2.one - m_Pivot);
-			}
-		}
-
-		public Vector2 offsetMax
-		{
-			get => anchoredPosition + Vector2.Scale(m_SizeDelta, Vector2.one - m_Pivot);
-			set
-			{
-				Vector2 offset = value - offsetMax;
-				m_SizeDelta += offset;
-				anchoredPosition += Vector2.Scale(offset, m_Pivot);
 			}
 		}
 	}

@@ -65,7 +65,6 @@ namespace UnityEngine
 				?? files.FirstOrDefault(f => string.Equals(Path.GetFileNameWithoutExtension(f), name, StringComparison.OrdinalIgnoreCase));
 		}
 
-		public static ResourceRequest LoadAsync(string path) => new ResourceRequest(Load(path));
 		public static ResourceRequest LoadAsync<T>(string path) where T : Object => new ResourceRequest(Load<T>(path));
 
 		public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation(0);

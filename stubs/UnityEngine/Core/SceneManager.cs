@@ -20,8 +20,6 @@ namespace UnityEngine.SceneManagement
 		internal Scene(SceneData data) { m_Data = data; }
 
 		public string name => m_Data?.name;
-		public bool isLoaded => m_Data != null && m_Data.isLoaded;
-		public GameObject[] GetRootGameObjects() => m_Data == null ? new GameObject[0] : m_Data.roots.ToArray();
 	}
 
 	public static class SceneManager

@@ -3,13 +3,13 @@ namespace UnityEngine
 {
 	public static class Time
 	{
-		internal static double s_Time, s_Unscaled;
+		internal static double s_Time;
 		internal static int s_Frame;
 		static float s_TimeScale = 1f;
 
 		internal static void Reset()
 		{
-			s_Time = s_Unscaled = 0;
+			s_Time = 0;
 			s_Frame = 0;
 			s_TimeScale = 1f;
 			fixedDeltaTime = 0.02f;
@@ -19,16 +19,12 @@ namespace UnityEngine
 		{
 			s_Frame++;
 			s_Time += deltaTime;
-			s_Unscaled += unscaledDeltaTime;
 		}
 
 		public static float time => (float)s_Time;
-		public static float unscaledTime => (float)s_Unscaled;
-		public static float realtimeSinceStartup => (float)s_Unscaled;
 		public static float deltaTime => StandIn.HostSettings.FrameTime * s_TimeScale;
 		public static float unscaledDeltaTime => StandIn.HostSettings.FrameTime;
 		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static int frameCount => s_Frame;
 
 		public static float timeScale
 		{

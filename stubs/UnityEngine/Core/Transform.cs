@@ -31,7 +31,6 @@ namespace UnityEngine
 		public Vector3 localPosition { get => m_LocalPosition; set => m_LocalPosition = value; }
 		public Quaternion localRotation { get => m_LocalRotation; set => m_LocalRotation = value.normalized; }
 		public Vector3 localScale { get => m_LocalScale; set => m_LocalScale = value; }
-		public Vector3 localEulerAngles { get => m_LocalRotation.eulerAngles; set => m_LocalRotation = Quaternion.Euler(value); }
 
 		public Vector3 position
 		{
@@ -61,8 +60,6 @@ namespace UnityEngine
 			}
 		}
 
-		public Matrix4x4 worldToLocalMatrix => localToWorldMatrix.inverse;
-
 		public Vector3 TransformPoint(Vector3 p)
 		{
 			Vector3 q = m_LocalPosition + m_LocalRotation * Vector3.Scale(m_LocalScale, p);
@@ -88,14 +85,9 @@ namespace UnityEngine
 		}
 
 		public Vector3 TransformDirection(Vector3 d) => rotation * d;
-		public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
 
 		static Vector3 Divide(Vector3 v, Vector3 s) =>
 			new Vector3(s.x == 0f ? 0f : v.x / s.x, s.y == 0f ? 0f : v.y / s.y, s.z == 0f ? 0f : v.z / s.z);
-
-		public void Translate(Vector3 translation, Space relativeTo = Space.Self) =>
-			position += relativeTo == Space.World ? translation : TransformDirection(translation);
-		public void Translate(float x, float y, float z, Space relativeTo = Space.Self) => Translate(new Vector3(x, y, z), relativeTo);
 
 		public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
 		{
@@ -107,14 +99,6 @@ namespace UnityEngine
 		public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo = Space.Self) =>
 			Rotate(new Vector3(xAngle, yAngle, zAngle), relativeTo);
 
-		public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self)
-		{
-			if (relativeTo == Space.Self) localRotation = m_LocalRotation * Quaternion.AngleAxis(angle, axis);
-			else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
-		}
-
-		public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
-		public void LookAt(Transform target, Vector3 worldUp) => LookAt(target.position, worldUp);
 		public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
 		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
 		{
@@ -202,8 +186,6 @@ namespace UnityEngine
 			}
 			return t;
 		}
-
-		public int GetSiblingIndex() => m_Parent != null ? m_Parent.m_Children.IndexOf(this) : gameObject.SceneData?.roots.IndexOf(gameObject) ?? 0;
 
 		public void SetSiblingIndex(int index)
 		{

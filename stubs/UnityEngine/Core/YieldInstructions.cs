@@ -23,17 +23,9 @@ namespace UnityEngine
 		public void Reset() { }
 	}
 
-	public class WaitForSecondsRealtime : CustomYieldInstruction
-	{
-		readonly double m_Until;
-		public WaitForSecondsRealtime(float time) { m_Until = Time.s_Unscaled + time; }
-		public override bool keepWaiting => Time.s_Unscaled < m_Until - 1e-6;
-	}
-
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal readonly MonoBehaviour m_Owner;
-		internal readonly IEnumerator m_Root;
 		internal readonly string m_MethodName;
 		internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
 		internal object m_Wait;         // what it waits on: null = a frame
@@ -45,7 +37,6 @@ namespace UnityEngine
 		internal Coroutine(MonoBehaviour owner, IEnumerator root, string methodName)
 		{
 			m_Owner = owner;
-			m_Root = root;
 			m_MethodName = methodName;
 			m_Stack.Push(root);
 		}
@@ -56,10 +47,8 @@ namespace UnityEngine
 		internal bool m_Done;
 		internal int m_FramesLeft;
 		internal Action m_OnDone;
-		float m_Progress;
 
 		public bool isDone => m_Done;
-		public float progress => m_Done ? 1f : m_Progress;
 		public bool allowSceneActivation { get; set; } = true;
 
 		// Done after 'frames' end-of-frame ticks (0: at once), running onDone first.
@@ -74,11 +63,7 @@ namespace UnityEngine
 		internal void Tick()
 		{
 			if (m_FramesLeft > 0) m_FramesLeft--;
-			if (m_FramesLeft > 0 || !allowSceneActivation)
-			{
-				m_Progress = m_FramesLeft > 0 ? 0.5f : 0.9f;
-				return;
-			}
+			if (m_FramesLeft > 0 || !allowSceneActivation) return;
 			Finish();
 		}
 

@@ -19,12 +19,6 @@ namespace UnityEngine
 			}
 		}
 
-		public int[] triangles
-		{
-			get { return (int[])m_Triangles.Clone(); }
-			set { m_Triangles = value == null ? new int[0] : (int[])value.Clone(); }
-		}
-
 		// Appends every mesh, its vertices moved by its matrix, into one list.
 		public void CombineMeshes(CombineInstance[] combine)
 		{

@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine.SocialPlatforms: the platform interfaces and the local platform, which signs in as
-// StandIn.HostSettings.SignedIn says and records what the game reports and shows, for tests to read.
+// StandIn.HostSettings.SignedIn says.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine.SocialPlatforms
 {
@@ -34,27 +33,22 @@ namespace UnityEngine.SocialPlatforms
 		}
 
 		readonly User user = new User();
-		public readonly List<KeyValuePair<string, double>> Progress = new List<KeyValuePair<string, double>>();
-		public readonly List<KeyValuePair<string, long>> Scores = new List<KeyValuePair<string, long>>();
-		public readonly List<string> ShownUI = new List<string>();  // "achievements" / "leaderboard"
 
 		public ILocalUser localUser { get { return user; } }
 
 		// Reports need a signed-in user, else the callback gets false.
 		public void ReportProgress(string achievementID, double progress, Action<bool> callback)
 		{
-			if (user.authenticated) Progress.Add(new KeyValuePair<string, double>(achievementID, progress));
 			if (callback != null) callback(user.authenticated);
 		}
 
 		public void ReportScore(long score, string board, Action<bool> callback)
 		{
-			if (user.authenticated) Scores.Add(new KeyValuePair<string, long>(board, score));
 			if (callback != null) callback(user.authenticated);
 		}
 
-		public void ShowAchievementsUI() { ShownUI.Add("achievements"); }
-		public void ShowLeaderboardUI() { ShownUI.Add("leaderboard"); }
+		public void ShowAchievementsUI() { }
+		public void ShowLeaderboardUI() { }
 	}
 }
 
