@@ -92,26 +92,10 @@ namespace UnityEngine
 		public void SetLookAtPosition(Vector3 lookAtPosition) { }
 		public void SetLookAtWeight(float weight) { }
 
-		static uint[] crcTable;
-
 		// The engine's hash: CRC-32 of the UTF-8 name.
 		public static int StringToHash(string name)
 		{
-			if (crcTable == null)
-			{
-				uint[] table = new uint[256];
-				for (uint n = 0; n < 256; n++)
-				{
-					uint c = n;
-					for (int k = 0; k < 8; k++) c = (c & 1) != 0 ? 0xEDB88320u ^ (c >> 1) : c >> 1;
-					table[n] = c;
-				}
-				crcTable = table;
-			}
-			uint crc = 0xFFFFFFFFu;
-			foreach (byte b in System.Text.Encoding.UTF8.GetBytes(name ?? ""))
-				crc = crcTable[(crc ^ b) & 0xFF] ^ (crc >> 8);
-			return (int)~crc;
+			return (int)System.IO.Hashing.Crc32.HashToUInt32(System.Text.Encoding.UTF8.GetBytes(name ?? ""));
 		}
 	}
 }

@@ -1,8 +1,8 @@
-// Stand-in for UnityEngine's TextAsset, Sprite, Texture and Texture2D (engine not available here): art is blank.
+// Stand-in for UnityEngine's TextAsset, Sprite, Texture and Texture2D (engine not available here): art is blank; a
+// texture reads and writes PNG (BigGustave).
 using System;
-using System.IO;
-using System.IO.Compression;
 using System.Text;
+using BigGustave;
 
 namespace UnityEngine
 {
@@ -46,7 +46,6 @@ namespace UnityEngine
 	public class Texture2D : Texture
 	{
 		Color[] m_Pixels;
-		byte[] m_Image;
 
 		internal Texture2D() : this(2, 2) { }
 		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
@@ -63,27 +62,40 @@ namespace UnityEngine
 				throw new ArgumentException("Texture2D.SetPixels: size of data is wrong");
 			for (int row = 0; row < blockHeight; row++)
 				Array.Copy(colors, row * blockWidth, m_Pixels, (y + row) * width + x, blockWidth);
-			m_Image = null;
 		}
 
 		public Color[] GetPixels() => (Color[])m_Pixels.Clone();
 		public void Apply() { }
 
-		// No decoder here: the bytes are kept, and a PNG header gives the size.
+		// A PNG gives the size and pixels (its rows run top down, the engine's bottom up); other data leaves the texture as it was.
 		public bool LoadImage(byte[] data)
 		{
-			if (data == null || data.Length == 0) return false;
-			m_Image = data;
-			if (data.Length >= 24 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G')
-			{
-				width = (data[16] << 24) | (data[17] << 16) | (data[18] << 8) | data[19];
-				height = (data[20] << 24) | (data[21] << 16) | (data[22] << 8) | data[23];
-				m_Pixels = new Color[width * height];
-			}
+			Png png;
+			try { png = Png.Open(data); }
+			catch (Exception) { return false; }
+			width = png.Width;
+			height = png.Height;
+			m_Pixels = new Color[width * height];
+			for (int y = 0; y < height; y++)
+				for (int x = 0; x < width; x++)
+				{
+					Pixel p = png.GetPixel(x, height - 1 - y);
+					m_Pixels[y * width + x] = new Color32(p.R, p.G, p.B, p.A);
+				}
 			return true;
 		}
 
-		public byte[] EncodeToPNG() => m_Image ?? Png.Encode(width, height, m_Pixels);
+		public byte[] EncodeToPNG()
+		{
+			var png = PngBuilder.Create(width, height, true);
+			for (int y = 0; y < height; y++)
+				for (int x = 0; x < width; x++)
+				{
+					Color32 c = m_Pixels[y * width + x];
+					png.SetPixel(new Pixel(c.r, c.g, c.b, c.a, false), x, height - 1 - y);
+				}
+			return png.Save();
+		}
 	}
 
 	public sealed class Sprite : Object
@@ -95,59 +107,5 @@ namespace UnityEngine
 			new Sprite { name = texture != null ? texture.name : "" };
 
 		internal static Sprite Blank(string name) => new Sprite { name = name };
-	}
-
-	internal static class Png
-	{
-		// RGBA8, filter 0 on every row, one IDAT chunk.
-		internal static byte[] Encode(int width, int height, Color[] pixels)
-		{
-			var raw = new MemoryStream();
-			for (int y = height - 1; y >= 0; y--)
-			{
-				raw.WriteByte(0);
-				for (int x = 0; x < width; x++)
-				{
-					Color32 c = pixels[y * width + x];
-					raw.Write(new[] { c.r, c.g, c.b, c.a }, 0, 4);
-				}
-			}
-			var z = new MemoryStream();
-			using (var zs = new ZLibStream(z, CompressionLevel.Optimal, true)) raw.WriteTo(zs);
-			var png = new MemoryStream();
-			png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, 0, 8);
-			var header = new byte[13];
-			BigEndian(header, 0, width);
-			BigEndian(header, 4, height);
-			header[8] = 8;
-			header[9] = 6;
-			Chunk(png, "IHDR", header);
-			Chunk(png, "IDAT", z.ToArray());
-			Chunk(png, "IEND", new byte[0]);
-			return png.ToArray();
-		}
-
-		static void BigEndian(byte[] b, int at, int v)
-		{
-			b[at] = (byte)(v >> 24); b[at + 1] = (byte)(v >> 16); b[at + 2] = (byte)(v >> 8); b[at + 3] = (byte)v;
-		}
-
-		static void Chunk(Stream s, string type, byte[] data)
-		{
-			var head = new byte[8];
-			BigEndian(head, 0, data.Length);
-			Encoding.ASCII.GetBytes(type, 0, 4, head, 4);
-			s.Write(head, 0, 8);
-			s.Write(data, 0, data.Length);
-			uint crc = 0xFFFFFFFFu;
-			for (int i = 4; i < 8 + data.Length; i++)
-			{
-				crc ^= i < 8 ? head[i] : data[i - 8];
-				for (int k = 0; k < 8; k++) crc = (crc >> 1) ^ (0xEDB88320u & (uint)-(int)(crc & 1));
-			}
-			var tail = new byte[4];
-			BigEndian(tail, 0, (int)~crc);
-			s.Write(tail, 0, 4);
-		}
 	}
 }
