@@ -18,7 +18,7 @@ namespace Example
 			HostSettings.AdAvailable = Flag("AD", HostSettings.AdAvailable);
 			HostSettings.AdRewarded = Flag("AD_REWARDED", HostSettings.AdRewarded);
 			HostSettings.SignedIn = Flag("SIGNED_IN", HostSettings.SignedIn);
-			HostSettings.PermissionGranted = Flag("PERMISSION", HostSettings.PermissionGranted);
+			HostSettings.Permission = Enum.Parse<HostSettings.PermissionAnswer>(Get("PERMISSION") ?? HostSettings.Permission.ToString(), true);
 			HostSettings.Language = Enum.Parse<SystemLanguage>(Get("LANGUAGE") ?? HostSettings.Language.ToString(), true);
 			HostSettings.Platform = Enum.Parse<RuntimePlatform>(Get("PLATFORM") ?? HostSettings.Platform.ToString(), true);
 			HostSettings.CountryCode = Get("COUNTRY") ?? HostSettings.CountryCode;

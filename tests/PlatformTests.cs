@@ -201,7 +201,7 @@ namespace TomRun.Tests
 		[Fact]
 		public void Refused_phone_permission_is_explained_and_the_app_quits()
 		{
-			(HostSettings.Platform, HostSettings.PermissionGranted) = (RuntimePlatform.Android, false);
+			(HostSettings.Platform, HostSettings.Permission) = (RuntimePlatform.Android, HostSettings.PermissionAnswer.Refused);
 			Start();
 			Engine.Frame();
 			Assert.Contains("This permission is for identifying devices.", Screen);

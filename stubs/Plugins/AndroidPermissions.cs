@@ -1,4 +1,4 @@
-// Stand-in for the Android permissions plug-in (AndroidPermissionsManager, AndroidPermissionCallback): answers StandIn.HostSettings.PermissionGranted.
+// Stand-in for the Android permissions plug-in (AndroidPermissionsManager, AndroidPermissionCallback): answers as StandIn.HostSettings.Permission says (held already, else granted or refused when asked).
 using System;
 
 public class AndroidPermissionCallback
@@ -18,13 +18,13 @@ public class AndroidPermissionCallback
 
 public class AndroidPermissionsManager
 {
-	public static bool IsPermissionGranted(string permissionName) { return StandIn.HostSettings.PermissionGranted; }
+	public static bool IsPermissionGranted(string permissionName) { return StandIn.HostSettings.Permission == StandIn.HostSettings.PermissionAnswer.Held; }
 
 	public static void RequestPermission(string[] permissionNames, AndroidPermissionCallback callback)
 	{
 		foreach (string permission in permissionNames)
 		{
-			if (StandIn.HostSettings.PermissionGranted) callback.OnPermissionGranted(permission);
+			if (StandIn.HostSettings.Permission != StandIn.HostSettings.PermissionAnswer.Refused) callback.OnPermissionGranted(permission);
 			else callback.OnPermissionDenied(permission);
 		}
 	}

@@ -12,7 +12,8 @@ namespace StandIn
 		public static string ResourcesPath;                            // null: <AppContext.BaseDirectory>/Resources
 		public static bool AdAvailable, AdRewarded;                    // GoogleMobileAds stand-in answers
 		public static bool SignedIn;                                   // GooglePlayGames/Social sign-in answer
-		public static bool PermissionGranted = true;                   // Android permission answer
+		public enum PermissionAnswer { Held, Granted, Refused }
+		public static PermissionAnswer Permission;                     // Android permission: held already, else granted or refused when asked
 		public static UnityEngine.RuntimePlatform Platform = UnityEngine.RuntimePlatform.LinuxPlayer;
 		public static float FrameTime = 1f / 30f;                      // seconds per frame (unscaled)
 		public static string Identifier = "com.velrovo.puppy";         // Application.identifier
