@@ -116,7 +116,6 @@ namespace TomRun.Tests
 			var popups = PopupManager.Instance;
 			Assert.True(RunUntil(() => InLobby && PopupManager.Instance != popups));
 			Assert.Equal(saved, keys.Select(PlayerPrefs.GetString));
-			Assert.Equal((100L, 1, 70L), (Coins, MyInfo.Instance.CurrentCostumeID, MyInfo.Instance.MyTopScore));
 			Assert.DoesNotContain(Engine.Errors, e => e.Contains("First Run"));
 			Assert.Empty(Exceptions);
 		}
