@@ -30,7 +30,7 @@ public class EffectManager : MonoBehaviour
     }
 
     /// <summary>
-    /// An effect that a timer already returned to the pool (inactive) is left there.
+    /// An effect already back in the pool (inactive: its timer ran, or it was detached first) is left there.
     /// </summary>
     public void Despawn(GameObject effect, float delay = 0f)
     {
@@ -47,10 +47,6 @@ public class EffectManager : MonoBehaviour
     IEnumerator DespawnLater(GameObject effect, float delay)
     {
         yield return new WaitForSeconds(delay);
-        // It may have gone back to the pool meanwhile (an effect attached again is despawned first).
-        if (effect.activeSelf)
-        {
-            effectPool.Despawn(effect.transform);
-        }
+        Despawn(effect);
     }
 }
