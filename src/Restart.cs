@@ -24,6 +24,7 @@ public class Restart : MonoBehaviour {
         MyInfo.Instance.DataClear();
         AchievementManager.Instance.DataClear();
         EarnCoinManager.Instance.DataClear();
+        WeeklyEventManager.InstanceClear();
 
         GameUIManager.Instance.DataClear();
         LobbyUIManager.Instance.DataClear();

@@ -99,12 +99,14 @@ namespace TomRun.Tests
 
 			Relaunch();
 			BootToLobby();
-			string[] keys = { "ItemList", "CharacterList", "CostumeID", "MyTopScore", "AchievementProgress", "UserID", "FirstRun" };
+			string[] keys = { "ItemList", "CharacterList", "CostumeID", "MyTopScore", "AchievementProgress", "UserID", "FirstRun", "WeeklyEventObtainItemCount" };
 			string[] saved = keys.Select(PlayerPrefs.GetString).ToArray();
 			Run("call Setting.OnClick_CloudSave");
 			Assert.Contains("Your game was saved to the cloud.", Screen);
 			Run("call ConfirmPopup.OnClick_OK");
 			Inventory.Instance.AddItem(ITEM_PREDEFINED_ID.COIN, 50);
+			WeeklyEventManager.Instance.ObtainItem();
+			Run("call CharacterSetting.Open 0");
 			Run("call TabSelectCharacter.OnChange_DisplayCostume 0");
 			Run("call TabSelectCharacter.OnClick_Select");
 			MyInfo.Instance.SetMyTopScore(136);

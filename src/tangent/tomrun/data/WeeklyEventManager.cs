@@ -208,6 +208,12 @@ namespace tangent.tomrun.data
             
         }
 
+        // Restart drops the manager, so the next one reads its containers again from the prefs.
+        public static void InstanceClear()
+        {
+            s_objSingleton = null;
+        }
+
         public void SetData(string strCSV)
         {
             
