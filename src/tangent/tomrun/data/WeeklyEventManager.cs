@@ -208,7 +208,7 @@ namespace tangent.tomrun.data
             
         }
 
-        // Restart drops the manager, so the next one reads its containers again from the prefs.
+        // Restart drops the manager, so the next one creates its containers again from the loaded values.
         public static void InstanceClear()
         {
             s_objSingleton = null;
