@@ -269,7 +269,7 @@ public class Tangent_MoreGameManager : UIMoreGameIcon_UGUI, tangent.tomrun.ui.Ba
             yield return null;
         }
 
-        if (!string.IsNullOrEmpty(www.error))
+        if (!string.IsNullOrEmpty(www.error) || !www.text.StartsWith("{"))
         {
             FailProcess();
             yield break;

@@ -191,9 +191,10 @@ namespace TomRun.Tests
 		[InlineData(null, "none")]
 		[InlineData("com.x|com.velrovo.puppy", "none")]
 		[InlineData("com.other", "MORE_IMG_URL")]
+		[InlineData("", "none")]
 		public void More_games_close_and_the_boot_goes_on_without_a_list_for_this_app_or_an_image(string deny, string missingImage)
 		{
-			using var server = ServeMoreGames(deny == null ? null : MoreList(deny), missingImage);
+			using var server = ServeMoreGames(deny?.Length > 0 ? MoreList(deny) : deny, missingImage);
 			BootToLobby();
 			Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, "DnImages", missingImage + ".png")));
 			Assert.Empty(Exceptions);
