@@ -57,10 +57,9 @@ namespace tangent.tomrun.www
 					break;
 				}
 
-				// Subtracts the fixed timestep each rendered frame, not the real frame time, so
-				// the actual wait follows the frame rate. At 60 fps with a 0.02 fixed step, a
-				// 1-second timeout lasts about 0.83 seconds.
-				fTimeout -= Time.fixedDeltaTime;
+				// Subtracts the real time of each rendered frame, so the wait lasts the given
+				// seconds whatever the frame rate or time scale.
+				fTimeout -= Time.unscaledDeltaTime;
 				yield return null;
 			}
 
