@@ -99,14 +99,17 @@ public class Tangent_MoreGameIcon : UIMoreGameIcon_UGUI
             yield break;
         }
 
-        if (www.texture != null)
+        Texture2D wwwTexture = www.texture;
+
+        if (wwwTexture != null)
         {
             // The pixels are copied into a new RGBA32 texture so it can be re-encoded as PNG and
             // written to the cache directory under the same name.
-            Texture2D texture = new Texture2D(www.texture.width, www.texture.height, TextureFormat.RGBA32, false);
+            Texture2D texture = new Texture2D(wwwTexture.width, wwwTexture.height, TextureFormat.RGBA32, false);
 
-            texture.SetPixels(0, 0, www.texture.width, www.texture.height, www.texture.GetPixels());
+            texture.SetPixels(0, 0, wwwTexture.width, wwwTexture.height, wwwTexture.GetPixels());
             texture.Apply();
+            Destroy(wwwTexture);
 
             byte[] bytes = texture.EncodeToPNG();
 

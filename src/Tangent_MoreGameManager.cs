@@ -316,12 +316,15 @@ public class Tangent_MoreGameManager : UIMoreGameIcon_UGUI, tangent.tomrun.ui.Ba
             yield break;
         }
 
-        if (www.texture != null)
-        {
-            Texture2D texture = new Texture2D(www.texture.width, www.texture.height, TextureFormat.RGBA32, false);
+        Texture2D wwwTexture = www.texture;
 
-            texture.SetPixels(0, 0, www.texture.width, www.texture.height, www.texture.GetPixels());
+        if (wwwTexture != null)
+        {
+            Texture2D texture = new Texture2D(wwwTexture.width, wwwTexture.height, TextureFormat.RGBA32, false);
+
+            texture.SetPixels(0, 0, wwwTexture.width, wwwTexture.height, wwwTexture.GetPixels());
             texture.Apply();
+            Destroy(wwwTexture);
 
             byte[] bytes = texture.EncodeToPNG();
 
@@ -417,6 +420,8 @@ public class Tangent_MoreGameManager : UIMoreGameIcon_UGUI, tangent.tomrun.ui.Ba
             loadStepProcessHandler = null;
         }
 
+        foreach (Texture2D texture in textureBG.Values)
+            Destroy(texture);
         textureBG.Clear();
 
         gameObject.SetActive(false);
