@@ -123,6 +123,11 @@ namespace TomRun.Tests
 			Assert.True(RunUntil(() => InLobby && PopupManager.Instance != popups));
 			Assert.False(global);
 			Assert.Single(Engine.RootObjects(), root => root.name == "Global");
+			Run("call Setting.Open");
+			Run("call Setting.OnClick_Language");
+			Run("call LanguageItem[0].OnClick_Select");
+			Run("call ConfirmPopup.OnClick_OK");
+			Assert.Equal("Korean", PlayerPrefs.GetString("SelectLanguage"));
 			Assert.Empty(Exceptions);
 		}
 

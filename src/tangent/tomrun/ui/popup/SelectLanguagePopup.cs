@@ -30,6 +30,11 @@ namespace tangent.tomrun.ui.popup
             this.gameObject.SetActive(false);
         }
 
+        private void OnDestroy()
+        {
+            selectLanguageHandler -= OnSelectLanguage;
+        }
+
         public void Open()
         {
             BackButtonHandler.Instance.Push(this, false);
