@@ -231,5 +231,18 @@ namespace TomRun.Tests
 			Assert.Equal(new[] { false, false, true, false, false }, days.Select(d => d.i_txtDay.color == Color.white));
 			Assert.Empty(Exceptions);
 		}
+
+		[Fact]
+		public void Confirm_opened_from_a_confirms_answer_is_shown_and_closed_by_the_back_key()
+		{
+			BootToLobby();
+			ConfirmPopup.Instance.Open("", "First?", result => ConfirmPopup.Instance.Open("", "Second?", null, ConfirmPopup.BUTTON_TYPE.OK));
+			Run("call ConfirmPopup.OnClick_OK");
+			Assert.Contains("i_txtContents: Second?", Screen);
+			Run("key Escape");
+			Assert.DoesNotContain("i_txtContents", Screen);
+			Run("key Escape");
+			Assert.Contains("Do you want to quit the game?", Screen);
+		}
 	}
 }

@@ -127,16 +127,16 @@ namespace tangent.tomrun.ui.popup
 			isNextCancel = _isNextCancel;
 			switch ( eButtonType )
 			{
-				// Unlike Open, the CANCEL_OK and OK cases leave the Exit button group as it was,
-				// so an Exit group shown earlier stays visible.
 				case BUTTON_TYPE.CANCEL_OK:
 					i_objButtonType_CancelOK.SetActive(true);
 					i_objButtonType_OK.SetActive(false);
+					i_objButtonType_Exit.SetActive(false);
 					break;
 
 				case BUTTON_TYPE.OK:
 					i_objButtonType_CancelOK.SetActive(false);
 					i_objButtonType_OK.SetActive(true);
+					i_objButtonType_Exit.SetActive(false);
 					break;
 				
 				case BUTTON_TYPE.Exit:
@@ -151,17 +151,15 @@ namespace tangent.tomrun.ui.popup
 
 		void Close ( RESULT eResult )
 		{
-			// The dialog pops itself before the callback runs, so a callback that opens a new
-			// dialog is pushed after the pop.
+			// The dialog pops and hides itself before the callback runs, so a callback that opens
+			// a new dialog is pushed and shown after them.
 			BackButtonHandler.Instance.Pop(this);
+			Hide();
 
 			if ( m_fnOnCloseConfirmPopup != null )
 			{
 				m_fnOnCloseConfirmPopup( eResult );
 			}
-			// The dialog hides after the callback, so it closes even when the callback called
-			// ChangeContent.
-			Hide();
 		}
 
 		private void Hide()
