@@ -95,6 +95,31 @@ public class PermissionPopup : MonoBehaviour
                 info = permissionInfo_kor;
                 permissionDenied = permissionDenied_kor;
                 break;
+            case SystemLanguage.Japanese:
+                title = permissionTitle_jpn;
+                info = permissionInfo_jpn;
+                permissionDenied = permissionDenied_jpn;
+                break;
+            case SystemLanguage.ChineseSimplified:
+                title = permissionTitle_chinaHans;
+                info = permissionInfo_chinaHans;
+                permissionDenied = permissionDenied_chinaHans;
+                break;
+            case SystemLanguage.ChineseTraditional:
+                title = permissionTitle_chinaHant;
+                info = permissionInfo_chinaHant;
+                permissionDenied = permissionDenied_chinaHant;
+                break;
+            case SystemLanguage.Spanish:
+                title = permissionTitle_esp;
+                info = permissionInfo_esp;
+                permissionDenied = permissionDenied_esp;
+                break;
+            case SystemLanguage.Portuguese:
+                title = permissionTitle_por;
+                info = permissionInfo_por;
+                permissionDenied = permissionDenied_por;
+                break;
             default:
                 title = permissionTitle_eng;
                 info = permissionInfo_eng;

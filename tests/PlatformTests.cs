@@ -235,5 +235,14 @@ namespace TomRun.Tests
 			Engine.RunFrames(5);
 			Assert.Equal(new[] { "False ok", "True timed out" }, answers);
 		}
+
+		[Fact]
+		public void Phone_permission_is_explained_in_the_system_language()
+		{
+			(HostSettings.Platform, HostSettings.Permission, HostSettings.Language) = (RuntimePlatform.Android, HostSettings.PermissionAnswer.Refused, SystemLanguage.Japanese);
+			Start();
+			Engine.Frame();
+			Assert.Contains("PermissionPopup/i_txtTitle: <「電話をかける」と「管理」>", Screen);
+		}
 	}
 }
