@@ -42,7 +42,10 @@ namespace tangent.tomrun.ui.common
 
         private void OnDestroy()
         {
-
+            Inventory.Instance.EventManager.RemoveListener(InventoryEventType.ADD, ITEM_PREDEFINED_ID.COIN, OnChangeCoinAmount);
+            Inventory.Instance.EventManager.RemoveListener(InventoryEventType.CONSUME, ITEM_PREDEFINED_ID.COIN, OnChangeCoinAmount);
+            Inventory.Instance.EventManager.RemoveListener(InventoryEventType.ADD, ITEM_PREDEFINED_ID.PEANUT, OnChangeKeyAmount);
+            Inventory.Instance.EventManager.RemoveListener(InventoryEventType.CONSUME, ITEM_PREDEFINED_ID.PEANUT, OnChangeKeyAmount);
         }
 
         private void OnEnable()

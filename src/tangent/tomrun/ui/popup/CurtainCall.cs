@@ -37,6 +37,12 @@ namespace tangent.tomrun.ui.popup
             VehicleInventory.Event_OnObtainWing += OnObtainWing;
         }
 
+        private void OnDestroy()
+        {
+            CharacterInventory.Event_OnObtainCostume -= OnObtainCostume;
+            VehicleInventory.Event_OnObtainWing -= OnObtainWing;
+        }
+
 
         private void OnObtainCostume(int nCharacterID, int nCostumeID, bool bReadd)
         {
@@ -77,6 +83,10 @@ namespace tangent.tomrun.ui.popup
             string strName = CostumeNameManager.Instance.GetNameByID(strCostumeID);
             this.i_txtName.text = strName;
 
+            if (m_objCharacterModel != null)
+            {
+                ResourceManager.Instance.ReleaseCharacterModel(this, m_objCharacterModel);
+            }
             m_objCharacterModel = ResourceManager.Instance.AcquireUICharacterModel(this, this.m_nCharacterID, this.m_nCostumeID);
             if (m_objCharacterModel != null && i_objCostume != null)
             {

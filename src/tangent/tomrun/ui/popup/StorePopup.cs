@@ -41,6 +41,11 @@ namespace tangent.tomrun.ui.popup
             }
         }
 
+        void OnDestroy()
+        {
+            OnResetData -= SetData;
+        }
+
         private void SetData()
         {
             GameObjectTool.RemoveAllChild(i_tfmItemHolder);
