@@ -30,7 +30,7 @@ namespace tangent.tomrun.ui.popup
         public GDPR m_GDPR;
         public Text i_txtVersion;
 
-        const string url = "http://reward-server.example:33364/GameData/GameReward.aspx";
+        const string url = "https://reward-server.example:33364/GameData/GameReward.aspx";
         const string GameID = "YOUR_GAME_ID";
 
         public GameObject i_objRefund;
