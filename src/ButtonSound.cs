@@ -5,7 +5,7 @@ using tangent.tomrun.sound;
 using UnityEngine.EventSystems;
 
 /// <summary>
-/// Plays the button sound on every click.
+/// Plays the button sound on every click of an active, interactable button.
 /// </summary>
 public class ButtonSound : MonoBehaviour, IPointerDownHandler, IPointerClickHandler
 {
@@ -19,12 +19,16 @@ public class ButtonSound : MonoBehaviour, IPointerDownHandler, IPointerClickHand
 
 	public void OnPointerDown(PointerEventData eventData)
 	{
-		// Recorded at press time, but the click handler does not read it.
 		m_bInhibitClickSound = (m_btn != null && ((!m_btn.IsActive()) || (m_btn.interactable == false)));
 	}
 
 	public void OnPointerClick(PointerEventData eventData)
 	{
+		if (m_bInhibitClickSound)
+		{
+			return;
+		}
+
 		SoundManager.EFFECT eEffect = SoundManager.EFFECT.Button;
 		SoundManager.Instance.PlayEffect(eEffect);
 	}

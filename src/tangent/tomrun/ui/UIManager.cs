@@ -149,9 +149,9 @@ namespace tangent.tomrun.ui
 
 		void D_HeyTom_StopAndLookAtMe()
 		{
-			Quaternion qRotation = i_tfmTom.rotation;
-			qRotation.y = 180.0f;
-			i_tfmTom.rotation = qRotation;
+			Vector3 vRotation = i_tfmTom.eulerAngles;
+			vRotation.y = 180.0f;
+			i_tfmTom.eulerAngles = vRotation;
 		}
 
 		public void ShowAdRewardVideo(Action<bool> callBack, bool isSound)
