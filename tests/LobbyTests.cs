@@ -231,5 +231,31 @@ namespace TomRun.Tests
 			Assert.Equal(new[] { false, false, true, false, false }, days.Select(d => d.i_txtDay.color == Color.white));
 			Assert.Empty(Exceptions);
 		}
+
+		[Fact]
+		public void Character_and_wing_lists_built_again_select_their_new_rows()
+		{
+			OpenCharacterSetting(0);
+			Run("call MainCharacterList.Init");
+			Run("frames 1");
+			Run("call MainCharacterList.SelectCharacterForce 1");
+			Assert.Equal("Bella", Live<TabSelectCharacter>().i_txtCharacterName.text);
+			Run("call CharacterSetting.OpenTab 1");
+			Run("call WingList.Init");
+			Run("frames 1");
+			Run("call WingList.SelectWingForce 2");
+			Assert.Equal("Butterfly Wings", Live<TabSelectWing>().i_txtWingName.text);
+		}
+
+		[Fact]
+		public void Costume_bought_before_the_character_tab_first_opens_shows_as_owned()
+		{
+			BootToLobby();
+			Inventory.Instance.AddItem(ITEM_PREDEFINED_ID.COIN, 3000);
+			Assert.Equal(BUY_RESULT_TYPE.SUCCESS, ProductDataManager.Instance.BuyCostume(0, 1));
+			Run("call CharacterSetting.Open 0");
+			Run("call TabSelectCharacter.OnChange_DisplayCostume 1");
+			Assert.Equal("Select", Live<TabSelectCharacter>().i_txtSelect.text);
+		}
 	}
 }

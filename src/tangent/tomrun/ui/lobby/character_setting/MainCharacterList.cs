@@ -17,8 +17,8 @@ namespace tangent.tomrun.ui.lobby.character_setting
         private List<MainCharacterItem> m_listItem = new List<MainCharacterItem>();
 
         /// <summary>
-        /// The children are destroyed but m_listItem is not cleared. Calling Init again adds to the
-        /// list the items from the earlier call as well.
+        /// The children are destroyed and m_listItem is cleared, so calling Init again leaves only
+        /// the new items in the list.
         /// </summary>
         public void Init()
         {
@@ -26,6 +26,7 @@ namespace tangent.tomrun.ui.lobby.character_setting
 
             // 이전에 만들어져있는 리스트를 제거한다.
             gamelib.GameObjectTool.RemoveAllChild(tfmRoot);
+            this.m_listItem.Clear();
 
             // 캐릭터 목록 보이기
             List<CharacterData> objCharacterDataArray = CharacterDataManager.Instance.CharacterDataArray;

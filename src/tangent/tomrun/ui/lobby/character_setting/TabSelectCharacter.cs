@@ -67,7 +67,7 @@ namespace tangent.tomrun.ui.lobby.character_setting
 
         // 캐릭터 대기 모션 스테이트
         private CharacterRandomAnimator m_randomAnimator = new CharacterRandomAnimator();
-        // 이전 선택된 코스튬 인덱스.
+        // 이전 선택된 코스튬 ID.
         private int m_oldCostumeID = -1;
         // 기본 캐릭터 각도.
         private const int m_nDefaultAngle = 30;
@@ -83,7 +83,7 @@ namespace tangent.tomrun.ui.lobby.character_setting
             this.i_txtTitle.text = LocalizationManager.Instance.GetPhrase("UI", "PUPPY_TITLE").Text;
 
             // These subscriptions last for the object's whole lifetime, not just while the tab is
-            // open, so the handlers can run before the first open.
+            // open, so the handlers can run before the first open and return while it is closed.
             CharacterInventory.Event_OnObtainCostume += this.OnObtainCostume;
             CharacterInventory.Event_OnLoseCostume += this.OnLoseCostume;
         }
@@ -98,9 +98,14 @@ namespace tangent.tomrun.ui.lobby.character_setting
 
         public void OnObtainCostume(int nNewCharacterID, int nNewCostumeID, bool bReadd)
         {
+            // Closed, or never opened yet: there is no preview to refresh (the costume list is
+            // null until the first open, and the models are released at Close).
+            if (this.m_bOpen == false)
+            {
+                return;
+            }
+
             int nCharacterID = this.m_nCurrentDisplayCharacterID;
-            // The handler reads the costume list by the current display index, so it needs
-            // ChangeCostumeList to have run; until the first open the list is null.
             int nCostumeID = this.m_listCurrentCostumeData[this.m_nCurrentDisplayCostumeIndex].CostumeID;
             // It refreshes only when the obtained costume is the one being previewed, so the buy
             // button turns into an equip.
@@ -124,7 +129,7 @@ namespace tangent.tomrun.ui.lobby.character_setting
             int nCostumeID = this.m_listCurrentCostumeData[this.m_nCurrentDisplayCostumeIndex].CostumeID;
             if (nCharacterID == nLostCharacterID && nCostumeID == nLostCostumeID)
             {
-                int nCurrentCostumeIndex = nCostumeID;
+                int nCurrentCostumeIndex = this.m_nCurrentDisplayCostumeIndex;
                 this.OnChange_DisplayCostume(nCurrentCostumeIndex);
             }
         }
@@ -227,7 +232,7 @@ namespace tangent.tomrun.ui.lobby.character_setting
             this.m_nCurrentDisplayCharacterID = MyInfo.Instance.CurrentCharacterID;
             this.i_objMainCharacterList.SelectCharacterForce(this.m_nCurrentDisplayCharacterID);
 
-            this.m_nCurrentDisplayCostumeIndex = MyInfo.Instance.CurrentCostumeID;
+            this.m_nCurrentDisplayCostumeIndex = CostumeDataManager.Instance.GetCostumeDataByCharacterID(this.m_nCurrentDisplayCharacterID).FindIndex(costumeData => costumeData.CostumeID == MyInfo.Instance.CurrentCostumeID);
 
             // The toggles may not be resolved before Init, so they are only touched after the
             // first open.
@@ -321,7 +326,7 @@ namespace tangent.tomrun.ui.lobby.character_setting
 
             // The index is stored before any lookup below, and every list lookup uses it.
             this.m_nCurrentDisplayCostumeIndex = nIndex;
-            string costumeID = CostumeDataManager.CostumeIDString(this.m_nCurrentDisplayCharacterID, this.m_nCurrentDisplayCostumeIndex);
+            string costumeID = CostumeDataManager.CostumeIDString(this.m_nCurrentDisplayCharacterID, this.m_listCurrentCostumeData[this.m_nCurrentDisplayCostumeIndex].CostumeID);
             string strCostue = CostumeNameManager.Instance.GetNameByID(costumeID);
 
             this.i_txtCharacterName.text = CharacterNameManager.Instance.GetCharacterName(this.m_nCurrentDisplayCharacterID);
@@ -353,12 +358,13 @@ namespace tangent.tomrun.ui.lobby.character_setting
                 this.i_btnSelect.gameObject.SetActive(true);
                 this.i_btnSelect.interactable = isInteractableSelectButton;
                 this.i_btnBuy.gameObject.SetActive(false);
+                this.i_btnBuyLock.gameObject.SetActive(false);
             }
             else
             {
-                // The base costume is costume ID 0. Index 0 counts as already unlocked, so the
+                // The base costume is costume ID 0. It counts as already unlocked itself, so the
                 // base is never locked behind itself.
-                bool baseUnlockComplete = CharacterInventory.Instance.HasCostume(this.m_nCurrentDisplayCharacterID, 0) || this.m_nCurrentDisplayCostumeIndex == 0;
+                bool baseUnlockComplete = CharacterInventory.Instance.HasCostume(this.m_nCurrentDisplayCharacterID, 0) || currentCostume.CostumeID == 0;
                 int paymentType = currentCostume.PaymentType;
                 // Exactly one of the two payment icons is visible: the buy icon when the base is
                 // unlocked, the lock icon when it is not.
@@ -395,7 +401,7 @@ namespace tangent.tomrun.ui.lobby.character_setting
             GameObject goNewCharacterModel = null;
             // A costume whose model failed to load has no entry here, so the preview just keeps
             // text and buttons.
-            if (this.m_listCurrentCharacterModels.TryGetValue(nIndex, out goNewCharacterModel))
+            if (this.m_listCurrentCharacterModels.TryGetValue(currentCostume.CostumeID, out goNewCharacterModel))
             {
                 // 애니메이션 변경.
                 var characterAnimator = goNewCharacterModel.GetComponent<Animator>();
@@ -415,7 +421,7 @@ namespace tangent.tomrun.ui.lobby.character_setting
             }
 
             // 이전 캐릭터가 존재한다면...
-            if (this.m_oldCostumeID >= 0 && this.m_oldCostumeID != nIndex)
+            if (this.m_oldCostumeID >= 0 && this.m_oldCostumeID != currentCostume.CostumeID)
             {
                 goNewCharacterModel = null;
                 if (this.m_listCurrentCharacterModels.TryGetValue(this.m_oldCostumeID, out goNewCharacterModel))
@@ -428,7 +434,7 @@ namespace tangent.tomrun.ui.lobby.character_setting
                 }
             }
 
-            this.m_oldCostumeID = nIndex;
+            this.m_oldCostumeID = currentCostume.CostumeID;
         }
 
         /// <summary>

@@ -23,8 +23,9 @@ namespace tangent.tomrun.ui.lobby.character_setting
         public void Init()
         {
             Transform tfmThis = transform;
-            // Existing children are removed before the new toggles are created.
+            // Old children and their list entries are removed before the new toggles are created.
             GameObjectTool.RemoveAllChild(tfmThis);
+            m_listItem.Clear();
 
             foreach (var data in VehicleDataManager.Instance.GetVehicleDataList())
             {
