@@ -22,6 +22,8 @@ public class HScrollPanelManager_CenterSelect : MonoBehaviour
     private int m_nItemCount = 0;
     private int m_nSelectedItem = 0;
     private bool m_bAutoAdjustPosition = false;
+    // The scroll rect's own deceleration, put back after each snap.
+    private float m_fDecelerationRate;
 
     private const float MIN_CHARACTER_SCALE = 0.7f;
     private const float THRESHOLD_DISTANCE_MIN_CHARACTER_SCALE = 200f;
@@ -30,6 +32,11 @@ public class HScrollPanelManager_CenterSelect : MonoBehaviour
     public delegate void ON_SCROLL_BEGIN();
     public delegate void ON_SCROLL_END();
 
+
+    void Awake()
+    {
+        m_fDecelerationRate = i_objScrollRect.decelerationRate;
+    }
 
     void Start()
     {
@@ -123,7 +130,7 @@ public class HScrollPanelManager_CenterSelect : MonoBehaviour
         }
         // Also reached when OnScrollBegin clears the flag, so deceleration is restored and
         // OnScrollEndEventHandler fires even for an interrupted snap.
-        i_objScrollRect.decelerationRate = 1f;
+        i_objScrollRect.decelerationRate = m_fDecelerationRate;
 
         if (OnScrollEndEventHandler != null)
         {

@@ -145,6 +145,12 @@ namespace TomRun.Tests
 			Run("call HScrollPanelManager_CenterSelect.SelectItemForce 1");
 			var tab = Live<TabSelectVehicle>();
 			Assert.Equal(("Rocket Wings", "Buy 5000"), (tab.i_txtVehicleName.text, tab.i_txtVehiclePrice.text));
+			Run("call HScrollPanelManager_CenterSelect.OnScrollEnd");
+			Run("frames 5");
+			Assert.Equal(0.135f, tab.i_objVehicleList.i_objScrollRect.decelerationRate);
+			Run("call HScrollPanelManager_CenterSelect.SelectItemForce 3");
+			Assert.Equal("Log in", tab.i_txtVehiclePrice.text);
+			Run("call HScrollPanelManager_CenterSelect.SelectItemForce 1");
 			Run("call TabSelectVehicle.OnClick_Select");
 			Assert.Equal((5000, 1), (Coins, MyInfo.Instance.CurrentVehicleID));
 			Assert.Equal("Rocket Wings", Live<CurtainCall>().i_txtName.text);
@@ -181,6 +187,9 @@ namespace TomRun.Tests
 			Run("key Escape");
 			Assert.Equal("wing1_ui(Clone)", ModelIn(tab.i_wingManager.i_rtfmItemHolder.GetChild(1)));
 			Assert.Equal("Selected", tab.i_txtSelect.text);
+			Run("call WingToggleItem[3].Select true");
+			Run("call TabSelectWing.OnChange_DisplayOption 0");
+			Assert.Equal("Log in", tab.i_txtWingPrice.text);
 			Assert.Empty(Exceptions);
 		}
 

@@ -272,8 +272,8 @@ namespace tangent.tomrun.ui.lobby.character_setting
             }
 
 
-            // This first pass sets the label. BUY and BUY_FACEBOOK are overwritten by the layout
-            // pass below.
+            // This first pass sets the label. The layout pass below sets the icon and the text's
+            // offset.
             switch (m_selectBtnState)
             {
                 case SELECTBUTTON_STATE.SELECTED:
@@ -330,11 +330,6 @@ namespace tangent.tomrun.ui.lobby.character_setting
                 case SELECTBUTTON_STATE.BUY:
                 case SELECTBUTTON_STATE.BUY_FACEBOOK:
                     {
-                        // Here BUY_FACEBOOK also ends up with the price label, replacing the login
-                        // label set above.
-                        string strBuyFormat = LocalizationManager.Instance.GetPhrase("UI", "COSTUME_SELECT_PRICE_FORMAT").Text;
-                        strBtnText = string.Format(strBuyFormat, vehicleOptionData.Price);
-
                         this.i_imgVehiclePaymentIcon.gameObject.SetActive(true);
                         this.i_imgVehiclePaymentIcon.sprite = ResourceManager.Instance.GetIcon((int)vehicleOptionData.PaymentType);
                         this.i_txtVehiclePrice.GetComponent<RectTransform>().offsetMin = new Vector2(100, btnText.offsetMin.y);
@@ -440,7 +435,7 @@ namespace tangent.tomrun.ui.lobby.character_setting
 
             // This selection fires OnChangeSelectedEventHandler, which sets the main animation
             // target. It must come after models are attached and the animator is cleared.
-            i_objVehicleList.SelectItemForce(MyInfo.Instance.CurrentVehicleID);
+            i_objVehicleList.SelectItemForce(Array.IndexOf(m_arrVehicleIDByDiaplsyIndex, MyInfo.Instance.CurrentVehicleID));
             StartCoroutine(PlayVehicleAnimation());
         }
 

@@ -202,7 +202,7 @@ namespace tangent.tomrun.ui.lobby.character_setting
 
             bool isButtonInteractable = true;
 
-            int vehicleId = m_arrWingIDByDiaplsyIndex[m_nCurrentDisplayWingIndex];
+            int vehicleId = m_nCurrentDisplayWingIndex;
 
             VehicleState vehicleState = VehicleInventory.Instance.GetVehicleState(vehicleId);
             VehicleData vehicleData = VehicleDataManager.Instance.GetVehicleData(vehicleId);
@@ -320,8 +320,6 @@ namespace tangent.tomrun.ui.lobby.character_setting
                     break;
                 case SELECTBUTTON_STATE.BUY:
                 case SELECTBUTTON_STATE.BUY_FACEBOOK:
-                    string strLocalizeButtonText = tangent.gamelib.localization.LocalizationManager.Instance.GetPhrase("UI", "COSTUME_SELECT_PRICE_FORMAT").Text;
-                    strButtonAction = string.Format(strLocalizeButtonText, optionData.Price);
                     i_imgWingPaymentIcon.gameObject.SetActive(true);
                     i_imgWingPaymentIcon.sprite = resource.ResourceManager.Instance.GetIcon((int)optionData.PaymentType);
                     i_txtWingPrice.GetComponent<RectTransform>().offsetMin = new Vector2(100, PriceRT.offsetMin.y);
