@@ -58,7 +58,7 @@ namespace tangent.tomrun.ui.lobby
 			foreach ( GameObject objEnableTogetherObject in i_listEnableTogetherObject )
 			{
 				// Each linked object is told before it is deactivated.
-				INeedOnPreDisabled objOnPreDisabled = (object)objEnableTogetherObject as INeedOnPreDisabled;
+				INeedOnPreDisabled objOnPreDisabled = objEnableTogetherObject.GetComponent<INeedOnPreDisabled>();
 				if ( objOnPreDisabled != null )
 				{
 					objOnPreDisabled.OnPreDisabled();

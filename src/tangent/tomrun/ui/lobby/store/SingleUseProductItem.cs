@@ -19,8 +19,12 @@ namespace tangent.tomrun.ui.lobby.store
 
 		public void SetData(ProductData objData)
 		{
-			// The listener is added before the data is set and is never removed, so a destroyed
-			// row stays registered with the inventory.
+			// The listener is added before the data is set. The earlier item's listener goes first
+			// when the row is set again, and OnDestroy removes the current one.
+			if (m_objProductData != null)
+			{
+				RemoveEventListener_ChangeItemAmount(m_objProductData.ItemData.ID);
+			}
 			AddEventListener_ChangeItemAmount(objData.ItemData.ID);
 
 			m_objProductData = objData;
@@ -65,6 +69,20 @@ namespace tangent.tomrun.ui.lobby.store
 		{
 			Inventory.Instance.EventManager.AddListener(InventoryEventType.ADD, nItemID, OnChange_ItemAmount);
 			Inventory.Instance.EventManager.AddListener(InventoryEventType.CONSUME, nItemID, OnChange_ItemAmount);
+		}
+
+		private void RemoveEventListener_ChangeItemAmount(int nItemID)
+		{
+			Inventory.Instance.EventManager.RemoveListener(InventoryEventType.ADD, nItemID, OnChange_ItemAmount);
+			Inventory.Instance.EventManager.RemoveListener(InventoryEventType.CONSUME, nItemID, OnChange_ItemAmount);
+		}
+
+		void OnDestroy()
+		{
+			if (m_objProductData != null)
+			{
+				RemoveEventListener_ChangeItemAmount(m_objProductData.ItemData.ID);
+			}
 		}
 
 		public void OnChange_ItemAmount(Item objItem, long lCountDelta)
