@@ -123,6 +123,9 @@ public class PanelManager_Select : MonoBehaviour
 		float				fracRotation			= 0;
 		float				timeTouchEnd			= Time.time;
 
+		if ( m_trfRotator == null )
+			yield break;
+
 		while( fracRotation < 1 )
 		{
 			// With a deceleration of 0.5 the spin takes about 2 seconds to come to rest, as the

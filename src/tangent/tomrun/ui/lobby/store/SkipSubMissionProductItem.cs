@@ -46,7 +46,7 @@ namespace tangent.tomrun.ui.lobby.store {
 			Debug.LogWarning("SkipSubMissionProductItem::OnClick_Purchase()") ;
 
 			// SkipMission returns its result straight away, so no billing popup is used. Results
-			// other than the two handled here are ignored.
+			// other than the ones handled here are ignored.
 			BUY_RESULT_TYPE eResultType = MissionManager.Instance.SkipMission(m_objSubMission, null) ;
 			switch ( eResultType ) {
 			case BUY_RESULT_TYPE.SUCCESS:
@@ -54,6 +54,7 @@ namespace tangent.tomrun.ui.lobby.store {
 				break ;
 
 			case BUY_RESULT_TYPE.FAIL_NOT_ENOUGH_COIN:
+			case BUY_RESULT_TYPE.FAIL_NOT_ENOUGH_KEY:
 				Debug.LogWarning("Not enough coins") ;
 				PopupManager.Instance.i_objNotEnoughAsset.Open((ITEM_PREDEFINED_ID)m_objSubMission.eSkipType, m_objSubMission.SkipPrice, null) ;
 				break;
