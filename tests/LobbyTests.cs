@@ -145,6 +145,12 @@ namespace TomRun.Tests
 			Run("call HScrollPanelManager_CenterSelect.SelectItemForce 1");
 			var tab = Live<TabSelectVehicle>();
 			Assert.Equal(("Rocket Wings", "Buy 5000"), (tab.i_txtVehicleName.text, tab.i_txtVehiclePrice.text));
+			Run("call HScrollPanelManager_CenterSelect.OnScrollEnd");
+			Run("frames 5");
+			Assert.Equal(0.135f, tab.i_objVehicleList.i_objScrollRect.decelerationRate);
+			Run("call HScrollPanelManager_CenterSelect.SelectItemForce 3");
+			Assert.Equal("Log in", tab.i_txtVehiclePrice.text);
+			Run("call HScrollPanelManager_CenterSelect.SelectItemForce 1");
 			Run("call TabSelectVehicle.OnClick_Select");
 			Assert.Equal((5000, 1), (Coins, MyInfo.Instance.CurrentVehicleID));
 			Assert.Equal("Rocket Wings", Live<CurtainCall>().i_txtName.text);
@@ -181,6 +187,9 @@ namespace TomRun.Tests
 			Run("key Escape");
 			Assert.Equal("wing1_ui(Clone)", ModelIn(tab.i_wingManager.i_rtfmItemHolder.GetChild(1)));
 			Assert.Equal("Selected", tab.i_txtSelect.text);
+			Run("call WingToggleItem[3].Select true");
+			Run("call TabSelectWing.OnChange_DisplayOption 0");
+			Assert.Equal("Log in", tab.i_txtWingPrice.text);
 			Assert.Empty(Exceptions);
 		}
 
@@ -243,6 +252,32 @@ namespace TomRun.Tests
 			Assert.DoesNotContain("i_txtContents", Screen);
 			Run("key Escape");
 			Assert.Contains("Do you want to quit the game?", Screen);
+		}
+
+		[Fact]
+		public void Character_and_wing_lists_built_again_select_their_new_rows()
+		{
+			OpenCharacterSetting(0);
+			Run("call MainCharacterList.Init");
+			Run("frames 1");
+			Run("call MainCharacterList.SelectCharacterForce 1");
+			Assert.Equal("Bella", Live<TabSelectCharacter>().i_txtCharacterName.text);
+			Run("call CharacterSetting.OpenTab 1");
+			Run("call WingList.Init");
+			Run("frames 1");
+			Run("call WingList.SelectWingForce 2");
+			Assert.Equal("Butterfly Wings", Live<TabSelectWing>().i_txtWingName.text);
+		}
+
+		[Fact]
+		public void Costume_bought_before_the_character_tab_first_opens_shows_as_owned()
+		{
+			BootToLobby();
+			Inventory.Instance.AddItem(ITEM_PREDEFINED_ID.COIN, 3000);
+			Assert.Equal(BUY_RESULT_TYPE.SUCCESS, ProductDataManager.Instance.BuyCostume(0, 1));
+			Run("call CharacterSetting.Open 0");
+			Run("call TabSelectCharacter.OnChange_DisplayCostume 1");
+			Assert.Equal("Select", Live<TabSelectCharacter>().i_txtSelect.text);
 		}
 	}
 }
