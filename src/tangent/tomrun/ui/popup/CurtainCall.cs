@@ -111,6 +111,10 @@ namespace tangent.tomrun.ui.popup
 
             this.i_txtUnlock.enabled = false;
 
+            if (m_objWingModel != null)
+            {
+                ResourceManager.Instance.ReleaseVehicleModel(this, m_objWingModel);
+            }
             m_objWingModel = ResourceManager.Instance.AcquireUIVehicleModel(this, this.m_nWingID, 0);
             if (m_objWingModel != null)
             {
