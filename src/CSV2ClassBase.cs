@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Reflection;
 
 public class CSV2ClassBase
@@ -49,11 +50,11 @@ public class CSV2ClassBase
         }
         else if (pi.PropertyType == typeof(double))
         {
-            pi.SetValue(this, bNull ? 0.0 : double.Parse(value), null);
+            pi.SetValue(this, bNull ? 0.0 : double.Parse(value, CultureInfo.InvariantCulture), null);
         }
         else if ((pi.PropertyType == typeof(float)))
         {
-            pi.SetValue(this, bNull ? 0.0f : float.Parse(value), null);
+            pi.SetValue(this, bNull ? 0.0f : float.Parse(value, CultureInfo.InvariantCulture), null);
         }
         else if (pi.PropertyType == typeof(long))
         {

@@ -1,6 +1,8 @@
 // The rules everything rests on: CSV rows into a loader's data, the PlayerPrefs containers, and inventory add/consume
 // with its events (a user task's progress: ResultTests).
 using System.Collections.Generic;
+using System.Globalization;
+using StandIn;
 using tangent.tomrun.data;
 using tangent.tomrun.item;
 using UnityEngine;
@@ -56,6 +58,16 @@ namespace TomRun.Tests
 			Assert.True(Inventory.Instance.ConsumeItem(ITEM_PREDEFINED_ID.PEANUT, 2));
 			Assert.Equal(new[] { "add 5", "use 2" }, events);
 			Assert.Equal(3, Inventory.Instance.GetItemCount(ITEM_PREDEFINED_ID.PEANUT));
+		}
+
+		[Fact]
+		public void DotDecimalsOfTheTablesReadTheSameOnACommaDecimalDevice()
+		{
+			Start();
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+			Assert.True(RunUntil(() => InLobby));
+			Assert.Equal(1.1f, CharacterDataManager.Instance.CharacterDataArray[1].VoicePitch);
+			Assert.Equal(2.5f, EtcConfigManager.Instance.GetFloat("MegaHeadStartDuration_Delta"));
 		}
 	}
 }

@@ -37,10 +37,10 @@ namespace tangent.tomrun.data {
 		}
 		
 		/// <summary>
-		/// float.Parse uses the current culture, so decimal separators follow the device locale.
+		/// The data writes decimals with a dot, so they are read the same whatever the device locale.
 		/// </summary>
 		public float GetFloat( string strKey ) {
-			return float.Parse( GetValue( strKey ) );
+			return float.Parse( GetValue( strKey ), System.Globalization.CultureInfo.InvariantCulture );
 		}
 		
 		public string GetString( string strKey ) {
