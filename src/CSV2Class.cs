@@ -31,12 +31,11 @@ public class CSV2Class<T> where T : CSV2ClassBase, new()
         strInList.RemoveAt(0);
         for (int i = 0; i < headerElements.Count; ++i)
         {
-            // Blank columns and a column named "end" (any case) are dropped, and data columns map
-            // by header position.
+            // Blank columns and a column named "end" (any case) are skipped, and the other columns
+            // keep their header position.
             if (string.IsNullOrEmpty(headerElements[i]) || string.Compare(headerElements[i].ToLower(), "end") == 0)
             {
-                headerElements.RemoveAt(i);
-                --i;
+                headerElements[i] = null;
             }
         }
 
@@ -59,16 +58,18 @@ public class CSV2Class<T> where T : CSV2ClassBase, new()
             return;
         }
 
-        // A line with fewer fields than the header throws here.
+        // A line with fewer fields than its last named column throws here.
         for (int i = 0; i < headerElements.Count; ++i)
         {
-            strValueElements[i] = elements[i];
+            if (headerElements[i] != null)
+                strValueElements[i] = elements[i];
         }
 
         Dictionary<string, string> param = new Dictionary<string, string>();
         for (int i = 0; i < headerElements.Count; ++i)
         {
-            param.Add(headerElements[i], strValueElements[i]);
+            if (headerElements[i] != null)
+                param.Add(headerElements[i], strValueElements[i]);
         }
         
         T master = new T();

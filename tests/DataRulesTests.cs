@@ -25,6 +25,8 @@ namespace TomRun.Tests
 			Assert.Equal(3, rows.All[0].Weight_COMMON);
 			Assert.Equal(0, rows.All[0].Weight_AD);                               // an empty cell gives 0
 			Assert.ThrowsAny<System.Exception>(() => rows.Load("ItemID,CountMin,CountMax\nCOIN,1\n"));
+			rows.Load("ItemID,,CountMin,CountMax\nCOIN,9,4,6\n");
+			Assert.Equal((4, 6), (rows.All[0].CountMin, rows.All[0].CountMax));  // a blank column keeps the columns after it in place
 		}
 
 		[Fact]
