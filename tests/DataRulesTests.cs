@@ -27,6 +27,9 @@ namespace TomRun.Tests
 			Assert.ThrowsAny<System.Exception>(() => rows.Load("ItemID,CountMin,CountMax\nCOIN,1\n"));
 			rows.Load("ItemID,,CountMin,CountMax\nCOIN,9,4,6\n");
 			Assert.Equal((4, 6), (rows.All[0].CountMin, rows.All[0].CountMax));  // a blank column keeps the columns after it in place
+
+			var config = CSV2Object.CreateObject<TomInGameConfig>("initSpeed,finalSpeed,continueTime\n15,30\n");
+			Assert.Equal((15f, 30f, 0f), (config.initSpeed, config.finalSpeed, config.continueTime));  // a short row leaves the rest at defaults
 		}
 
 		[Fact]

@@ -85,10 +85,10 @@ namespace tangent.tomrun.data
 
 						for (int h = 0; h < header.Length; ++h)
 						{
-							string value = body[h];
+							string value = h < body.Length ? body[h] : null;
 
-							// Empty cells are left out, so the target's field keeps its default
-							// value.
+							// Empty and missing cells are left out, so the target's field keeps its
+							// default value.
 							if (!string.IsNullOrEmpty(value))
 								tableData[header[h]] = value;
 						}
@@ -105,7 +105,7 @@ namespace tangent.tomrun.data
 
 					for (int h = 0; h < header.Length; ++h)
 					{
-						string value = body[h];
+						string value = h < body.Length ? body[h] : null;
 
 						if (!string.IsNullOrEmpty(value))
 							json[header[h]] = value;
