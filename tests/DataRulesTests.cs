@@ -74,5 +74,13 @@ namespace TomRun.Tests
 			Assert.Equal(1.1f, CharacterDataManager.Instance.CharacterDataArray[1].VoicePitch);
 			Assert.Equal(2.5f, EtcConfigManager.Instance.GetFloat("MegaHeadStartDuration_Delta"));
 		}
+
+		[Fact]
+		public void NetworkCountryNotInTheTableGivesNoCountryID()
+		{
+			BootToLobby();
+			HostSettings.CountryCode = "zz";
+			Assert.Equal(0, CountryDataManager.Instance.GetSystemCountryID());
+		}
 	}
 }

@@ -59,12 +59,14 @@ namespace tangent.tomrun.data {
 		}
 
 		/// <summary>
-		/// Reads the network country, records it in SharedData and looks it up in the table.
+		/// Reads the network country, records it in SharedData and looks it up in the table; 0 when
+		/// there is no network country or it is not in the table.
 		/// </summary>
 		public int GetSystemCountryID() {
 			string strCountryCode = GetSystemCountryCode();
 
-			int nID = GetCountryDataByCode( strCountryCode ).ID;
+			CountryData objCountryData = GetCountryDataByCode( strCountryCode );
+			int nID = objCountryData != null ? objCountryData.ID : 0;
 
 			return nID;
 		}
