@@ -82,5 +82,17 @@ namespace TomRun.Tests
 			HostSettings.CountryCode = "zz";
 			Assert.Equal(0, CountryDataManager.Instance.GetSystemCountryID());
 		}
+
+		[Fact]
+		public void LostCostumeStaysLostAfterARelaunch()
+		{
+			BootToLobby();
+			Run("call CharacterSetting.Open 0");
+			CharacterInventory.Instance.AddCostume(0, 1);
+			CharacterInventory.Instance.LoseCostume(0, 1);
+			Relaunch();
+			BootToLobby();
+			Assert.False(CharacterInventory.Instance.HasCostume(0, 1));
+		}
 	}
 }

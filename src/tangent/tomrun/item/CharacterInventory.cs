@@ -167,6 +167,7 @@ namespace tangent.tomrun.item
         {
             HashSet<int> itemSet = m_characterCostumeList[nCharacterID];
             itemSet.Remove(nCostumeID);
+            m_ppstrCharacterList.SetValue(CreateCharacterListJsonString());
             //! 이벤트 통지
             if (Event_OnLoseCostume != null)
             {
