@@ -170,7 +170,7 @@ namespace tangent.tomrun.resource
 			foreach (var vehicleData in vehicleDataList)
 			{
 				var optionData = vehicleData.GetOption();
-				// Vehicles with no game model file are skipped entirely, including their UI model.
+				// A vehicle with no game model file skips that load only; its UI model is still loaded.
 				if (optionData.PrefabGameModelFile != null && optionData.PrefabGameModelFile.Length > 0)
 				{
 					GameObject prefabGameVehicleModel = null;
@@ -189,29 +189,29 @@ namespace tangent.tomrun.resource
 						yield return null;
 						yield return null;
 					}
-
-					// UI and game prefabs share one cache, so a file used as both is loaded only
-					// once.
-					if (optionData.PrefabUIModelFile != null && optionData.PrefabUIModelFile.Length > 0)
-                    {
-                        GameObject prefabUIVehicleModel = null;
-                        if (m_prefabVehicleModelList.TryGetValue(optionData.PrefabUIModelFile, out prefabUIVehicleModel) == false)
-                        {
-                            // 로드
-                            ResourceRequest rqSync = Resources.LoadAsync<GameObject>("ArtResources/Prefabs/Wing/" + optionData.PrefabUIModelFile);
-                            while (rqSync.isDone == false)
-                            {
-                                yield return null;
-                            }
-                            prefabUIVehicleModel = rqSync.asset as GameObject;
-                            DontDestroyOnLoad(prefabUIVehicleModel);
-							m_prefabVehicleModelList[optionData.PrefabUIModelFile] = prefabUIVehicleModel;
-
-							yield return null;
-							yield return null;
-                        } 
-                    }
 				}
+
+				// UI and game prefabs share one cache, so a file used as both is loaded only
+				// once.
+				if (optionData.PrefabUIModelFile != null && optionData.PrefabUIModelFile.Length > 0)
+                {
+                    GameObject prefabUIVehicleModel = null;
+                    if (m_prefabVehicleModelList.TryGetValue(optionData.PrefabUIModelFile, out prefabUIVehicleModel) == false)
+                    {
+                        // 로드
+                        ResourceRequest rqSync = Resources.LoadAsync<GameObject>("ArtResources/Prefabs/Wing/" + optionData.PrefabUIModelFile);
+                        while (rqSync.isDone == false)
+                        {
+                            yield return null;
+                        }
+                        prefabUIVehicleModel = rqSync.asset as GameObject;
+                        DontDestroyOnLoad(prefabUIVehicleModel);
+						m_prefabVehicleModelList[optionData.PrefabUIModelFile] = prefabUIVehicleModel;
+
+						yield return null;
+						yield return null;
+                    } 
+                }
 			}
         }
 		
