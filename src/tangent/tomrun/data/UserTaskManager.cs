@@ -22,8 +22,7 @@ namespace tangent.tomrun.data
 		//==============================================================
 		private UserTaskManager()
 		{
-			// Subscribes once per instance; DataClear drops the singleton without unsubscribing,
-			// so a new instance adds a second handler.
+			// Subscribes once per instance; DataClear unsubscribes before it drops the singleton.
 			MissionManager.Instance.OnMissionSetComplete += OnMissionSetComplete;
 		}
 
@@ -153,7 +152,8 @@ namespace tangent.tomrun.data
 
 		public void DataClear()
 		{
-			// Only forgets the singleton; the next Instance access builds a new one.
+			// Forgets the singleton; the next Instance access builds a new one.
+			MissionManager.Instance.OnMissionSetComplete -= OnMissionSetComplete;
 			s_objSingleton = null;
 		}
 
