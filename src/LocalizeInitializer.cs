@@ -85,6 +85,7 @@ public class LocalizeInitializer : MonoBehaviour
                 return "Spanish";
             case "fr":
                 return "French";
+            case "in": // Locale.getLanguage gives the legacy code for Indonesian
             case "id":
                 return "Indonesian";
             case "pt-br":
