@@ -33,8 +33,8 @@ namespace tangent.tomrun.resource
 
 		public void Awake()
 		{
-			// The first instance wins; a later instance does not replace it, but its OnDestroy
-			// still clears the static reference.
+			// The first instance wins; a later instance does not replace it, and only the first
+			// one's OnDestroy clears the static reference.
 			if (Instance == null)
 			{
 				Instance = this;
@@ -43,7 +43,7 @@ namespace tangent.tomrun.resource
 
 		public void OnDestroy()
 		{
-			if (Instance != null)
+			if (Instance == this)
 			{
 				Instance = null;
 			}
