@@ -79,6 +79,8 @@ namespace tangent.tomrun.data
 			
 			List<int> m_listWeightSum;
 			Dictionary<int, List<MysteryBoxWeightIndex>> m_dicWeightIndexList;
+			// One generator for every draw: generators made in the same moment would repeat the same draws.
+			static System.Random s_rand = new System.Random();
 
 			public MysteryBoxLottery(List<MysteryBoxItemData> _arrMysteryBoxItemData, Type typeMysteryBoxType)
 			{
@@ -123,7 +125,7 @@ namespace tangent.tomrun.data
 			public MysteryBoxManager.MysteryBoxReward PickReward(int nMysteryBoxType)
 			{
 				MysteryBoxManager.MysteryBoxReward objRewardItem = null;
-				System.Random rand = new System.Random();
+				System.Random rand = s_rand;
 
 				// A box type whose weights all are zero has sum 0; Next(1, 1) then returns 1 and
 				// no bound reaches it, so the result is null.
