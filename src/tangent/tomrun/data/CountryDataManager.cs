@@ -95,8 +95,10 @@ namespace tangent.tomrun.data {
 		/// </summary>
 		private string GetSystemCountryCode() { 
 			string strCountryCode = string.Empty;
-			UnityEngine.AndroidJavaObject jo = GetActivity().Call< UnityEngine.AndroidJavaObject > ("getSystemService", new object[]{"phone"});
-			strCountryCode = jo.Call< string >("getNetworkCountryIso");
+			using( UnityEngine.AndroidJavaObject objActivity = GetActivity() )
+			using( UnityEngine.AndroidJavaObject jo = objActivity.Call< UnityEngine.AndroidJavaObject > ("getSystemService", new object[]{"phone"}) ) {
+				strCountryCode = jo.Call< string >("getNetworkCountryIso");
+			}
 			SharedData.Instance.currentMCC = strCountryCode;
 			return strCountryCode;
 		}
