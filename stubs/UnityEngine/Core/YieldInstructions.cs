@@ -49,6 +49,7 @@ namespace UnityEngine
 		internal Action m_OnDone;
 
 		public bool isDone => m_Done;
+		public float progress => m_Done ? 1f : 0f;     // no loading in between here: 0 until done
 		public bool allowSceneActivation { get; set; } = true;
 
 		// Done after 'frames' end-of-frame ticks (0: at once), running onDone first.

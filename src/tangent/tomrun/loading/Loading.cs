@@ -439,10 +439,10 @@ namespace tangent.tomrun.loading
 
             AsyncOperation objLoadingScene = SceneManager.LoadSceneAsync("Main");
 
-            // Polls once per frame and copies the slider value for Update's formula.
+            // Polls once per frame and copies the load progress for Update's formula.
             while (objLoadingScene.isDone == false)
             {
-                fillAmountOfFillImage = sliderLoading.value;
+                fillAmountOfFillImage = objLoadingScene.progress;
                 yield return null;
             }
 
