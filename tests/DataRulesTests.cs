@@ -1,6 +1,8 @@
 // The rules everything rests on: CSV rows into a loader's data, the PlayerPrefs containers, and inventory add/consume
 // with its events (a user task's progress: ResultTests).
 using System.Collections.Generic;
+using System.Globalization;
+using StandIn;
 using tangent.tomrun.data;
 using tangent.tomrun.item;
 using UnityEngine;
@@ -23,6 +25,11 @@ namespace TomRun.Tests
 			Assert.Equal(3, rows.All[0].Weight_COMMON);
 			Assert.Equal(0, rows.All[0].Weight_AD);                               // an empty cell gives 0
 			Assert.ThrowsAny<System.Exception>(() => rows.Load("ItemID,CountMin,CountMax\nCOIN,1\n"));
+			rows.Load("ItemID,,CountMin,CountMax\nCOIN,9,4,6\n");
+			Assert.Equal((4, 6), (rows.All[0].CountMin, rows.All[0].CountMax));  // a blank column keeps the columns after it in place
+
+			var config = CSV2Object.CreateObject<TomInGameConfig>("initSpeed,finalSpeed,continueTime\n15,30\n");
+			Assert.Equal((15f, 30f, 0f), (config.initSpeed, config.finalSpeed, config.continueTime));  // a short row leaves the rest at defaults
 		}
 
 		[Fact]
@@ -56,6 +63,36 @@ namespace TomRun.Tests
 			Assert.True(Inventory.Instance.ConsumeItem(ITEM_PREDEFINED_ID.PEANUT, 2));
 			Assert.Equal(new[] { "add 5", "use 2" }, events);
 			Assert.Equal(3, Inventory.Instance.GetItemCount(ITEM_PREDEFINED_ID.PEANUT));
+		}
+
+		[Fact]
+		public void DotDecimalsOfTheTablesReadTheSameOnACommaDecimalDevice()
+		{
+			Start();
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+			Assert.True(RunUntil(() => InLobby));
+			Assert.Equal(1.1f, CharacterDataManager.Instance.CharacterDataArray[1].VoicePitch);
+			Assert.Equal(2.5f, EtcConfigManager.Instance.GetFloat("MegaHeadStartDuration_Delta"));
+		}
+
+		[Fact]
+		public void NetworkCountryNotInTheTableGivesNoCountryID()
+		{
+			BootToLobby();
+			HostSettings.CountryCode = "zz";
+			Assert.Equal(0, CountryDataManager.Instance.GetSystemCountryID());
+		}
+
+		[Fact]
+		public void LostCostumeStaysLostAfterARelaunch()
+		{
+			BootToLobby();
+			Run("call CharacterSetting.Open 0");
+			CharacterInventory.Instance.AddCostume(0, 1);
+			CharacterInventory.Instance.LoseCostume(0, 1);
+			Relaunch();
+			BootToLobby();
+			Assert.False(CharacterInventory.Instance.HasCostume(0, 1));
 		}
 	}
 }

@@ -59,12 +59,14 @@ namespace tangent.tomrun.data {
 		}
 
 		/// <summary>
-		/// Reads the network country, records it in SharedData and looks it up in the table.
+		/// Reads the network country, records it in SharedData and looks it up in the table; 0 when
+		/// there is no network country or it is not in the table.
 		/// </summary>
 		public int GetSystemCountryID() {
 			string strCountryCode = GetSystemCountryCode();
 
-			int nID = GetCountryDataByCode( strCountryCode ).ID;
+			CountryData objCountryData = GetCountryDataByCode( strCountryCode );
+			int nID = objCountryData != null ? objCountryData.ID : 0;
 
 			return nID;
 		}
@@ -93,8 +95,10 @@ namespace tangent.tomrun.data {
 		/// </summary>
 		private string GetSystemCountryCode() { 
 			string strCountryCode = string.Empty;
-			UnityEngine.AndroidJavaObject jo = GetActivity().Call< UnityEngine.AndroidJavaObject > ("getSystemService", new object[]{"phone"});
-			strCountryCode = jo.Call< string >("getNetworkCountryIso");
+			using( UnityEngine.AndroidJavaObject objActivity = GetActivity() )
+			using( UnityEngine.AndroidJavaObject jo = objActivity.Call< UnityEngine.AndroidJavaObject > ("getSystemService", new object[]{"phone"}) ) {
+				strCountryCode = jo.Call< string >("getNetworkCountryIso");
+			}
 			SharedData.Instance.currentMCC = strCountryCode;
 			return strCountryCode;
 		}
