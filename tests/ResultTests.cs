@@ -452,5 +452,24 @@ namespace TomRun.Tests
 			Assert.All(common, r => Assert.True(r.ItemID == ITEM_PREDEFINED_ID.PEANUT ? r.ItemCount == 2 : r.ItemID == ITEM_PREDEFINED_ID.COIN && r.ItemCount >= 5 && r.ItemCount <= 9));
 			Assert.Equal(ITEM_PREDEFINED_ID.T_MEGA_HEAD_START, MysteryBoxDataManager.Instance.PickReward(ITEM_PREDEFINED_ID.T_RANDOM_BOX, 1).ItemID);
 		}
+
+		[Fact]
+		public void After_a_restart_a_pause_resumes_once_and_the_closed_scenes_screens_are_called_no_more()
+		{
+			BootToLobby();
+			var popups = PopupManager.Instance;
+			Run("call Setting.ReStart");
+			Assert.True(RunUntil(() => InLobby && PopupManager.Instance != popups));
+			int resumed = 0;
+			tangent.tomrun.ui.game.GameUIManager.OnResumeRunning += () => resumed++;
+			StartRun();
+			Run("call Running.OnClick_Pause");
+			Run("key Escape");
+			Assert.True(RunUntil(() => !Shown(Live<Countdown>()), 120));
+			Assert.Equal(1, resumed);
+			foreach (var (type, name) in new[] { (typeof(Countdown), "OnStartCountdown"), (typeof(Countdown), "OnFinishCountdown"), (typeof(WeeklyEventManager), "Event_OnObtainWeeklyEventItem") })
+				Assert.DoesNotContain(((Delegate)type.GetField(name, System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null)).GetInvocationList(),
+					handler => handler.Target is UnityEngine.Object o && !o);
+		}
 	}
 }

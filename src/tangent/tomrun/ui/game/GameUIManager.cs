@@ -53,6 +53,7 @@ namespace tangent.tomrun.ui.game {
 			OnPauseRunning = null;
 			OnFinishRunning = null;
 			OnExpireRunningItem = null;
+			ui.game.countdown.Countdown.OnFinishCountdown				-= OnFinish_ResumeCountdown;
 
 			Instance = null;
 		}

@@ -46,7 +46,7 @@ namespace tangent.tomrun.ui.game.running
 
 
         /// <summary>
-        /// None of these subscriptions are removed in this class, so each static event keeps a
+        /// OnDestroy removes each of these subscriptions again, so no static event keeps a
         /// reference to this instance after it is destroyed.
         /// </summary>
         private void Awake()
@@ -69,6 +69,24 @@ namespace tangent.tomrun.ui.game.running
             // The countdown input blocker starts hidden, and OnFinishResumeCountdown hides it
             // again.
             this.i_objInputBlockForCountdown.SetActive(false);
+        }
+
+        void OnDestroy()
+        {
+            GameUIManager.OnStartRunning -= this.OnStartRunning;
+            Countdown.OnStartCountdown -= this.OnStartResumeCountdown;
+            Countdown.OnFinishCountdown -= this.OnFinishResumeCountdown;
+            GameUIManager.OnResumeRunning -= this.OnResumeRunning;
+
+            GameDataManager.OnChangeCoin -= this.UpdateUI_Coin;
+            GameDataManager.OnChangeScore -= this.UpdateUI_Score;
+            GameDataManager.OnChangeScoreMultiplier -= this.UpdateUI_ScoreMultiplier;
+            GameDataManager.OnObtainRunningItem_NeedTimeoutGauge -= this.OnObtainRunningItem_NeedTimeoutGauge;
+            GameDataManager.OnCancelRunningItem -= this.OnCancelRunningItem;
+
+            Inventory.Instance.EventManager.RemoveListener(InventoryEventType.CONSUME, ITEM_PREDEFINED_ID.T_USE_RIDE, this.OnUseVehicle);
+
+            WeeklyEventManager.Event_OnObtainWeeklyEventItem -= this.UpdateUI_WeeklyEventItemCount;
         }
 
         public void OnStartRunning()
