@@ -133,6 +133,9 @@ namespace TomRun.Tests
 			Die();
 			Assert.Equal(InGameManager.STATE.GAME_END, InGameManager.Instance.GetState());
 			var panel = Live<Continue>();
+			// Opened again while its clock runs, the panel starts its one clock over.
+			Engine.RunFrames(60);
+			Run("call GameUIManager.OnTomDead");
 			int frames = 0;
 			Assert.True(RunUntil(() => { frames++; return !Shown(panel); }, 200));
 			Assert.InRange(frames * HostSettings.FrameTime, TomInGameConfig.config.continueTime, TomInGameConfig.config.continueTime + 0.2f);

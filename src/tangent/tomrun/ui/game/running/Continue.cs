@@ -221,7 +221,9 @@ namespace tangent.tomrun.ui.game.running
         private void StartClock()
         {
             i_imgClock.fillAmount = 0;
-            // Started by name so the string-based StopCoroutine in OnClick_SaveMe can stop it.
+            // Started by name so the string-based StopCoroutine in OnClick_SaveMe can stop it; a
+            // clock still running from an earlier Init or Reset is stopped first.
+            StopCoroutine("PlayClock");
             StartCoroutine("PlayClock");
         }
 
