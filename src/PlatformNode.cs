@@ -77,7 +77,7 @@ public abstract class PlatformNode : TomInGameObject
 
 	void Validate()
 	{
-		SetStartTangent(Vector3.forward, Vector3.up);
+		SetStartTangent(transform.forward, transform.up);
 	}
 
 	public void Setup()

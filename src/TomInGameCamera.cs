@@ -176,9 +176,6 @@ public class TomInGameCamera : MonoBehaviour
 						viewType = 0;
 					}
 				}
-				// Whatever the timer does, this resets viewType to 0 whenever no tunnel condition
-				// holds.
-				viewType = 0;
 			}
 			
 			if (cachedViewType != viewType)
@@ -199,6 +196,7 @@ public class TomInGameCamera : MonoBehaviour
 						nextViewType = "CameraRun";
 						break;
 				}
+				((TomInGameManager)InGameManager.Instance).PlayAnimation(nextViewType);
 			}
 		}
 	}

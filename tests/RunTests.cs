@@ -140,7 +140,8 @@ namespace TomRun.Tests
 				Assert.Equal(new[] { start[i].path0, start[i].path1, start[i].path2 }, builder.GetPlatformObject((start.Length - 1 - i) * TomInGameConfig.config.patternUnitSize - 0.01f).m_objectsName);
 
 			// Ten frames a second from here, the runner unhurt; every tunnel row may hold the gold pocket. On every frame the
-			// pattern follows the run time: very easy, easy from 20 s, normal from 60 s, hard from 120 s.
+			// pattern follows the run time: very easy, easy from 20 s, normal from 60 s, hard from 120 s; and each piece of
+			// track ahead starts in the direction the one before it ends (the curved piece turns the rest).
 			(HostSettings.FrameTime, TomInGameConfig.config.goldPocketPercent) = (0.1f, 100);
 			Runner.SetInvicible(1000);
 			var config = TomInGameConfig.config;
@@ -150,6 +151,14 @@ namespace TomRun.Tests
 				var type = time >= config.hardPatternTime ? DynamicPlatform.PatternType.Hard : time >= config.normalPatternTime ? DynamicPlatform.PatternType.Normal
 					: time >= config.easyPatternTime ? DynamicPlatform.PatternType.Easy : DynamicPlatform.PatternType.VeryEasy;
 				Assert.Equal(type, DynamicPlatform.Instance.m_PatternType);
+				for (var node = Runner.GetPlatform(); node != DynamicPlatform.Instance.TheLatest(); )
+				{
+					var next = DynamicPlatform.Instance.GetNode(node.GetMax() + Vector3.forward * 0.01f);
+					node.GetTransformedPositionAndTangent(node.GetMax(), out _, out var end, out _);
+					next.GetTransformedPositionAndTangent(next.GetMin(), out _, out var begin, out _);
+					Assert.InRange(Vector3.Angle(end, begin), 0, 0.1f);
+					node = next;
+				}
 				return time;
 			}
 			Assert.True(RunUntil(() => RunTime() >= 21 && Object.FindObjectsOfType<TunnelGatesControler>().Length > 0, 550));
@@ -161,6 +170,11 @@ namespace TomRun.Tests
 			var pocket = TomInGameItem.m_items.Single(i => i.m_type == TomInGameObject.TYPE.GoldPocket).GetPlatformPos();
 			Assert.Equal(gates.openGateIndex - 1, pocket.x);
 			Assert.True(mouth.Contains(pocket));
+			// Inside the tunnel the camera takes the tunnel view of the runner's lane, after it the run view.
+			var camera = InGameManager.Instance.GetComponent<Animator>();
+			Assert.True(RunUntil(() => RunTime() > 0 && camera.GetCurrentAnimatorStateInfo(0).IsName("TunnelView"), 150));
+			Assert.Equal("tunnel_mini", Runner.GetPlatform().name);
+			Assert.True(RunUntil(() => RunTime() > 0 && camera.GetCurrentAnimatorStateInfo(0).IsName("CameraRun"), 60));
 			Assert.True(RunUntil(() => RunTime() >= config.hardPatternTime, 1200));
 			Assert.Empty(Exceptions);
 		}
