@@ -163,13 +163,13 @@ public abstract class PlatformNode : TomInGameObject
 
 	public static void CombineMeshes(GameObject go)
 	{
+		MeshFilter[] meshFilters = go.GetComponentsInChildren<MeshFilter>();
 		MeshFilter mf = go.AddComponent<MeshFilter>();
 		MeshRenderer mr = go.AddComponent<MeshRenderer>();
 
-		MeshFilter[] meshFilters = go.GetComponentsInChildren<MeshFilter>();
 		CombineInstance[] combine = new CombineInstance[meshFilters.Length];
 
-		HashSet<Material> materials = new HashSet<Material>();
+		List<Material> materials = new List<Material>();
 
 		for (int i = 0; i < meshFilters.Length; i++)
 		{
@@ -182,18 +182,13 @@ public abstract class PlatformNode : TomInGameObject
 			// Source objects are turned off so they do not render twice next to the combined mesh.
 			meshFilters[i].gameObject.SetActive(false);
 
-			Material[] mats = mf1.GetComponent<MeshRenderer>().sharedMaterials;
-			for (int j = 0; j < mats.Length; j++)
-			{
-				if (mats[j] != null)
-				{
-					materials.Add(mats[j]);
-				}
-			}
+			// Each child mesh stays a submesh of its own, drawn with the material of the
+			// submesh it gives (its first).
+			materials.Add(mf1.GetComponent<MeshRenderer>().sharedMaterial);
 		}
 
 		mf.mesh = new Mesh();
-		mf.mesh.CombineMeshes(combine);
+		mf.mesh.CombineMeshes(combine, false);
 
 		Material[] new_mat = new Material[materials.Count];
 		materials.CopyTo(new_mat);

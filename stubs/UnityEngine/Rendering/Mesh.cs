@@ -34,6 +34,12 @@ namespace UnityEngine
 			m_Triangles = tris.ToArray();
 		}
 
+		// Submeshes are not kept apart here, so both forms give the same vertex data.
+		public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes)
+		{
+			CombineMeshes(combine);
+		}
+
 		internal void CopyFrom(Mesh source)
 		{
 			vertices = source != null ? source.m_Vertices : null;

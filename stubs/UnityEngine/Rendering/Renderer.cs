@@ -12,6 +12,11 @@ namespace UnityEngine
 			set { m_Materials = value == null ? new Material[0] : (Material[])value.Clone(); m_Instanced = false; }
 		}
 
+		public Material sharedMaterial
+		{
+			get { return m_Materials.Length > 0 ? m_Materials[0] : null; }
+		}
+
 		// Like the engine, the first read replaces the first shared material by this renderer's own copy.
 		public Material material
 		{
