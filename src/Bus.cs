@@ -201,7 +201,7 @@ public class Bus : TomInGameObject
 			
 			if(carListLength < carCount)
 			{
-				System.Array.Resize(ref cars, carCount);
+				System.Array.Resize(ref carList, carCount);
 				
 				for(int i = carListLength; i < carCount; ++i)
 				{

@@ -45,6 +45,7 @@ public class GoldPocketCoin : MonoBehaviour
     {
         m_effectParent = effectParent;
         m_callBack = callback;
+        m_state = GoldPocketController.State.End;
         m_tran.localPosition = Vector3.zero;
         StartCoroutine(Rot());
         StartCoroutine(EndPos());

@@ -504,7 +504,7 @@ public class PlatformBuilder : MonoBehaviour
                 {
                     ++currentX;
                 }
-                else if (pos.x >= DynamicPlatform.maxLineX)
+                else if (currentX >= DynamicPlatform.maxLineX)
                 {
                     --currentX;
                 }

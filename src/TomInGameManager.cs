@@ -184,7 +184,7 @@ public class TomInGameManager : InGameManager
         int nextFriendCharacterID = Random.Range(0, characterCount);
         if (nextFriendCharacterID == MyInfo.Instance.CurrentCharacterID)
         {
-            nextFriendCharacterID = (nextFriendCharacterID + 1) % (characterCount + 1);
+            nextFriendCharacterID = (nextFriendCharacterID + 1) % characterCount;
         }
 
         InitFriend(nextFriendCharacterID, Random.Range(0, 5));

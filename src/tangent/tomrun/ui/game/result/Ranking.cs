@@ -11,6 +11,7 @@ namespace tangent.tomrun.ui.game.result {
         public void Init() {
             // Weekly is the default tab each time the ranking is set up.
             i_objToggleGroup.NotifyToggleOn(i_objToggle_Weekly);
+            i_objToggle_Weekly.isOn = true;
 		}
 	}
 }

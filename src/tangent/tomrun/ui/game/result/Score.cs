@@ -51,7 +51,10 @@ namespace tangent.tomrun.ui.game.result
                 m_bPlay = true;
             }
 
-            // These handlers are added on every Init call.
+            // These handlers are added on every Init call, so the ones from an earlier Init are
+            // taken off first.
+            LobbyUIManager.Event_OnLobbyMainShow -= StopEffect;
+            GameUIManager.OnStartRunning -= StopEffect;
             LobbyUIManager.Event_OnLobbyMainShow += StopEffect;
             GameUIManager.OnStartRunning += StopEffect;
         }

@@ -30,6 +30,13 @@ namespace tangent.tomrun.ui.game.running
             GameUIManager.OnResumeRunning += OnResume_Running;
             RunningData.Event_OnRunningItemBlock += OnChange_BlockState;
         }
+
+        private void OnDestroy()
+        {
+            GameUIManager.OnPauseRunning -= OnPause_Running;
+            GameUIManager.OnResumeRunning -= OnResume_Running;
+            RunningData.Event_OnRunningItemBlock -= OnChange_BlockState;
+        }
         #endregion
 
         public void OnPause_Running()
