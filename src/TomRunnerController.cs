@@ -377,8 +377,8 @@ public class TomRunnerController : TomInGameObject
     {
         get
         {
-            // The second term is always near 100, so the result is 1.3 for any normal speedRatio.
-            return Mathf.Min(1.3f, 100 + (speedRatio - 1) * 0.1f);
+            // From 1 at the start speed, rising with speedRatio up to 1.3.
+            return Mathf.Min(1.3f, 1 + (speedRatio - 1) * 0.1f);
         }
     }
     public Vector3 GetGravity()
