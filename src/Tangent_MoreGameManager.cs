@@ -269,15 +269,20 @@ public class Tangent_MoreGameManager : UIMoreGameIcon_UGUI, tangent.tomrun.ui.Ba
             yield return null;
         }
 
-        if (!string.IsNullOrEmpty(www.error) || !www.text.StartsWith("{"))
+        if (!string.IsNullOrEmpty(www.error))
         {
             FailProcess();
             yield break;
         }
 
-        if (www.text[0] == '{')
+        if (www.text.StartsWith("{"))
         {
             jsonDataInfo = JsonUtility.FromJson<JsonDataInfo>(www.text);
+        }
+        else
+        {
+            FailProcess();
+            yield break;
         }
 
         if (bgURL.Count < 7)
