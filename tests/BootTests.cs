@@ -118,9 +118,7 @@ namespace TomRun.Tests
 		{
 			BootToLobby();
 			var global = GameObject.Find("Global");
-			var popups = PopupManager.Instance;
-			Run("call Setting.ReStart");
-			Assert.True(RunUntil(() => InLobby && PopupManager.Instance != popups));
+			RestartToLobby();
 			Assert.False(global);
 			Assert.Single(Engine.RootObjects(), root => root.name == "Global");
 			Run("call Setting.Open");

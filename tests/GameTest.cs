@@ -12,6 +12,7 @@ using StandIn;
 using UnityEngine;
 using Xunit;
 using tangent.tomrun.ui.lobby;
+using tangent.tomrun.ui.popup;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
@@ -74,6 +75,14 @@ namespace TomRun.Tests
 		{
 			Start();
 			Assert.True(RunUntil(() => InLobby), "no lobby; errors: " + string.Join("\n", Engine.Errors));
+		}
+
+		// The settings' restart, as its button does, until the new lobby is up.
+		protected void RestartToLobby()
+		{
+			var popups = PopupManager.Instance;
+			Run("call Setting.ReStart");
+			Assert.True(RunUntil(() => InLobby && PopupManager.Instance != popups));
 		}
 
 		// A host command (as typed at the host's prompt); returns what it printed.

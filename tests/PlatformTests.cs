@@ -136,9 +136,7 @@ namespace TomRun.Tests
 			Run("call ConfirmPopup.OnClick_OK");
 			Assert.Contains("No saved game was found.", Screen);
 			Run("call ConfirmPopup.OnClick_OK");
-			Run("call Setting.ReStart");
-			var popups = PopupManager.Instance;
-			Assert.True(RunUntil(() => InLobby && PopupManager.Instance != popups));
+			RestartToLobby();
 			Assert.Equal(100, Coins);
 		}
 

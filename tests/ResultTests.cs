@@ -351,9 +351,7 @@ namespace TomRun.Tests
 		public void Weekly_items_complete_the_event_with_banner_and_result_reward_raise_and_a_new_week_resets()
 		{
 			BootToLobby();
-			var popups = PopupManager.Instance;
-			Run("call Setting.ReStart");
-			Assert.True(RunUntil(() => InLobby && PopupManager.Instance != popups));
+			RestartToLobby();
 			StartRun();
 			Call("GameUIManager.ObtainItem WEEKLY_ITEM", 10);
 			Assert.True(WeeklyEventManager.Instance.IsDone);
@@ -460,9 +458,7 @@ namespace TomRun.Tests
 		public void After_a_restart_a_pause_resumes_once_and_the_closed_scenes_screens_are_called_no_more()
 		{
 			BootToLobby();
-			var popups = PopupManager.Instance;
-			Run("call Setting.ReStart");
-			Assert.True(RunUntil(() => InLobby && PopupManager.Instance != popups));
+			RestartToLobby();
 			int resumed = 0;
 			tangent.tomrun.ui.game.GameUIManager.OnResumeRunning += () => resumed++;
 			StartRun();
