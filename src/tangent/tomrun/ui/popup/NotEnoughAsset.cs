@@ -155,7 +155,7 @@ namespace tangent.tomrun.ui.popup
         /// </summary>
         private ProductData GetAssetProduct(int nNeedItemID, long lNeedItemCount)
         {
-            ProductData objMaxProductData = null;
+            ProductData objMinProductData = null;
             ProductData[] productDataList = ProductDataManager.Instance.GetList(ITEM_CATEGORY_TYPE.GAME_CASH);
 
             foreach (ProductData objData in productDataList)
@@ -168,14 +168,14 @@ namespace tangent.tomrun.ui.popup
                 {
                     // A strictly smaller total is required to replace the pick, so on ties the
                     // first pack in list order stays.
-                    if (objMaxProductData == null || (objMaxProductData.Count + objMaxProductData.BonusCount) > lProductItemCount)
+                    if (objMinProductData == null || (objMinProductData.Count + objMinProductData.BonusCount) > lProductItemCount)
                     {
-                        objMaxProductData = objData;
+                        objMinProductData = objData;
                     }
                 }
             }
 
-            return objMaxProductData;
+            return objMinProductData;
         }
 
     }
