@@ -24,7 +24,7 @@ namespace tangent.tomrun.ui.common
             Mission[] subMissions = missionSet.MissionList;
 
             // item count는 live item 개수
-            for (int index = transform.childCount, i = 0; i < index; i++)
+            for (int count = transform.childCount, i = 0; i < count; i++)
             {
                 Mission objMission = subMissions[i];
 
