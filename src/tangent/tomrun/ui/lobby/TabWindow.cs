@@ -11,7 +11,7 @@ namespace tangent.tomrun.ui.lobby
 		public	TabButton	i_objTabButton				;
 		public	List<GameObject>	i_listEnableTogetherObject	;	// 탭버튼과 함께 Enable/Disable되어야 하는, Window 같이 열고 닫혀야할 오브젝트들
 
-		protected bool					vd							;
+		protected bool					m_bLocalized				;
 
 		protected	bool	m_bOpen  ;
 

@@ -6,7 +6,7 @@ using tangent.tomrun.localization;
 namespace tangent.tomrun.ui.lobby.character_setting
 {
     /// <summary>
-    /// Sets the localized awards title once, guarded by the inherited flag vd.
+    /// Sets the localized awards title once, guarded by the inherited flag m_bLocalized.
     /// </summary>
     public class TabAchievement : TabWindow
     {
@@ -14,11 +14,11 @@ namespace tangent.tomrun.ui.lobby.character_setting
 
         void Awake()
         {
-            if (vd == false)
+            if (m_bLocalized == false)
             {
                 this.i_txtTitle.text = LocalizationManager.Instance.GetPhrase("UI", "AWARDS_TITLE").Text; 
 
-                vd = true;
+                m_bLocalized = true;
             }
         }
     }

@@ -16,14 +16,14 @@ namespace tangent.tomrun.ui.lobby.reward
 
 		void Awake ()
 		{
-			// vd is declared outside this class. The guard keeps the titles from being set again
+			// m_bLocalized is declared outside this class. The guard keeps the titles from being set again
 			// once it is true.
-			if ( !vd )
+			if ( !m_bLocalized )
 			{
 				i_txtTitle.text = LocalizationManager.Instance.GetPhrase( "UI",  "QUEST_TITLE" ).Text;
 				i_txtDailyQuest.text = LocalizationManager.Instance.GetPhrase( "UI",  "QUEST_DAILY_QUEST" ).Text;
 
-				vd = true ;
+				m_bLocalized = true ;
 			}
 		}
 	}
