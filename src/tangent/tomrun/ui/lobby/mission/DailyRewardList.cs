@@ -52,20 +52,20 @@ namespace tangent.tomrun.ui.lobby.mission
 
             // Days up to this one are checked. For example, on day 3 with today's mission done,
             // days 1 to 3 are checked, and with it not done, days 1 and 2.
-            int index = currentMissionSuccess ? nDayCount : nDayCount - 1;    // 0[false] ~ Count[true]
+            int nLastCheckedDay = currentMissionSuccess ? nDayCount : nDayCount - 1;    // 0[false] ~ Count[true]
 
-            for (int index2 = 0; index2 < nCount; ++index2)
+            for (int i = 0; i < nCount; ++i)
 			{
-                LayoutElement layoutElement = transform.GetChild(index2).GetComponent<LayoutElement>();
+                LayoutElement layoutElement = transform.GetChild(i).GetComponent<LayoutElement>();
                 // Children outside the layout are skipped, but the reward index still counts them,
                 // so they must come after the reward items.
                 if (layoutElement != null && layoutElement.ignoreLayout)
                     continue;
 
-                DailyRewardItem dailyMissionRewardItem = transform.GetChild(index2).GetComponent<DailyRewardItem>();
+                DailyRewardItem dailyMissionRewardItem = transform.GetChild(i).GetComponent<DailyRewardItem>();
 				// There must be at least as many reward entries as child slots, and each slot
 				// needs a DailyRewardItem component.
-				dailyMissionRewardItem.SetData(index2 + 1, rewardItemList[index2], nDayCount, (index2 + 1) <= index);
+				dailyMissionRewardItem.SetData(i + 1, rewardItemList[i], nDayCount, (i + 1) <= nLastCheckedDay);
 			}
 		}
 	}
