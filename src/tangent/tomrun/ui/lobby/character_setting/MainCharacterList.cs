@@ -32,17 +32,17 @@ namespace tangent.tomrun.ui.lobby.character_setting
             List<CharacterData> objCharacterDataArray = CharacterDataManager.Instance.CharacterDataArray;
             foreach (var char_data in objCharacterDataArray)
             {
-                GameObject i_objTemp = GameObject.Instantiate(this.i_objMainCharacterItem);
-                MainCharacterItem itemCharacter = i_objTemp.GetComponent<MainCharacterItem>();
+                GameObject objItem = GameObject.Instantiate(this.i_objMainCharacterItem);
+                MainCharacterItem itemCharacter = objItem.GetComponent<MainCharacterItem>();
                 itemCharacter.SetData(char_data);
 
                 // 속성값 초기화
-                i_objTemp.SetActive(true);
+                objItem.SetActive(true);
                 // The item is parented after Instantiate, so scale and position are reset to keep
                 // it from inheriting world-space values.
-                i_objTemp.transform.SetParent(tfmRoot);
-                i_objTemp.transform.localScale = Vector3.one;
-                i_objTemp.transform.localPosition = Vector3.zero;
+                objItem.transform.SetParent(tfmRoot);
+                objItem.transform.localScale = Vector3.one;
+                objItem.transform.localPosition = Vector3.zero;
 
                 this.m_listItem.Add(itemCharacter);
             }
