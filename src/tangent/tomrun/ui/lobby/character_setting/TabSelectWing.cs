@@ -38,7 +38,7 @@ namespace tangent.tomrun.ui.lobby.character_setting
 
         private SELECTBUTTON_STATE m_selectBtnState = SELECTBUTTON_STATE.SELECT;
 
-        private int m_nCurrentDisplayWingIndex = 0;     //현재 선택(센터에 위치)되서 3d모델이 보여지는 costume
+        private int m_nCurrentDisplayWingID = 0;     //현재 선택(센터에 위치)되서 3d모델이 보여지는 costume
         private int m_nCurrentDisplayOptionIndex = 0;   //현재 선택되서 3d모델이 보여지는 costume의 option
 
         private Dictionary<string, GameObject> m_wingModels;    // <Model ID, Model object>
@@ -84,8 +84,8 @@ namespace tangent.tomrun.ui.lobby.character_setting
             {
                 return;
             }
-            int nWingIndrx = target.Data.ID;
-            OnChange_DisplayWing(nWingIndrx);
+            int nWingID = target.Data.ID;
+            OnChange_DisplayWing(nWingID);
 
             target.SetStateItem();
         }
@@ -93,22 +93,22 @@ namespace tangent.tomrun.ui.lobby.character_setting
         // Select
         public void OnClick_Select()
         {
-            int nWingIndex = m_nCurrentDisplayWingIndex;
+            int nWingID = m_nCurrentDisplayWingID;
 
-            VehicleState vehicleState = VehicleInventory.Instance.GetVehicleState(nWingIndex);
-            VehicleData vehicleData = VehicleDataManager.Instance.GetVehicleData(nWingIndex);
+            VehicleState vehicleState = VehicleInventory.Instance.GetVehicleState(nWingID);
+            VehicleData vehicleData = VehicleDataManager.Instance.GetVehicleData(nWingID);
 
-            if (VehicleInventory.Instance.HasVehicle(nWingIndex) == true)
+            if (VehicleInventory.Instance.HasVehicle(nWingID) == true)
             {
-                SelectCurrentWing(nWingIndex);
+                SelectCurrentWing(nWingID);
             }
             else
             {
-                BUY_RESULT_TYPE buyResult = tangent.tomrun.data.ProductDataManager.Instance.BuyVehicle(nWingIndex, m_nCurrentDisplayOptionIndex);
+                BUY_RESULT_TYPE buyResult = tangent.tomrun.data.ProductDataManager.Instance.BuyVehicle(nWingID, m_nCurrentDisplayOptionIndex);
                 switch (buyResult)
                 {
                     case BUY_RESULT_TYPE.SUCCESS:
-                        SelectCurrentWing(nWingIndex);
+                        SelectCurrentWing(nWingID);
                         break;
                     case BUY_RESULT_TYPE.FAIL_NEED_BASE_COSTUME:
                         {
@@ -137,13 +137,13 @@ namespace tangent.tomrun.ui.lobby.character_setting
             }
         }
 
-        private void OnChange_DisplayWing(int _selectedIndex)
+        private void OnChange_DisplayWing(int _selectedWingID)
         {
-            m_wingItemObjs[m_nCurrentDisplayWingIndex].SetActive(false); ;
-            m_wingItemObjs[m_nCurrentDisplayWingIndex = _selectedIndex].SetActive(true);
-            i_wingManager.SetDisplayModelTransform(m_wingItemObjs[m_nCurrentDisplayWingIndex].transform.GetChild(0));
+            m_wingItemObjs[m_nCurrentDisplayWingID].SetActive(false); ;
+            m_wingItemObjs[m_nCurrentDisplayWingID = _selectedWingID].SetActive(true);
+            i_wingManager.SetDisplayModelTransform(m_wingItemObjs[m_nCurrentDisplayWingID].transform.GetChild(0));
 
-            VehicleData vehicleData = VehicleDataManager.Instance.GetVehicleData(m_nCurrentDisplayWingIndex);
+            VehicleData vehicleData = VehicleDataManager.Instance.GetVehicleData(m_nCurrentDisplayWingID);
             i_txtWingName.text = vehicleData.DisplayString;
             i_txtWingPrice.text = vehicleData.GetOption().Price.ToString();
             i_imgWingPaymentIcon.sprite = resource.ResourceManager.Instance.GetIcon((int)vehicleData.GetOption().PaymentType);
@@ -154,9 +154,9 @@ namespace tangent.tomrun.ui.lobby.character_setting
         // Check States
         private void SetStateButton()
         {
-            if (VehicleInventory.Instance.HasVehicle(m_nCurrentDisplayWingIndex) == true)
+            if (VehicleInventory.Instance.HasVehicle(m_nCurrentDisplayWingID) == true)
             {
-                bool isSelectable = (m_nCurrentDisplayWingIndex != MyInfo.Instance.CurrentVehicleID);
+                bool isSelectable = (m_nCurrentDisplayWingID != MyInfo.Instance.CurrentVehicleID);
                 if (isSelectable)
                 {
                     i_txtSelect.text = tangent.gamelib.localization.LocalizationManager.Instance.GetPhrase("UI", "COSTUME_SELECT_SELECT").Text;
@@ -177,9 +177,9 @@ namespace tangent.tomrun.ui.lobby.character_setting
             }
         }
 
-        private void SelectCurrentWing(int _selectedIndex)
+        private void SelectCurrentWing(int _selectedWingID)
         {
-            MyInfo.Instance.ChangeVehicle(_selectedIndex);
+            MyInfo.Instance.ChangeVehicle(_selectedWingID);
             SetStateButton();
         }
 
@@ -202,7 +202,7 @@ namespace tangent.tomrun.ui.lobby.character_setting
 
             bool isButtonInteractable = true;
 
-            int vehicleId = m_nCurrentDisplayWingIndex;
+            int vehicleId = m_nCurrentDisplayWingID;
 
             VehicleState vehicleState = VehicleInventory.Instance.GetVehicleState(vehicleId);
             VehicleData vehicleData = VehicleDataManager.Instance.GetVehicleData(vehicleId);
@@ -376,16 +376,16 @@ namespace tangent.tomrun.ui.lobby.character_setting
             if (_requester != this &&
                 _requester is popup.CurtainCall)
             {
-                InitWing(m_nCurrentDisplayWingIndex);
+                InitWing(m_nCurrentDisplayWingID);
             }
         }
 
-        private void InitWing(int nIndex)
+        private void InitWing(int nWingID)
         {
-            GameObject targetWingObj = m_wingItemObjs[nIndex];
+            GameObject targetWingObj = m_wingItemObjs[nWingID];
             if (targetWingObj != null)
             {
-                GameObject WingObject = resource.ResourceManager.Instance.AcquireUIVehicleModel(this, nIndex, 0);
+                GameObject WingObject = resource.ResourceManager.Instance.AcquireUIVehicleModel(this, nWingID, 0);
 
                 if (WingObject != null)
                 {
@@ -394,12 +394,12 @@ namespace tangent.tomrun.ui.lobby.character_setting
                     WingObject.transform.localRotation = rot;
                     WingObject.transform.localPosition = Vector3.zero;
 
-                    if (nIndex == 0)
+                    if (nWingID == 0)
                         WingObject.transform.localScale = new Vector3(1.6f, 1.6f, 1.6f);
                     else
                         WingObject.transform.localScale = new Vector3(1.3f, 1.3f, 1.3f);
 
-                    m_wingModels[VehicleDataManager.VehicleIDString(nIndex)] = WingObject;
+                    m_wingModels[VehicleDataManager.VehicleIDString(nWingID)] = WingObject;
                     CenterSelectItem targetItem = targetWingObj.GetComponent<CenterSelectItem>();
                     WingObject.transform.SetParent(targetItem.i_rtfmRotController.GetChild(0).transform, false);
                     WingObject.SetActive(true);
