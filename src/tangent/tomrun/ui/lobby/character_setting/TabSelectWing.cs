@@ -119,13 +119,13 @@ namespace tangent.tomrun.ui.lobby.character_setting
                         break;
                     case BUY_RESULT_TYPE.FAIL_NOT_ENOUGH_COIN:
                         {
-                            popup.PopupManager.Instance.i_objNotEnoughAsset.Open(item.ITEM_PREDEFINED_ID.COIN, (long)vehicleData.GetOption().Price, null);
+                            popup.PopupManager.Instance.i_objNotEnoughAsset.Open(item.ITEM_PREDEFINED_ID.COIN, vehicleData.GetOption().Price, null);
                         }
 
                         break;
                     case BUY_RESULT_TYPE.FAIL_NOT_ENOUGH_KEY:
                         {
-                            popup.PopupManager.Instance.i_objNotEnoughAsset.Open(item.ITEM_PREDEFINED_ID.PEANUT, (long)vehicleData.GetOption().Price, null);
+                            popup.PopupManager.Instance.i_objNotEnoughAsset.Open(item.ITEM_PREDEFINED_ID.PEANUT, vehicleData.GetOption().Price, null);
                         }
 
                         break;
