@@ -2,7 +2,7 @@ namespace tangent.tomrun.item
 {
 	/// <summary>
 	/// Item ids. The tables name items by these names or by number; the run's code also passes
-	/// some of them as plain numbers (1 cash, 8 mega head start, 15 jetpack, 18 double score, 23 login,
+	/// some of them as plain numbers (1 cash, 8 mega head start, 15 jetpack, 18 double score,
 	/// 25 weekly item). A name that another part of the code uses for the same item is kept as an
 	/// alias of it.
 	/// </summary>
@@ -44,7 +44,7 @@ namespace tangent.tomrun.item
 		MYSTERY_BOX = 20,
 		COIN_BY_VACCUM_CLEANER = 21,
 		SHILED = 22,
-		T_LOGIN_FACEBOOK = 23,	// the character screen names this payment type by number
+		T_LOGIN_FACEBOOK = 23,
 		HEAL = 24,
 		WEEKLY_ITEM = 25,
 		WEEKLY_EVENT_ITEM = WEEKLY_ITEM,

@@ -173,7 +173,7 @@ namespace tangent.tomrun.ui.lobby.character_setting
             CostumeData costumeDataForCost = CostumeDataManager.Instance.GetCostumeData(nCharacterID, nCostumeID);
 
             // Payment type 23 is never bought here. The button is only disabled.
-            if (costumeDataForCost.PaymentType == 23)
+            if (costumeDataForCost.PaymentType == (int)ITEM_PREDEFINED_ID.T_LOGIN_FACEBOOK)
             {
                 // 로그인 하고 오세요.
                 this.i_btnSelect.interactable = false;
@@ -377,7 +377,7 @@ namespace tangent.tomrun.ui.lobby.character_setting
                 switch (paymentType)
                 {
                     // Payment type 23 shows a localized label in place of a numeric price.
-                    case 23:
+                    case (int)ITEM_PREDEFINED_ID.T_LOGIN_FACEBOOK:
                         strCostPrice = LocalizationManager.Instance.GetPhrase("UI", "COSTUME_SELECT_LOGIN").Text;
                         break;
                     default:
