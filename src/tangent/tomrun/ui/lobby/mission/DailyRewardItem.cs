@@ -5,6 +5,7 @@ using tangent.gamelib;
 using tangent.gamelib.ui.animation;
 using tangent.gamelib.localization;
 using tangent.tomrun.data;
+using tangent.tomrun.constant;
 using tangent.tomrun.item;
 using tangent.tomrun.dialog;
 using tangent.tomrun.message;
@@ -35,7 +36,7 @@ namespace tangent.tomrun.ui.lobby.mission
 		public void SetData(int nDay, DailyMissionRewardData objReward, int nCurrentDayCount, bool bSuccess )
 		{
 			// Only days 1 to 5 are drawn; later days keep whatever the prefab shows.
-			if ( nDay > 5 )
+			if ( nDay > GameConstant.MAX_DAILY_MISSION_DAY_COUNT )
 			{
 				return;
 			}

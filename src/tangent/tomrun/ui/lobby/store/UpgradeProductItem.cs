@@ -6,6 +6,7 @@ using tangent.gamelib;
 using tangent.tomrun.resource;
 using tangent.tomrun.data;
 using tangent.tomrun.item;
+using tangent.tomrun.constant;
 
 namespace tangent.tomrun.ui.lobby.store
 {
@@ -37,9 +38,7 @@ namespace tangent.tomrun.ui.lobby.store
 			SetData( objData.ItemData.ID, objData.ItemData.DisplayString, lUpgradeCount, objData.DisplayString );
 
 			// The item counts as fully upgraded only when the owned count equals exactly 6.
-			int nMaxUpgradeCount = 6;
-
-			if ( lUpgradeCount == nMaxUpgradeCount )
+			if ( lUpgradeCount == GameConstant.MAX_UPGRADE_COUNT )
 			{
 				SetFullUpgrade();
 			}
