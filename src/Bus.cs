@@ -84,7 +84,7 @@ public class Bus : TomInGameObject
 
 		// Once this bus is being torn down, the car linked behind it is detached and despawned
 		// shortly after, so no car is left following a dead head.
-		if(tk)
+		if(m_destroying)
 		{
 			if(GetNext()!=null)
 			{

@@ -49,7 +49,7 @@ public class TomInGameObject : MonoBehaviour
     protected Vector3 platformPos;
 
     // true once the object is being destroyed (blown up); it then only flies until despawned.
-    protected bool tk;
+    protected bool m_destroying;
 
     private bool m_flying;
     private Vector3 m_velocity;
@@ -121,7 +121,7 @@ public class TomInGameObject : MonoBehaviour
 
     public void StartDestroying()
     {
-        tk = true;
+        m_destroying = true;
     }
 
     public void AddForce(Vector3 force)
@@ -154,7 +154,7 @@ public class TomInGameObject : MonoBehaviour
             transform.position += m_velocity * deltaTime;
             transform.Rotate(m_spin * deltaTime);
         }
-        return m_flying || tk;
+        return m_flying || m_destroying;
     }
 
     /// <summary>
@@ -163,7 +163,7 @@ public class TomInGameObject : MonoBehaviour
     /// </summary>
     public virtual void OnSpawned()
     {
-        tk = false;
+        m_destroying = false;
         m_flying = false;
         m_velocity = Vector3.zero;
 
