@@ -205,7 +205,7 @@ public class Bus : TomInGameObject
 				
 				for(int i = carListLength; i < carCount; ++i)
 				{
-					Transform newCar = (Transform)Instantiate(carList[0]);
+					Transform newCar = Instantiate(carList[0]);
 					newCar.parent = transform;
 					
 					carList[i] = newCar;
@@ -216,7 +216,7 @@ public class Bus : TomInGameObject
 			
 			for(int i = 0; i < carList.Length; ++i)
 			{
-				cars[i] = ((Transform)carList[i]).GetComponent<Collider>();
+				cars[i] = carList[i].GetComponent<Collider>();
 			}
 		}
 		
