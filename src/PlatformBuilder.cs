@@ -971,7 +971,7 @@ public class PlatformBuilder : MonoBehaviour
             var b = obj.GetComponent<Bus>();
             // The i-th vehicle sits i/repeat pattern units ahead, so with repeat 2 the second is
             // half a unit forward.
-            b.Init(pos + Vector3.forward * (((float)i) * TomInGameConfig.config.patternUnitSize) / repeat, delayEnd, assetName, busRed);
+            b.Init(pos + Vector3.forward * (i * TomInGameConfig.config.patternUnitSize) / repeat, delayEnd, assetName, busRed);
 
             // 연결차량 구성
             if (bus != null)
