@@ -437,10 +437,9 @@ public class PlatformBuilder : MonoBehaviour
     {
         // Distance left equals the remaining boost time times the current speed. With 2 seconds
         // left at speed 20 the end is 40 units ahead of the runner.
-        float jumpDuration = jetpackEndingTime - Time.time;
+        float remains = jetpackEndingTime - Time.time;
         float speed = runner.moveSpeed;
-        float time = jumpDuration;
-        float length = speed * time;
+        float length = speed * remains;
         return runner.GetPlatformPos().z + length;
     }
 
