@@ -894,9 +894,9 @@ public class PlatformBuilder : MonoBehaviour
         int repeat = 1;
 
         // B, B2 and SB spawn two vehicles spread over one pattern unit; BS spawns one.
-        bool BSSet = ((pName[0] == "B" || pName[0] == "B2" || pName[0] == "SB"));
+        bool busPair = ((pName[0] == "B" || pName[0] == "B2" || pName[0] == "SB"));
 
-        if (BSSet)
+        if (busPair)
         {
             // B2 gets an end delay of 2 and the others 1.
             delayEnd = (pName[0] == "B2") ? 2.0f : 1.0f;
@@ -920,7 +920,7 @@ public class PlatformBuilder : MonoBehaviour
             // A vehicle in the same lane whose target z plus this space reaches the new z counts
             // as close enough to link; paired vehicles use 0.7 car length, single ones 1.5. A
             // static car ("BS") gets no speed, so it links only to a car that does not move.
-            float availableSpace = BSSet ? Bus.carLength * 0.7f : Bus.carLength * 1.5f;
+            float availableSpace = busPair ? Bus.carLength * 0.7f : Bus.carLength * 1.5f;
 
             if (lastBus[x] != null)
             {
