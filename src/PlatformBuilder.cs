@@ -794,18 +794,18 @@ public class PlatformBuilder : MonoBehaviour
                             var bus = raftObj.GetComponent<Bus>();
                             bool raft = names[i] == "R"; 
                             
-                            float platformHeightPos = 0;
+                            float speedMultiplier = 0;
                             if (raft == true)
                             {
-                                // Inside this branch the name is always "R", so the height is 1.0.
-                                platformHeightPos = (names[i] == "R2") ? 1.5f : 1.0f;
+                                // Inside this branch the name is always "R", so the multiplier is 1.0.
+                                speedMultiplier = (names[i] == "R2") ? 1.5f : 1.0f;
                             }
                             else
                             {
-                                platformHeightPos = 0;
+                                speedMultiplier = 0;
                             }
                             
-                            bus.Init(pos, platformHeightPos, "Raft", false);
+                            bus.Init(pos, speedMultiplier, "Raft", false);
                             break;
                         }
                     case "Item":
@@ -890,7 +890,7 @@ public class PlatformBuilder : MonoBehaviour
 
     public void SetBus(Transform t, string[] pName, ref Bus[] lastBus, int x, Vector3 pos, PlatformObject platformObject)
     {
-        float delayEnd = 0;
+        float speedMultiplier = 0;
         int repeat = 1;
 
         // B, B2 and SB spawn two vehicles spread over one pattern unit; BS spawns one.
@@ -898,13 +898,13 @@ public class PlatformBuilder : MonoBehaviour
 
         if (busPair)
         {
-            // B2 gets an end delay of 2 and the others 1.
-            delayEnd = (pName[0] == "B2") ? 2.0f : 1.0f;
+            // B2 gets a speed multiplier of 2 and the others 1.
+            speedMultiplier = (pName[0] == "B2") ? 2.0f : 1.0f;
             repeat = 2;
         }
         else
         {
-            delayEnd = 0;
+            speedMultiplier = 0;
         }
 
         bool busRed = (pName[0] == "SB");
@@ -970,7 +970,7 @@ public class PlatformBuilder : MonoBehaviour
             var b = obj.GetComponent<Bus>();
             // The i-th vehicle sits i/repeat pattern units ahead, so with repeat 2 the second is
             // half a unit forward.
-            b.Init(pos + Vector3.forward * (i * TomInGameConfig.config.patternUnitSize) / repeat, delayEnd, assetName, busRed);
+            b.Init(pos + Vector3.forward * (i * TomInGameConfig.config.patternUnitSize) / repeat, speedMultiplier, assetName, busRed);
 
             // 연결차량 구성
             if (bus != null)
