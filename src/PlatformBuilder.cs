@@ -660,8 +660,8 @@ public class PlatformBuilder : MonoBehaviour
         float obstacleZ = 0;
         int coinLine = int.MinValue;
 
-        Bus[] lastBus = new Bus[3];
-        bool[] slopeLine = new bool[3];
+        Bus[] lastBus = new Bus[DynamicPlatform.lineCount];
+        bool[] slopeLine = new bool[DynamicPlatform.lineCount];
         
         PlatformNode platformNode = null;
         PlatformNode prevPlatform = null;
@@ -704,7 +704,7 @@ public class PlatformBuilder : MonoBehaviour
 
 
             PlatformObject po = new PlatformObject() { m_z = obstacleZ, m_objectsName = names };
-            po.m_objs = new TomInGameObject[3];
+            po.m_objs = new TomInGameObject[DynamicPlatform.lineCount];
             m_platformObjects.Add(po);
 
            
