@@ -59,11 +59,11 @@ public class PlatformNodeArc : PlatformNode
 		Vector3 centerToTestP = curveP - center;
 		// The chord is made perpendicular to the radius at the sample point to give the direction
 		// along the arc.
-		Vector3 centerToP0 = controls[1] - controls[0];
+		Vector3 chord = controls[1] - controls[0];
 
-		Vector3.OrthoNormalize(ref centerToTestP, ref centerToP0);
+		Vector3.OrthoNormalize(ref centerToTestP, ref chord);
 
-		return centerToP0;
+		return chord;
 	}
 
 	protected override Vector3 CalculateNormal(float t)
