@@ -134,14 +134,14 @@ public class TomFriendController : TomRunnerController
 			// Lane names are offset by one: lane x reads entry x+1, so x is expected to run from
 			// -1 upward.
 			string focusedObjectName = m_focusedPlatformObject.m_objectsName[currentPlatformIndex + 1];
-			string foucusdeObjectType = focusedObjectName;
-			if (!string.IsNullOrEmpty(foucusdeObjectType))
+			string focusedObjectType = focusedObjectName;
+			if (!string.IsNullOrEmpty(focusedObjectType))
 			{
 				// Only the prefix before the first '_' picks the behaviour, e.g. "B_2" is handled
 				// as "B".
-				foucusdeObjectType = focusedObjectName.Split('_')[0];
+				focusedObjectType = focusedObjectName.Split('_')[0];
 			}
-			switch (foucusdeObjectType)
+			switch (focusedObjectType)
 			{
 				case "B":
                 case "B2":
