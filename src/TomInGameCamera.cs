@@ -135,7 +135,7 @@ public class TomInGameCamera : MonoBehaviour
 		PlatformNode pn = m_target.GetPlatform();
 		if (pn != null)
 		{
-			bool tinLeg = pn.name == "tunnel_mini";
+			bool inTunnel = pn.name == "tunnel_mini";
 			bool normalDash = m_target.m_movingType == TomRunnerController.MOVING_TYPE.JETPACK || j == TomRunnerController.JUMPTYPE.POGO;
             // Looks 10 units ahead for any object named with "Bridge" to switch to a tunnel view
             // before reaching it.
@@ -148,7 +148,7 @@ public class TomInGameCamera : MonoBehaviour
 
 			int cachedViewType = viewType;
 
-			if ((shoesYet || tinLeg) && isLowerThanMaximumShoesHeight)
+			if ((shoesYet || inTunnel) && isLowerThanMaximumShoesHeight)
 			{
 				// Lane offset picks the view: right of 0.5 gives 3, left of -0.5 gives 1,
 				// otherwise center 2.
