@@ -114,7 +114,7 @@ public class TomInGameCamera : MonoBehaviour
 			//make sure target is in center of the screen (the offset test)
 			Transform transform = m_target.transform;
 
-            Vector3 cameraTargetPos = ingameCenter + transform.right * cameraX * 3.3f * 1 +
+            Vector3 cameraTargetPos = ingameCenter + transform.right * cameraX * DynamicPlatform.letralLineWidth +
                     cameraY * m_target.GetGravity();
 			
 
