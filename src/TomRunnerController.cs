@@ -1027,11 +1027,11 @@ public class TomRunnerController : TomInGameObject
 
                 if (front)
                 {
-                    bool type1 = objectType == TomInGameObject.TYPE.SlideObstacle || objectType == TomInGameObject.TYPE.SlideObstacle2 || objectType == TomInGameObject.TYPE.Fence3;
+                    bool slideType = objectType == TomInGameObject.TYPE.SlideObstacle || objectType == TomInGameObject.TYPE.SlideObstacle2 || objectType == TomInGameObject.TYPE.Fence3;
                     if (objectType != TomInGameObject.TYPE.Slope)
                     {
                         // Rolling goes under slide-type obstacles without a collision.
-                        if (!type1 || !rolling)
+                        if (!slideType || !rolling)
                         {
                             ret = FrontCollision(forwardHit.collider.transform);
                             if (ret == COLLISION_DIRECTION.FRONT)
@@ -1307,8 +1307,8 @@ public class TomRunnerController : TomInGameObject
             if (front)
             {
                 TomInGameDestroyable destroyable = collider.GetComponent<TomInGameDestroyable>();
-                bool type1 = collider.name.Contains("Slide");
-                if (!type1 || !rolling)
+                bool slideType = collider.name.Contains("Slide");
+                if (!slideType || !rolling)
                 {
                     return FrontCollision(collider.transform);
                 }
