@@ -417,7 +417,7 @@ public class TomInGameManager : InGameManager
         gameUIManager.ObtainItem(type);
 
         // Only type 15 returns a duration. Every other type returns 0.
-        if (type == 15)
+        if (type == (int)ITEMS.INFINITY)
         {
             return ((TomInGameManager)TomInGameManager.Instance).RunningItemDuration(type);
         }

@@ -1378,7 +1378,7 @@ public class TomRunnerController : TomInGameObject
                 SetInvicible(3f, true);
                 SetMovingType(MOVING_TYPE.JETPACK, false);
                 break;
-            case 8:
+            case (int)tangent.tomrun.item.ITEM_PREDEFINED_ID.T_MEGA_HEAD_START:
                 SetMovingType(MOVING_TYPE.JETPACK, false);
                 break;
         }
@@ -1765,14 +1765,14 @@ public class TomRunnerController : TomInGameObject
                         break;
 
                     case TomInGameObject.TYPE.WeeklyItem:
-                        gameManager.OnGettingItem(25);
+                        gameManager.OnGettingItem((int)tangent.tomrun.item.ITEM_PREDEFINED_ID.WEEKLY_ITEM);
                         break;
 
                     case TomInGameObject.TYPE.CashItem:
-                        gameManager.OnGettingItem(1);
+                        gameManager.OnGettingItem((int)tangent.tomrun.item.ITEM_PREDEFINED_ID.CASH);
                         break;
                     case TomInGameObject.TYPE.DoubleScore:
-                        gameManager.OnGettingItem(18);
+                        gameManager.OnGettingItem((int)tangent.tomrun.item.ITEM_PREDEFINED_ID.DOUBLE_COIN);
                         break;
                 }
 

@@ -572,7 +572,7 @@ namespace tangent.tomrun.ui.game.running
         {
             if (GameDataManager.Instance.CanGenerateWeeklyEventItem())
             {
-                int nItemID = 25;
+                int nItemID = (int)ITEM_PREDEFINED_ID.WEEKLY_ITEM;
                 GameUIManager.Instance.ObtainItem(nItemID);
             }
         }
