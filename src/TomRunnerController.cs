@@ -1810,11 +1810,10 @@ public class TomRunnerController : TomInGameObject
                     if (item.m_type == TomInGameObject.TYPE.Coin || item.m_type == TomInGameObject.TYPE.BigCoin)
                     {
                         Vector3 p = item.GetPlatformPos();
-                        float itemRadiu2s = 1.0f;
                         // During a shoes jump, coins in the same lane below the runner and close
                         // in z are pulled in.
                         if (p.x == platformPos.x && p.y < platformPos.y &&
-                            radius > Mathf.Abs(p.z - platformPos.z) - itemRadiu2s)
+                            radius > Mathf.Abs(p.z - platformPos.z) - itemRadius)
                         {
                             item.SetMagnetized(transform, transform.InverseTransformPoint(start));
                         }
