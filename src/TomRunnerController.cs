@@ -2524,7 +2524,7 @@ public class TomRunnerController : TomInGameObject
                 float v = m_sideMoveData.GetTargetX();
                 // The target moves one lane from the current target, not the current position, and
                 // is held to the lane limits.
-                m_sideMoveData.Move(Mathf.Max(v - 1, -1f), sidestepSpeed);
+                m_sideMoveData.Move(Mathf.Max(v - 1, DynamicPlatform.minLineX), sidestepSpeed);
             }
         }
     }
@@ -2555,7 +2555,7 @@ public class TomRunnerController : TomInGameObject
                 }
 
                 float v = m_sideMoveData.GetTargetX();
-                m_sideMoveData.Move(Mathf.Min(v + 1, 1f), sidestepSpeed);
+                m_sideMoveData.Move(Mathf.Min(v + 1, DynamicPlatform.maxLineX), sidestepSpeed);
             }
         }
     }
