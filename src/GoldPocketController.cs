@@ -46,9 +46,9 @@ public class GoldPocketController : MonoBehaviour {
     {
         // A coin within 0.3 s of the last one raises pitch by 0.01, up to 1.5; a longer gap resets
         // it to 1.
-        bool d = Time.time - coinPitchTimer < 0.3f;
+        bool coinPitchFlag = Time.time - coinPitchTimer < 0.3f;
         coinPitchTimer = Time.time;
-        if (d)
+        if (coinPitchFlag)
         {
             coinPitch = Mathf.Min(coinPitch + 0.01f, 1.5f);
         }
