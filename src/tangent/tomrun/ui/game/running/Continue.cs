@@ -206,7 +206,7 @@ namespace tangent.tomrun.ui.game.running
             // 3.09, so 3 extra widths, 160 + 26*3 = 238 for the key count. Zero and negatives use
             // the base width.
             int lDigits = ((lValue >= 1) ? (int)System.Math.Log10(lValue) : 0);
-            float lWidth = (float)(fDefault + fPerDigit * lDigits);
+            float lWidth = fDefault + fPerDigit * lDigits;
             float lHeight = rtfmTarget.rect.height;
 
             rtfmTarget.sizeDelta = new Vector2(lWidth, lHeight);
