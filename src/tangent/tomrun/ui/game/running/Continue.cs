@@ -205,11 +205,11 @@ namespace tangent.tomrun.ui.game.running
             // Digits beyond the first: values from 1 to 9 add nothing, while 1234 gives log10
             // 3.09, so 3 extra widths, 160 + 26*3 = 238 for the key count. Zero and negatives use
             // the base width.
-            int lDigits = ((lValue >= 1) ? (int)System.Math.Log10(lValue) : 0);
-            float lWidth = fDefault + fPerDigit * lDigits;
-            float lHeight = rtfmTarget.rect.height;
+            int nDigits = ((lValue >= 1) ? (int)System.Math.Log10(lValue) : 0);
+            float fWidth = fDefault + fPerDigit * nDigits;
+            float fHeight = rtfmTarget.rect.height;
 
-            rtfmTarget.sizeDelta = new Vector2(lWidth, lHeight);
+            rtfmTarget.sizeDelta = new Vector2(fWidth, fHeight);
         }
 
         private void SetCost(long lKey)
