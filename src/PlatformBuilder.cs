@@ -437,10 +437,9 @@ public class PlatformBuilder : MonoBehaviour
     {
         // Distance left equals the remaining boost time times the current speed. With 2 seconds
         // left at speed 20 the end is 40 units ahead of the runner.
-        float jumpDuration = jetpackEndingTime - Time.time;
+        float remains = jetpackEndingTime - Time.time;
         float speed = runner.moveSpeed;
-        float time = jumpDuration;
-        float length = speed * time;
+        float length = speed * remains;
         return runner.GetPlatformPos().z + length;
     }
 
@@ -661,8 +660,8 @@ public class PlatformBuilder : MonoBehaviour
         float obstacleZ = 0;
         int coinLine = int.MinValue;
 
-        Bus[] lastBus = new Bus[3];
-        bool[] slopeLine = new bool[3];
+        Bus[] lastBus = new Bus[DynamicPlatform.lineCount];
+        bool[] slopeLine = new bool[DynamicPlatform.lineCount];
         
         PlatformNode platformNode = null;
         PlatformNode prevPlatform = null;
@@ -705,7 +704,7 @@ public class PlatformBuilder : MonoBehaviour
 
 
             PlatformObject po = new PlatformObject() { m_z = obstacleZ, m_objectsName = names };
-            po.m_objs = new TomInGameObject[3];
+            po.m_objs = new TomInGameObject[DynamicPlatform.lineCount];
             m_platformObjects.Add(po);
 
            
@@ -795,18 +794,18 @@ public class PlatformBuilder : MonoBehaviour
                             var bus = raftObj.GetComponent<Bus>();
                             bool raft = names[i] == "R"; 
                             
-                            float platformHeightPos = 0;
+                            float speedMultiplier = 0;
                             if (raft == true)
                             {
-                                // Inside this branch the name is always "R", so the height is 1.0.
-                                platformHeightPos = (names[i] == "R2") ? 1.5f : 1.0f;
+                                // Inside this branch the name is always "R", so the multiplier is 1.0.
+                                speedMultiplier = (names[i] == "R2") ? 1.5f : 1.0f;
                             }
                             else
                             {
-                                platformHeightPos = 0;
+                                speedMultiplier = 0;
                             }
                             
-                            bus.Init(pos, platformHeightPos, "Raft", false);
+                            bus.Init(pos, speedMultiplier, "Raft", false);
                             break;
                         }
                     case "Item":
@@ -891,21 +890,21 @@ public class PlatformBuilder : MonoBehaviour
 
     public void SetBus(Transform t, string[] pName, ref Bus[] lastBus, int x, Vector3 pos, PlatformObject platformObject)
     {
-        float delayEnd = 0;
+        float speedMultiplier = 0;
         int repeat = 1;
 
         // B, B2 and SB spawn two vehicles spread over one pattern unit; BS spawns one.
-        bool BSSet = ((pName[0] == "B" || pName[0] == "B2" || pName[0] == "SB"));
+        bool busPair = ((pName[0] == "B" || pName[0] == "B2" || pName[0] == "SB"));
 
-        if (BSSet)
+        if (busPair)
         {
-            // B2 gets an end delay of 2 and the others 1.
-            delayEnd = (pName[0] == "B2") ? 2.0f : 1.0f;
+            // B2 gets a speed multiplier of 2 and the others 1.
+            speedMultiplier = (pName[0] == "B2") ? 2.0f : 1.0f;
             repeat = 2;
         }
         else
         {
-            delayEnd = 0;
+            speedMultiplier = 0;
         }
 
         bool busRed = (pName[0] == "SB");
@@ -921,7 +920,7 @@ public class PlatformBuilder : MonoBehaviour
             // A vehicle in the same lane whose target z plus this space reaches the new z counts
             // as close enough to link; paired vehicles use 0.7 car length, single ones 1.5. A
             // static car ("BS") gets no speed, so it links only to a car that does not move.
-            float availableSpace = BSSet ? Bus.carLength * 0.7f : Bus.carLength * 1.5f;
+            float availableSpace = busPair ? Bus.carLength * 0.7f : Bus.carLength * 1.5f;
 
             if (lastBus[x] != null)
             {
@@ -971,7 +970,7 @@ public class PlatformBuilder : MonoBehaviour
             var b = obj.GetComponent<Bus>();
             // The i-th vehicle sits i/repeat pattern units ahead, so with repeat 2 the second is
             // half a unit forward.
-            b.Init(pos + Vector3.forward * (((float)i) * TomInGameConfig.config.patternUnitSize) / repeat, delayEnd, assetName, busRed);
+            b.Init(pos + Vector3.forward * (i * TomInGameConfig.config.patternUnitSize) / repeat, speedMultiplier, assetName, busRed);
 
             // 연결차량 구성
             if (bus != null)

@@ -114,7 +114,7 @@ public class TomInGameCamera : MonoBehaviour
 			//make sure target is in center of the screen (the offset test)
 			Transform transform = m_target.transform;
 
-            Vector3 cameraTargetPos = ingameCenter + transform.right * cameraX * 3.3f * 1 +
+            Vector3 cameraTargetPos = ingameCenter + transform.right * cameraX * DynamicPlatform.letralLineWidth +
                     cameraY * m_target.GetGravity();
 			
 
@@ -135,7 +135,7 @@ public class TomInGameCamera : MonoBehaviour
 		PlatformNode pn = m_target.GetPlatform();
 		if (pn != null)
 		{
-			bool tinLeg = pn.name == "tunnel_mini";
+			bool inTunnel = pn.name == "tunnel_mini";
 			bool normalDash = m_target.m_movingType == TomRunnerController.MOVING_TYPE.JETPACK || j == TomRunnerController.JUMPTYPE.POGO;
             // Looks 10 units ahead for any object named with "Bridge" to switch to a tunnel view
             // before reaching it.
@@ -148,7 +148,7 @@ public class TomInGameCamera : MonoBehaviour
 
 			int cachedViewType = viewType;
 
-			if ((shoesYet || tinLeg) && isLowerThanMaximumShoesHeight)
+			if ((shoesYet || inTunnel) && isLowerThanMaximumShoesHeight)
 			{
 				// Lane offset picks the view: right of 0.5 gives 3, left of -0.5 gives 1,
 				// otherwise center 2.

@@ -1027,11 +1027,11 @@ public class TomRunnerController : TomInGameObject
 
                 if (front)
                 {
-                    bool type1 = objectType == TomInGameObject.TYPE.SlideObstacle || objectType == TomInGameObject.TYPE.SlideObstacle2 || objectType == TomInGameObject.TYPE.Fence3;
+                    bool slideType = objectType == TomInGameObject.TYPE.SlideObstacle || objectType == TomInGameObject.TYPE.SlideObstacle2 || objectType == TomInGameObject.TYPE.Fence3;
                     if (objectType != TomInGameObject.TYPE.Slope)
                     {
                         // Rolling goes under slide-type obstacles without a collision.
-                        if (!type1 || !rolling)
+                        if (!slideType || !rolling)
                         {
                             ret = FrontCollision(forwardHit.collider.transform);
                             if (ret == COLLISION_DIRECTION.FRONT)
@@ -1307,8 +1307,8 @@ public class TomRunnerController : TomInGameObject
             if (front)
             {
                 TomInGameDestroyable destroyable = collider.GetComponent<TomInGameDestroyable>();
-                bool type1 = collider.name.Contains("Slide");
-                if (!type1 || !rolling)
+                bool slideType = collider.name.Contains("Slide");
+                if (!slideType || !rolling)
                 {
                     return FrontCollision(collider.transform);
                 }
@@ -1378,7 +1378,7 @@ public class TomRunnerController : TomInGameObject
                 SetInvicible(3f, true);
                 SetMovingType(MOVING_TYPE.JETPACK, false);
                 break;
-            case 8:
+            case (int)tangent.tomrun.item.ITEM_PREDEFINED_ID.T_MEGA_HEAD_START:
                 SetMovingType(MOVING_TYPE.JETPACK, false);
                 break;
         }
@@ -1765,14 +1765,14 @@ public class TomRunnerController : TomInGameObject
                         break;
 
                     case TomInGameObject.TYPE.WeeklyItem:
-                        gameManager.OnGettingItem(25);
+                        gameManager.OnGettingItem((int)tangent.tomrun.item.ITEM_PREDEFINED_ID.WEEKLY_ITEM);
                         break;
 
                     case TomInGameObject.TYPE.CashItem:
-                        gameManager.OnGettingItem(1);
+                        gameManager.OnGettingItem((int)tangent.tomrun.item.ITEM_PREDEFINED_ID.CASH);
                         break;
                     case TomInGameObject.TYPE.DoubleScore:
-                        gameManager.OnGettingItem(18);
+                        gameManager.OnGettingItem((int)tangent.tomrun.item.ITEM_PREDEFINED_ID.DOUBLE_COIN);
                         break;
                 }
 
@@ -1810,11 +1810,10 @@ public class TomRunnerController : TomInGameObject
                     if (item.m_type == TomInGameObject.TYPE.Coin || item.m_type == TomInGameObject.TYPE.BigCoin)
                     {
                         Vector3 p = item.GetPlatformPos();
-                        float itemRadiu2s = 1.0f;
                         // During a shoes jump, coins in the same lane below the runner and close
                         // in z are pulled in.
                         if (p.x == platformPos.x && p.y < platformPos.y &&
-                            radius > Mathf.Abs(p.z - platformPos.z) - itemRadiu2s)
+                            radius > Mathf.Abs(p.z - platformPos.z) - itemRadius)
                         {
                             item.SetMagnetized(transform, transform.InverseTransformPoint(start));
                         }
@@ -2525,7 +2524,7 @@ public class TomRunnerController : TomInGameObject
                 float v = m_sideMoveData.GetTargetX();
                 // The target moves one lane from the current target, not the current position, and
                 // is held to the lane limits.
-                m_sideMoveData.Move(Mathf.Max(v - 1, -1f), sidestepSpeed);
+                m_sideMoveData.Move(Mathf.Max(v - 1, DynamicPlatform.minLineX), sidestepSpeed);
             }
         }
     }
@@ -2556,7 +2555,7 @@ public class TomRunnerController : TomInGameObject
                 }
 
                 float v = m_sideMoveData.GetTargetX();
-                m_sideMoveData.Move(Mathf.Min(v + 1, 1f), sidestepSpeed);
+                m_sideMoveData.Move(Mathf.Min(v + 1, DynamicPlatform.maxLineX), sidestepSpeed);
             }
         }
     }
