@@ -1,3 +1,5 @@
+using tangent.tomrun.constant;
+
 namespace tangent.tomrun.data {
 	/// <summary>
 	/// Runs the rotating daily letter mission and the day streak, with state kept in player prefs.
@@ -53,8 +55,8 @@ namespace tangent.tomrun.data {
 		public int DayCount {
 			get {
 				int nDay = m_ppnDayCount.Value;
-				if( nDay > 5 ) {
-					nDay = 5;
+				if( nDay > GameConstant.MAX_DAILY_MISSION_DAY_COUNT ) {
+					nDay = GameConstant.MAX_DAILY_MISSION_DAY_COUNT;
 				}
 				
 				return nDay;
@@ -157,7 +159,7 @@ namespace tangent.tomrun.data {
 						nDayCount = DayCount + 1;
 					}
 				}
-				if( nDayCount > 5 ) {
+				if( nDayCount > GameConstant.MAX_DAILY_MISSION_DAY_COUNT ) {
 					CompleteWholeDailyMission();
 				}
 				m_ppnDayCount.SetValue( nDayCount );

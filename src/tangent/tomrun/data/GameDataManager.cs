@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using tangent.tomrun.item;
+using tangent.tomrun.constant;
 
 namespace tangent.tomrun.data
 {
@@ -199,7 +200,7 @@ namespace tangent.tomrun.data
 		{
 			if(m_objRunningData != null) {
 				// Doubles the base once per consume event regardless of lUseCount.
-				m_objRunningData.Multiply_ScoreMultiplierBase (2);
+				m_objRunningData.Multiply_ScoreMultiplierBase (GameConstant.SCORE_BOOSTER_VALUE);
 
 				DispatchEvent_ChangeScoreMultiplier();
 			}
@@ -248,7 +249,7 @@ namespace tangent.tomrun.data
 		public void AddSpecialCoin(int nAddSpecialCoin = 1)
 		{
 			// A special coin is worth five normal coins before any doubling.
-			AddCoin (nAddSpecialCoin * 5);
+			AddCoin (nAddSpecialCoin * GameConstant.COIN_COUNT_PER_SPECIAL_COIN);
 		}
 		
 		/// <summary>

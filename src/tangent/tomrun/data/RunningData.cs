@@ -6,6 +6,7 @@ using tangent.gamelib.store2;
 
 using tangent.tomrun.shop2;
 using tangent.tomrun.item;
+using tangent.tomrun.constant;
 
 namespace tangent.tomrun.data
 {
@@ -105,7 +106,7 @@ namespace tangent.tomrun.data
 		public long	ScoreMultiplier_Base	{ get { return m_lScoreMultiplier_Base; } }
 		public long	ScoreMultiplier			{ get { return m_lScoreMultiplier_Base * m_nScoreMultiplier_Item; } }
 
-		public long	Score					{ get { return m_lAmplifiedScore / 100; } }
+		public long	Score					{ get { return m_lAmplifiedScore / GameConstant.SCORE_AMPLIFICATION_FACTOR; } }
 		/// <summary>
 		/// Never below the current score, so it tracks the run once the stored top is passed.
 		/// </summary>
@@ -129,12 +130,12 @@ namespace tangent.tomrun.data
 			{
 				// 30 s base; the first booster adds 5 and each extra one adds 1, e.g. 3 boosters
 				// give 30 + 5 + 2 = 37.
-				float fTime = 30f;
+				float fTime = GameConstant.RIDE_DURATION;
 
 				if (m_lRideTimeBoosterCount > 0)
 				{
-					fTime += 5;
-					fTime += (1 * (m_lRideTimeBoosterCount - 1));
+					fTime += GameConstant.RIDE_TIME_BOOSTER_FIRST_DELTA;
+					fTime += (GameConstant.RIDE_TIME_BOOSTER_ADDITIONAL_DELTA * (m_lRideTimeBoosterCount - 1));
 				}
 
 				return fTime;
@@ -145,7 +146,7 @@ namespace tangent.tomrun.data
 		{
 			get
 			{
-				return (m_bUseRideCooltimeReducer) ? 1.5f : 5f;
+				return (m_bUseRideCooltimeReducer) ? GameConstant.RIDE_INHIBIT_TIME_WITH_REDUCER : GameConstant.RIDE_INHIBIT_TIME;
 			}
 		}
 
@@ -203,7 +204,7 @@ namespace tangent.tomrun.data
 		//==============================================================
 		public void SetScoreMultiplierItem(bool bOn)
 		{
-			m_nScoreMultiplier_Item = (bOn) ? 2 : 1;
+			m_nScoreMultiplier_Item = (bOn) ? GameConstant.SCORE_MULTIPLIER_ITEM_VALUE : 1;
 		}
 
 		//==============================================================
@@ -249,7 +250,7 @@ namespace tangent.tomrun.data
 			// With delta 1, multiplier 2 and distance 0.5, fAdd is 1.0 and 100 is added to the
 			// amplified score.
 			float fAdd						= m_fScoreDelta * ScoreMultiplier * fDeltaDistance;
-			long lAdd						= (long)(fAdd * 100);
+			long lAdd						= (long)(fAdd * GameConstant.SCORE_AMPLIFICATION_FACTOR);
 
 			long lOldScore					= Score;
 

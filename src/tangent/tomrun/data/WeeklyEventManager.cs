@@ -1,4 +1,5 @@
 using System;
+using tangent.tomrun.constant;
 
 namespace tangent.tomrun.data
 {
@@ -183,7 +184,7 @@ namespace tangent.tomrun.data
         private int GetTargetItemCount(int nRaiseCount)
         {
             // Triangular numbers times 10: raise 0 gives 10, raise 1 gives 30, raise 2 gives 60.
-            int nTargetItemCount = (nRaiseCount + 1) * (nRaiseCount + 2) / 2 * 10;
+            int nTargetItemCount = (nRaiseCount + 1) * (nRaiseCount + 2) / 2 * GameConstant.DEFAULT_WEEKLY_EVENT_TARGET_ITEM_COUNT;
             return nTargetItemCount;
         }
 
