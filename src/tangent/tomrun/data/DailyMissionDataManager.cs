@@ -65,7 +65,7 @@ namespace tangent.tomrun.data {
 
 		public bool CurrentMissionSuccess {
 			get {
-				return ( m_ppnCurrentMissionSuccess.Value == 1 );
+				return ( m_ppnCurrentMissionSuccess.Value == PlayerPrefsValue.TRUE );
 			}
 		}
 		
@@ -94,8 +94,8 @@ namespace tangent.tomrun.data {
 		private void Init() {
 			System.DateTime dtNextExpire = NextExpireDateTime();
 			m_ppdtCurrentMissionExpireDateTime = PlayerPrefsDateTime.Create( "CurrentDailyMissionExpireDateTime", dtNextExpire );
-			m_ppnDayCount = PlayerPrefsInteger.Create( "DailyMissionDayCount", 1 );
-			m_ppnCurrentMissionSuccess = PlayerPrefsInteger.Create( "CurrentDailyMissionSuccess", 0 );
+			m_ppnDayCount = PlayerPrefsInteger.Create( "DailyMissionDayCount", PlayerPrefsValue.DEFAULT_DAILY_MISSION_DAY_COUNT );
+			m_ppnCurrentMissionSuccess = PlayerPrefsInteger.Create( "CurrentDailyMissionSuccess", PlayerPrefsValue.FALSE );
 			int nRadnomID = PickOne_DailyMissionID();
 			m_ppnCurrentDailyMissionID = PlayerPrefsInteger.Create( "DailyMissionID", nRadnomID );
 			SetDailyMissionWord();
@@ -214,7 +214,7 @@ namespace tangent.tomrun.data {
 			m_ppnObtainLetterCount.SetValue( 0 );
 
 			// daily mission success reset.
-			m_ppnCurrentMissionSuccess.SetValue( 0 );
+			m_ppnCurrentMissionSuccess.SetValue( PlayerPrefsValue.FALSE );
 			
 			// daily mission expire 설정.
 			m_ppdtCurrentMissionExpireDateTime.SetValue( NextExpireDateTime() );
@@ -284,7 +284,7 @@ namespace tangent.tomrun.data {
 		/// the user-task notice always runs.
 		/// </summary>
 		private void CompleteDailyMission() {
-			m_ppnCurrentMissionSuccess.SetValue( 1 );
+			m_ppnCurrentMissionSuccess.SetValue( PlayerPrefsValue.TRUE );
 			if( OnCompleteDailyMission != null ) {
 				DailyMissionRewardData objRewardData = CurrentRewardData;
 				tangent.tomrun.item.Inventory.Instance.AddItem( (tangent.tomrun.item.ITEM_PREDEFINED_ID)System.Enum.Parse(typeof(tangent.tomrun.item.ITEM_PREDEFINED_ID), objRewardData.RewardItemID), objRewardData.RewardItemCount );

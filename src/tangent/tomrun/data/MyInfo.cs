@@ -1,4 +1,5 @@
 using tangent.tomrun.item;
+using tangent.tomrun.constant;
 using UnityEngine;
 
 namespace tangent.tomrun.data
@@ -33,24 +34,24 @@ namespace tangent.tomrun.data
 			// The default is only used when no stored ID exists, but CreateUserId runs on every
 			// construction because the argument is evaluated first.
 			m_ppsUserID = PlayerPrefsString.Create( "UserID", CreateUserId() );
-			m_ppnCurrentCharacterID = PlayerPrefsInteger.Create("CharacterID", 0 );
-			m_ppnCurrentCostumeID = PlayerPrefsInteger.Create("CostumeID", 0);
-			m_ppnCurrentVehicleID = PlayerPrefsInteger.Create("VehicleID", 0);
-			m_pplMyTopScore = PlayerPrefsLong.Create("MyTopScore", 0);
+			m_ppnCurrentCharacterID = PlayerPrefsInteger.Create("CharacterID", PlayerPrefsValue.DEFAULT_CHARACTER_ID );
+			m_ppnCurrentCostumeID = PlayerPrefsInteger.Create("CostumeID", PlayerPrefsValue.DEFAULT_COSTUME_ID);
+			m_ppnCurrentVehicleID = PlayerPrefsInteger.Create("VehicleID", PlayerPrefsValue.DEFAULT_VEHICLE_ID);
+			m_pplMyTopScore = PlayerPrefsLong.Create("MyTopScore", PlayerPrefsValue.DEFAULT_MY_TOP_SCORE);
 			m_ppnCurrentDogtoyID = PlayerPrefsInteger.Create("EquipBoneID", (int)ITEM_PREDEFINED_ID.T_DOGTOY_BONE);
 
 			// A stored character and costume pair the inventory does not own is reset to 0/0, so
 			// equipment cannot point at a missing item.
 			if(CharacterInventory.Instance.HasCostume(m_ppnCurrentCharacterID.Value, m_ppnCurrentCostumeID.Value) == false )
 			{
-				m_ppnCurrentCharacterID.SetValue( 0 );
-				m_ppnCurrentCostumeID.SetValue( 0 );
+				m_ppnCurrentCharacterID.SetValue( PlayerPrefsValue.DEFAULT_CHARACTER_ID );
+				m_ppnCurrentCostumeID.SetValue( PlayerPrefsValue.DEFAULT_COSTUME_ID );
 			}
 
 			// Likewise an unowned vehicle falls back to ID 0.
 			if(VehicleInventory.Instance.HasVehicle( m_ppnCurrentVehicleID.Value ) == false)
 			{
-				m_ppnCurrentVehicleID.SetValue( 0 );
+				m_ppnCurrentVehicleID.SetValue( PlayerPrefsValue.DEFAULT_VEHICLE_ID );
 			}
 		}
 
@@ -136,7 +137,7 @@ namespace tangent.tomrun.data
 		//기본 캐릭터, 코스튬으로 변경
 		public void ChangeCharacterDefault()
 		{
-			ChangeCharacter(0, 0);
+			ChangeCharacter(PlayerPrefsValue.DEFAULT_CHARACTER_ID, PlayerPrefsValue.DEFAULT_COSTUME_ID);
 		}
 
 		public void ChangeCharacter(int nCharacterID, int nCostumeID)

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 
 using System.IO;
 using System.Text;
+using tangent.tomrun.constant;
 
 namespace tangent.tomrun.data
 {
@@ -78,16 +79,16 @@ namespace tangent.tomrun.data
 
 		public void CheckFirst()
 		{
-			m_ppnFirstRun = PlayerPrefsInteger.Create( "FirstRun", 0 );
+			m_ppnFirstRun = PlayerPrefsInteger.Create( "FirstRun", PlayerPrefsValue.FALSE );
 
-			if(m_ppnFirstRun.Value == 0 )
+			if(m_ppnFirstRun.Value == PlayerPrefsValue.FALSE )
 			{
 				// Wipes every preference on first launch, including values other containers have
 				// already written.
 				PlayerPrefs.DeleteAll();
 				PlayerPrefs.Save();
 
-				m_ppnFirstRun.SetValue( 1 );
+				m_ppnFirstRun.SetValue( PlayerPrefsValue.TRUE );
 				Debug.LogError("First Run!!!");
 			}
 		}

@@ -25,9 +25,9 @@ namespace tangent.tomrun.data
             m_ppdtWeeklyEventStartTime = PlayerPrefsDateTime.Create("WeeklyEventStartTime", DateTimeManager.ThisWeek_Base);
             // -1 never equals a real week number, so the first CheckExpire always starts a new
             // event.
-            m_ppnCurrentWeekNumber = PlayerPrefsInteger.Create("WeeklyEventCurrentWeekNumber", -1);
-            m_ppnObtainItemCount = PlayerPrefsInteger.Create("WeeklyEventObtainItemCount", 0);
-            m_ppnRaiseCount = PlayerPrefsInteger.Create("WeeklyEventRaiseCount", 0);
+            m_ppnCurrentWeekNumber = PlayerPrefsInteger.Create("WeeklyEventCurrentWeekNumber", PlayerPrefsValue.DEFAULT_WEEKLY_EVENT_CURRENT_WEEK_NUMBER);
+            m_ppnObtainItemCount = PlayerPrefsInteger.Create("WeeklyEventObtainItemCount", PlayerPrefsValue.DEFAULT_WEEKLY_EVENT_OBTAIN_ITEM_COUNT);
+            m_ppnRaiseCount = PlayerPrefsInteger.Create("WeeklyEventRaiseCount", PlayerPrefsValue.DEFAULT_WEEKLY_EVENT_RAISE_COUNT);
 
             //! 새회차 시작 조건 체크
             CheckExpire();
@@ -60,8 +60,8 @@ namespace tangent.tomrun.data
         /// </summary>
         private void StartNewWeeklyEvent()
         {
-            m_ppnRaiseCount.SetValue(0);
-            m_ppnObtainItemCount.SetValue(0);
+            m_ppnRaiseCount.SetValue(PlayerPrefsValue.DEFAULT_WEEKLY_EVENT_RAISE_COUNT);
+            m_ppnObtainItemCount.SetValue(PlayerPrefsValue.DEFAULT_WEEKLY_EVENT_OBTAIN_ITEM_COUNT);
             m_ppnCurrentWeekNumber.SetValue(CurrentWeekNumber_Realtime);
 
             if (Event_OnChangeWeeklyEventWeekNumber != null)

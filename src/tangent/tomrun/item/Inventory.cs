@@ -5,6 +5,7 @@ using System.Linq;
 using System.Text;
 using UnityEngine;
 using tangent.tomrun.data;
+using tangent.tomrun.constant;
 
 namespace tangent.tomrun.item
 {
@@ -16,7 +17,7 @@ namespace tangent.tomrun.item
 	public class Inventory
 	{
 		// A new player starts at score multiplier level 1 (RunningData multiplies the score by this count).
-		private static readonly string DEFAULT_ITEM_LIST = string.Format("{0},1", (int)ITEM_PREDEFINED_ID.S_MULTIPLY_SCORE);
+		private static readonly string DEFAULT_ITEM_LIST = string.Format("{0},{1}", (int)ITEM_PREDEFINED_ID.S_MULTIPLY_SCORE, PlayerPrefsValue.DEFAULT_SCORE_MULTIPLIER);
 
 		private PlayerPrefsString m_ppsItemList;		//! 보유 아이템 개수 "id,count;..."
 		private PlayerPrefsString m_ppsEventProduct;	//! 구매한 이벤트 상품 ID "id,id"

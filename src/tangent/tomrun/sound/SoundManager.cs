@@ -86,7 +86,7 @@ namespace tangent.tomrun.sound
 
 		public void SwitchBGM()
 		{
-			PlayerPrefsManager.Instance.SetInt(PlayerPrefsKey.BGM_SOUND_ON, IsBGMSound ? 0 : 1);
+			PlayerPrefsManager.Instance.SetInt(PlayerPrefsKey.BGM_SOUND_ON, IsBGMSound ? PlayerPrefsValue.FALSE : PlayerPrefsValue.TRUE);
 			if (IsBGMSound)
 			{
 				StartBGM();
@@ -99,7 +99,7 @@ namespace tangent.tomrun.sound
 
 		public void SwitchEffectSound()
 		{
-			PlayerPrefsManager.Instance.SetInt(PlayerPrefsKey.EFFECT_SOUND_ON, IsEffectSound ? 0 : 1);
+			PlayerPrefsManager.Instance.SetInt(PlayerPrefsKey.EFFECT_SOUND_ON, IsEffectSound ? PlayerPrefsValue.FALSE : PlayerPrefsValue.TRUE);
 			if (!IsEffectSound)
 			{
 				foreach (AudioSource source in m_audioEffect)
