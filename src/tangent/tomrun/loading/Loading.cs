@@ -468,7 +468,7 @@ namespace tangent.tomrun.loading
         /// </summary>
         void setfillAmountOfFillImage(int percent)
         {
-            float percentVal = (float)percent / 100f;
+            float percentVal = percent / 100f;
             sliderLoading.value = percentVal;
         }
     }

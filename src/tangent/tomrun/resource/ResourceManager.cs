@@ -332,7 +332,7 @@ namespace tangent.tomrun.resource
 
 			GameObject objItemModel = Resources.Load(strResourceName) as GameObject;
 
-			GameObject objInstance = GameObject.Instantiate(objItemModel) as GameObject;
+			GameObject objInstance = GameObject.Instantiate(objItemModel);
 			
 			return objInstance;
 		}

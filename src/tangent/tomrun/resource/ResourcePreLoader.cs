@@ -144,7 +144,7 @@ namespace tangent.tomrun.resource
 					}
 					else
 					{
-						GameObject objUIInstance = GameObject.Instantiate(prefabUICharacterModel) as GameObject;
+						GameObject objUIInstance = GameObject.Instantiate(prefabUICharacterModel);
 						objUIInstance.SetActive(false);
 						objUIInstance.transform.localScale = Vector3.one;
 						objUIInstance.transform.parent = tfmParent;
@@ -235,7 +235,7 @@ namespace tangent.tomrun.resource
 
                     if (prefabUIVehicleModel != null)
                     {
-                        GameObject objInstance = GameObject.Instantiate(prefabUIVehicleModel) as GameObject;
+                        GameObject objInstance = GameObject.Instantiate(prefabUIVehicleModel);
                         objInstance.SetActive(false);
                         objInstance.transform.localScale = Vector3.one;
                         objInstance.transform.parent = tfmParent;
@@ -291,7 +291,7 @@ namespace tangent.tomrun.resource
 				if (prefabToyModel != null)
 				{
 					//not in lobby use 
-                    GameObject objInstance = GameObject.Instantiate(prefabToyModel) as GameObject;
+                    GameObject objInstance = GameObject.Instantiate(prefabToyModel);
 					
 					objInstance.SetActive(false);
 					objInstance.transform.parent = tfmParent;
