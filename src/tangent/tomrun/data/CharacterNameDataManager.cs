@@ -110,7 +110,7 @@ namespace tangent.tomrun.data
 				{
 					CharacterNameData characterNameData = new CharacterNameData(characterNameDataCSV.CharacterID, pi.GetValue(characterNameDataCSV, null) as string);
 						// A duplicate CharacterID overwrites the earlier row.
-						m_CharacterNameDatas[characterNameData.CharacterID] = new CharacterNameData(characterNameData.CharacterID, characterNameData.Name);
+						m_CharacterNameDatas[characterNameData.CharacterID] = characterNameData;
 				}
 			}
 		}

@@ -125,14 +125,13 @@ namespace tangent.tomrun.data
 			public MysteryBoxManager.MysteryBoxReward PickReward(int nMysteryBoxType)
 			{
 				MysteryBoxManager.MysteryBoxReward objRewardItem = null;
-				System.Random rand = s_rand;
 
 				// A box type whose weights all are zero has sum 0; Next(1, 1) then returns 1 and
 				// no bound reaches it, so the result is null.
 				int nWeightMax = m_listWeightSum[nMysteryBoxType];
 				// Draws from 1 through the sum inclusive. With bounds 5 and 8, values 1–5 pick the
 				// first item and 6–8 the second.
-				int nRandomValue = rand.Next(1, nWeightMax + 1);
+				int nRandomValue = s_rand.Next(1, nWeightMax + 1);
 
 				List<MysteryBoxWeightIndex> listWeightIndex = m_dicWeightIndexList[nMysteryBoxType];
 				for (int i = 0; i < listWeightIndex.Count; i++)
@@ -145,7 +144,7 @@ namespace tangent.tomrun.data
 						// inclusive.
 						if (listWeightIndex[i].ItemData.CountMax > listWeightIndex[i].ItemData.CountMin)
 						{
-							nResultItemCount = rand.Next(listWeightIndex[i].ItemData.CountMin, listWeightIndex[i].ItemData.CountMax + 1);
+							nResultItemCount = s_rand.Next(listWeightIndex[i].ItemData.CountMin, listWeightIndex[i].ItemData.CountMax + 1);
 						}
 						var nItemID = ItemDataCSV.ConvertItemId(listWeightIndex[i].ItemData.ItemID);
 						objRewardItem = new MysteryBoxManager.MysteryBoxReward((ITEM_PREDEFINED_ID)nItemID, nResultItemCount);												

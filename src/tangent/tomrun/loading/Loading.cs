@@ -288,8 +288,7 @@ namespace tangent.tomrun.loading
 
         public void OnClick_ShowGDPRDetails()
         {
-            string url = string.Empty;
-			url = "http://gdprinfo.velrovo.net:33364/GdprServer/aosdesc.html";
+            string url = "http://gdprinfo.velrovo.net:33364/GdprServer/aosdesc.html";
             Application.OpenURL(url);
         }
         void CheckTermsOfUse()

@@ -102,7 +102,6 @@ namespace tangent.tomrun.resource
 				var listCurrentCostumeData = CostumeDataManager.Instance.GetCostumeDataByCharacterID(characterData.CharacterID);
 				foreach (var costumeData in listCurrentCostumeData)
 				{
-					string modelKey = CostumeDataManager.CostumeIDString(characterData.CharacterID, costumeData.CostumeID);
 					GameObject prefabUICharacterModel = null;
 					// Costumes that share a prefab file load it once; the cache key is the file
 					// name, not the model key.
