@@ -385,7 +385,7 @@ namespace tangent.tomrun.loading
         }
 
         /// <summary>
-        /// The fixed order is data load, then preload from LoadPlayerPrefs, then billing, then the
+        /// The fixed order is data load, then preload from StartResourcePreload, then billing, then the
         /// Main scene.
         /// </summary>
         public void OnFinish_LoadData()
@@ -394,14 +394,14 @@ namespace tangent.tomrun.loading
             stepOfLoading = StepOfLoading.FinishLoadData;
 
             // 로드된 세이브 데이터 체크
-            LoadPlayerPrefs();
+            StartResourcePreload();
 
             Inventory.Instance.Init();
 
             SharedData.Instance.isRestart = true;
         }
 
-        void LoadPlayerPrefs()
+        void StartResourcePreload()
         {
             ResourceManager.Instance.StartPreloading(OnFinish_ResourcePreload, i_objHiddenObjectContainer);
         }
