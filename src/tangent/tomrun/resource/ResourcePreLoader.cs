@@ -16,7 +16,7 @@ namespace tangent.tomrun.resource
 			Dictionary<string, GameObject> dicCharacterModel_InGame,
 			Dictionary<string, GameObject> dicVehicleModel_UI,
 			Dictionary<string, GameObject> dicVehicleModel_InGame,
-			Dictionary<string, GameObject> m_dicToyModel_InGame);
+			Dictionary<string, GameObject> dicToyModel_InGame);
 
 		internal static ResourcePreLoader Instance;
 		internal event OnCompleteLoadDelegate OnCompleteLoadEvent;
