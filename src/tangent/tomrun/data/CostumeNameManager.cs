@@ -12,9 +12,9 @@ namespace tangent.tomrun.data
             public string CostumeID;
             public string Name;
     
-            public CostumeNameData(string nID, string strName)
+            public CostumeNameData(string strID, string strName)
             {
-                CostumeID = nID;
+                CostumeID = strID;
                 Name = strName;
             }
         }
