@@ -54,7 +54,7 @@ public class LocalizeInitializer : MonoBehaviour
             language = "en";
         }
 
-        return GetStringByLanguage(language);
+        return GetLanguageByCode(language);
     }
 
     /// <summary>
@@ -62,7 +62,7 @@ public class LocalizeInitializer : MonoBehaviour
     /// part, so the "zh-hans", "zh-hant" and "pt-br" cases match only full tags from other callers.
     /// Any unknown code returns English.
     /// </summary>
-    public string GetStringByLanguage(string langCode)
+    public string GetLanguageByCode(string langCode)
     {
         Debug.Log("langCode : " + langCode.ToLower());
         switch (langCode.ToLower())
