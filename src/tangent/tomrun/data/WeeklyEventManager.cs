@@ -1,4 +1,5 @@
 using System;
+using tangent.tomrun.constant;
 
 namespace tangent.tomrun.data
 {
@@ -24,9 +25,9 @@ namespace tangent.tomrun.data
             m_ppdtWeeklyEventStartTime = PlayerPrefsDateTime.Create("WeeklyEventStartTime", DateTimeManager.ThisWeek_Base);
             // -1 never equals a real week number, so the first CheckExpire always starts a new
             // event.
-            m_ppnCurrentWeekNumber = PlayerPrefsInteger.Create("WeeklyEventCurrentWeekNumber", -1);
-            m_ppnObtainItemCount = PlayerPrefsInteger.Create("WeeklyEventObtainItemCount", 0);
-            m_ppnRaiseCount = PlayerPrefsInteger.Create("WeeklyEventRaiseCount", 0);
+            m_ppnCurrentWeekNumber = PlayerPrefsInteger.Create("WeeklyEventCurrentWeekNumber", PlayerPrefsValue.DEFAULT_WEEKLY_EVENT_CURRENT_WEEK_NUMBER);
+            m_ppnObtainItemCount = PlayerPrefsInteger.Create("WeeklyEventObtainItemCount", PlayerPrefsValue.DEFAULT_WEEKLY_EVENT_OBTAIN_ITEM_COUNT);
+            m_ppnRaiseCount = PlayerPrefsInteger.Create("WeeklyEventRaiseCount", PlayerPrefsValue.DEFAULT_WEEKLY_EVENT_RAISE_COUNT);
 
             //! 새회차 시작 조건 체크
             CheckExpire();
@@ -59,8 +60,8 @@ namespace tangent.tomrun.data
         /// </summary>
         private void StartNewWeeklyEvent()
         {
-            m_ppnRaiseCount.SetValue(0);
-            m_ppnObtainItemCount.SetValue(0);
+            m_ppnRaiseCount.SetValue(PlayerPrefsValue.DEFAULT_WEEKLY_EVENT_RAISE_COUNT);
+            m_ppnObtainItemCount.SetValue(PlayerPrefsValue.DEFAULT_WEEKLY_EVENT_OBTAIN_ITEM_COUNT);
             m_ppnCurrentWeekNumber.SetValue(CurrentWeekNumber_Realtime);
 
             if (Event_OnChangeWeeklyEventWeekNumber != null)
@@ -183,7 +184,7 @@ namespace tangent.tomrun.data
         private int GetTargetItemCount(int nRaiseCount)
         {
             // Triangular numbers times 10: raise 0 gives 10, raise 1 gives 30, raise 2 gives 60.
-            int nTargetItemCount = (nRaiseCount + 1) * (nRaiseCount + 2) / 2 * 10;
+            int nTargetItemCount = (nRaiseCount + 1) * (nRaiseCount + 2) / 2 * GameConstant.DEFAULT_WEEKLY_EVENT_TARGET_ITEM_COUNT;
             return nTargetItemCount;
         }
 

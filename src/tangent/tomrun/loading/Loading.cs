@@ -288,8 +288,7 @@ namespace tangent.tomrun.loading
 
         public void OnClick_ShowGDPRDetails()
         {
-            string url = string.Empty;
-			url = "http://gdprinfo.velrovo.net:33364/GdprServer/aosdesc.html";
+            string url = "http://gdprinfo.velrovo.net:33364/GdprServer/aosdesc.html";
             Application.OpenURL(url);
         }
         void CheckTermsOfUse()
@@ -386,7 +385,7 @@ namespace tangent.tomrun.loading
         }
 
         /// <summary>
-        /// The fixed order is data load, then preload from LoadPlayerPrefs, then billing, then the
+        /// The fixed order is data load, then preload from StartResourcePreload, then billing, then the
         /// Main scene.
         /// </summary>
         public void OnFinish_LoadData()
@@ -395,14 +394,14 @@ namespace tangent.tomrun.loading
             stepOfLoading = StepOfLoading.FinishLoadData;
 
             // 로드된 세이브 데이터 체크
-            LoadPlayerPrefs();
+            StartResourcePreload();
 
             Inventory.Instance.Init();
 
             SharedData.Instance.isRestart = true;
         }
 
-        void LoadPlayerPrefs()
+        void StartResourcePreload()
         {
             ResourceManager.Instance.StartPreloading(OnFinish_ResourcePreload, i_objHiddenObjectContainer);
         }
@@ -468,7 +467,7 @@ namespace tangent.tomrun.loading
         /// </summary>
         void setfillAmountOfFillImage(int percent)
         {
-            float percentVal = (float)percent / 100f;
+            float percentVal = percent / 100f;
             sliderLoading.value = percentVal;
         }
     }

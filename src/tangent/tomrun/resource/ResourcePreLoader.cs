@@ -16,7 +16,7 @@ namespace tangent.tomrun.resource
 			Dictionary<string, GameObject> dicCharacterModel_InGame,
 			Dictionary<string, GameObject> dicVehicleModel_UI,
 			Dictionary<string, GameObject> dicVehicleModel_InGame,
-			Dictionary<string, GameObject> m_dicToyModel_InGame);
+			Dictionary<string, GameObject> dicToyModel_InGame);
 
 		internal static ResourcePreLoader Instance;
 		internal event OnCompleteLoadDelegate OnCompleteLoadEvent;
@@ -102,7 +102,6 @@ namespace tangent.tomrun.resource
 				var listCurrentCostumeData = CostumeDataManager.Instance.GetCostumeDataByCharacterID(characterData.CharacterID);
 				foreach (var costumeData in listCurrentCostumeData)
 				{
-					string modelKey = CostumeDataManager.CostumeIDString(characterData.CharacterID, costumeData.CostumeID);
 					GameObject prefabUICharacterModel = null;
 					// Costumes that share a prefab file load it once; the cache key is the file
 					// name, not the model key.
@@ -144,7 +143,7 @@ namespace tangent.tomrun.resource
 					}
 					else
 					{
-						GameObject objUIInstance = GameObject.Instantiate(prefabUICharacterModel) as GameObject;
+						GameObject objUIInstance = GameObject.Instantiate(prefabUICharacterModel);
 						objUIInstance.SetActive(false);
 						objUIInstance.transform.localScale = Vector3.one;
 						objUIInstance.transform.parent = tfmParent;
@@ -235,7 +234,7 @@ namespace tangent.tomrun.resource
 
                     if (prefabUIVehicleModel != null)
                     {
-                        GameObject objInstance = GameObject.Instantiate(prefabUIVehicleModel) as GameObject;
+                        GameObject objInstance = GameObject.Instantiate(prefabUIVehicleModel);
                         objInstance.SetActive(false);
                         objInstance.transform.localScale = Vector3.one;
                         objInstance.transform.parent = tfmParent;
@@ -291,7 +290,7 @@ namespace tangent.tomrun.resource
 				if (prefabToyModel != null)
 				{
 					//not in lobby use 
-                    GameObject objInstance = GameObject.Instantiate(prefabToyModel) as GameObject;
+                    GameObject objInstance = GameObject.Instantiate(prefabToyModel);
 					
 					objInstance.SetActive(false);
 					objInstance.transform.parent = tfmParent;
