@@ -1,10 +1,8 @@
 namespace tangent.tomrun.item
 {
 	/// <summary>
-	/// Item ids. The tables name items by these names or by number; the run's code also passes
-	/// some of them as plain numbers (1 cash, 8 mega head start, 15 jetpack, 18 double score,
-	/// 25 weekly item). A name that another part of the code uses for the same item is kept as an
-	/// alias of it.
+	/// Item ids. The tables name items by these names or by number. A name that another part of
+	/// the code uses for the same item is kept as an alias of it.
 	/// </summary>
 	public enum ITEM_PREDEFINED_ID
 	{
@@ -33,7 +31,7 @@ namespace tangent.tomrun.item
 		S_MULTIPLY_SCORE = 13,
 		COIN_2X_OBTAIN = 14,
 
-		// Instant (timed) running items, from INSTANT_ITEM_START for INSTANT_ITEM_COUNT ids.
+		// Instant (timed) running items, from Item.GetInstantItemStartIndex() for Item.GetInstantItemCount() ids.
 		CONCENTRATION = 15,		// jetpack
 		WATER = 16,				// shoes
 		MAGNET = 17,
